@@ -58,6 +58,30 @@ namespace AutoUpdater{
             IncompatibleVersion = 3,
             WebException = 4
         }
+        // Names the status window uses for the UpdaterStatus values
+        public enum UpdateStates{
+            none = UpdaterStatus.NotStarted,
+            download_update_file = UpdaterStatus.Started,
+            app_uptodate = UpdaterStatus.UpToDate,
+            start_setup_file = UpdaterStatus.PreparingInstallation,
+            success = UpdaterStatus.Finished,
+            success_autoupdater = UpdaterStatus.GroupFinished,
+            failed_appactive = UpdaterStatus.InstallationStopped,
+            failed_user_cancelled = UpdaterStatus.Canceled,
+            failed_download = UpdaterStatus.Error,
+            failed_offline = UpdaterStatus.Canceled
+        }
+        public enum ErrorCodes{
+            success = UpdaterError.NoError,
+            user_cancelled = UpdaterError.Canceled
+        }
+        // Statuses of the index creation
+        public class Status{
+            public const int Idle = (int) UpdaterStatus.NotStarted;
+            public const int Start = (int) UpdaterStatus.PreparingIndexCreation;
+            public const int Finish = (int) UpdaterStatus.Finished;
+            public const int Abort = (int) UpdaterStatus.Canceled;
+        }
         public static int errorCode = (int) UpdaterError.NoError;
         // New files to download
         public static int newFiles = 0;
