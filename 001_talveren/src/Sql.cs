@@ -1,12 +1,12 @@
 using System;
-using System.Data.OleDb;
+using Mono.Data.Sqlite;
 using System.Data;
 using System.Collections;
 
 namespace talveren
 {
 	/// <summary>
-	/// Database handling class. Uses the "Microsoft Jet OLE DB 4.0"-provider.
+	/// Database handling class. Uses SQLite (Mono.Data.Sqlite).
 	/// </summary>
 	public class Sql
 	{
@@ -15,7 +15,7 @@ namespace talveren
 		/// conStr followed by this value.
 		/// </summary>
 		public static string dataBase = "";										// database containing tables and relations
-        private const string conStr = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=";	// connect to MS access database
+        private const string conStr = "Data Source=";	// connect to SQLite database
 
 		/////////////////////////////////////////////////////////////////////////
 		/// <summary>
@@ -50,12 +50,12 @@ namespace talveren
                 DataSet dsSearch = new DataSet();
                 // Trim removes surrounding whitespace from the combined connection string, so a
                 // path with stray spaces still opens.
-                OleDbConnection objSearchConnection = new OleDbConnection((conStr + dataBase).Trim());
-                OleDbDataAdapter adapterSearch = new OleDbDataAdapter();
+                SqliteConnection objSearchConnection = new SqliteConnection((conStr + dataBase).Trim());
+                SqliteDataAdapter adapterSearch = new SqliteDataAdapter();
                 objSearchConnection.Open();
                 // Closing brackets in the names are doubled so a name like "a]b" stays one
                 // bracketed identifier. TOP 1 keeps the probe to at most one row.
-                OleDbCommand objSearchCommand = new OleDbCommand("SELECT TOP 1 [" + column.Replace("]", "]]") + "] FROM [" + table.Replace("]", "]]") + "]", objSearchConnection);
+                SqliteCommand objSearchCommand = new SqliteCommand("SELECT TOP 1 [" + column.Replace("]", "]]") + "] FROM [" + table.Replace("]", "]]") + "]", objSearchConnection);
                 adapterSearch.SelectCommand = objSearchCommand;
                 adapterSearch.Fill(dsSearch);
                 objSearchCommand.Connection.Close();
@@ -83,10 +83,10 @@ namespace talveren
             DataSet dsSearch = new DataSet();
             try
             {
-                OleDbConnection objSearchConnection = new OleDbConnection((conStr + dataBase).Trim());
-                OleDbDataAdapter adapterSearch = new OleDbDataAdapter();
+                SqliteConnection objSearchConnection = new SqliteConnection((conStr + dataBase).Trim());
+                SqliteDataAdapter adapterSearch = new SqliteDataAdapter();
                 objSearchConnection.Open();
-                OleDbCommand objSearchCommand = new OleDbCommand(sqlString, objSearchConnection);
+                SqliteCommand objSearchCommand = new SqliteCommand(sqlString, objSearchConnection);
                 adapterSearch.SelectCommand = objSearchCommand;
                 adapterSearch.Fill(dsSearch);
                 objSearchCommand.Connection.Close();
@@ -110,20 +110,20 @@ namespace talveren
             DataSet dsSearch = new DataSet();
             try
             {
-                OleDbConnection objSearchConnection = new OleDbConnection((conStr + dataBase).Trim());
-                OleDbDataAdapter adapterSearch = new OleDbDataAdapter();
+                SqliteConnection objSearchConnection = new SqliteConnection((conStr + dataBase).Trim());
+                SqliteDataAdapter adapterSearch = new SqliteDataAdapter();
                 objSearchConnection.Open();
-                OleDbCommand objSearchCommand = new OleDbCommand(sqlString, objSearchConnection);
+                SqliteCommand objSearchCommand = new SqliteCommand(sqlString, objSearchConnection);
                 adapterSearch.SelectCommand = objSearchCommand;
                 // The OLE DB provider binds parameters by their position in the SQL, not by name,
                 // so the list order must match the order of the placeholders.
                 if (sqlParams.Count > 0)
                 {
-                    // Every element must be an OleDbParameter; any other type throws here, and the
+                    // Every element must be a SqliteParameter; any other type throws here, and the
                     // error is caught and logged. A null list also throws at the Count check.
-                    foreach (OleDbParameter p in sqlParams)
+                    foreach (SqliteParameter p in sqlParams)
                     {
-                        // An OleDbParameter can belong to only one parameter collection, so the
+                        // A SqliteParameter can belong to only one parameter collection, so the
                         // same parameter objects cannot be passed to a second query.
                         adapterSearch.SelectCommand.Parameters.Add(p);
                     }
@@ -148,8 +148,8 @@ namespace talveren
         public static void NonQuery(string sqlCommand, ArrayList sqlParams)
         {
             // Created outside the try so the catch block can still close them after a failure.
-            OleDbConnection objConnection = new OleDbConnection();
-            OleDbCommand objCommand = new OleDbCommand();
+            SqliteConnection objConnection = new SqliteConnection();
+            SqliteCommand objCommand = new SqliteCommand();
             try
             {
                 objConnection.ConnectionString = (conStr + dataBase).Trim();
@@ -180,12 +180,12 @@ namespace talveren
 		/// <summary>
 		/// Add a sql param.
 		/// </summary>
-        public static OleDbParameter AddSqlParameter(string parameterName, DbType databaseType, object value)
+        public static SqliteParameter AddSqlParameter(string parameterName, DbType databaseType, object value)
         {
 			try
 			{
                 // Parameters are not passed through as regular Text. They need to be passed through in this format:
-                OleDbParameter parameter = new OleDbParameter();
+                SqliteParameter parameter = new SqliteParameter();
                 parameter.ParameterName = parameterName;
                 // The type is always set to string, whatever databaseType was passed, so the
                 // provider converts each value as text.
