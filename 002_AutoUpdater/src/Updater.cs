@@ -303,10 +303,10 @@ namespace AutoUpdater{
                         // Check temp autoupdater instance
                         Process[] ps_tempAU = Process.GetProcessesByName("autoupdater$");
                         foreach (Process p in ps_tempAU) p.Kill();
-                        File.Delete(targetPath + "\\autoupdater$.exe");
+                        File.Delete(targetPath + "\\AutoUpdater$.exe");
                         File.Copy(targetPath + "\\autoupdater.exe", targetPath + "\\AutoUpdater$.exe");
                         if (File.Exists(targetPath + "\\AutoUpdater$.exe")){
-                            Process.Start(targetPath + "\\AutoUpdater$.exe", "/au");
+                            Process.Start(Path.GetFullPath(targetPath + "\\AutoUpdater$.exe"), "/au");
                         }
                         foreach(UpdateApplication up in updateApplications){
                             up.update = false;
@@ -328,8 +328,8 @@ namespace AutoUpdater{
                 sendStatusInformation(LocRM.GetString("Status_PreparingInstallation"),LocRM.GetString("Status_PreparingInstallation"),(int) UpdaterStatus.PreparingInstallation);
                 Process[] ps_tempAU = Process.GetProcessesByName("autoupdater");
                 foreach (Process p in ps_tempAU) p.Kill();
-                File.Delete(tempPath + "\\autoupdater.exe.u$$");
-                File.Move(targetPath + "\\autoupdater.exe", tempPath + "\\AutoUpdater.exe.u$$");
+                File.Delete(tempPath + "\\AutoUpdater.exe.u$$");
+                File.Move(targetPath + "\\AutoUpdater.exe", tempPath + "\\AutoUpdater.exe.u$$");
                 // scanning downloaded files
                 scanDirectory(tempPath,tempPath);
                 if (errorCode == (int) UpdaterError.NoError && downloaded >0){
@@ -341,7 +341,7 @@ namespace AutoUpdater{
                     sendStatusInformation(LocRM.GetString("Status_Finishing"),LocRM.GetString("Message_RemovingFiles"),(int) UpdaterStatus.ClearingUp);
                     clearingUp();
                     if (File.Exists(targetPath + "\\AutoUpdater.exe")){
-                        Process.Start(targetPath + "\\AutoUpdater.exe", "/au");
+                        Process.Start(Path.GetFullPath(targetPath + "\\AutoUpdater.exe"), "/au");
                     }
                     foreach(UpdateApplication up in updateApplications){
                         up.update = false;
@@ -596,7 +596,7 @@ namespace AutoUpdater{
         private void scanDirectory (string root, string targetDirectory){
             try{
                 char[] trimChar = {'\\', '/', ' '};
-                root = root.TrimEnd(trimChar);
+                root = Path.GetFullPath(root).TrimEnd(trimChar);
                 DirectoryInfo di = new DirectoryInfo(targetDirectory);
 
                 FileInfo[] subFiles = di.GetFiles();
@@ -678,7 +678,7 @@ namespace AutoUpdater{
                 WebRequest myWebRequest = WebRequest.Create(souce);
                 WebResponse myWebResponse = myWebRequest.GetResponse();
                 BinaryReader reader = new BinaryReader(myWebResponse.GetResponseStream(), Encoding.UTF8);
-                FileStream outputStream = new FileStream(target.ToLower(), FileMode.Create);
+                FileStream outputStream = new FileStream(target, FileMode.Create);
                 BinaryWriter writer = new BinaryWriter(outputStream);
                 byte[] buff = new byte[128];
                 int bytesRead = 0;

@@ -223,7 +223,7 @@ namespace AutoUpdater
 				try {
 					// This removes a copy of the updater left beside the executable by an earlier
 					// self-update. A missing or locked file is ignored so that startup continues.
-					File.Delete(Application.StartupPath + "\\autoupdater$.exe");
+					File.Delete(Application.StartupPath + "\\AutoUpdater$.exe");
 				}
 				catch {
 				}
@@ -378,6 +378,8 @@ namespace AutoUpdater
 		private void statusChanged(object sender, StatusChangedEventArgs e)
 		{
 			try {
+				// Updater events come from the worker thread: the controls are changed on the UI thread.
+				if(InvokeRequired) { Invoke(new ChangedEventHandler(statusChanged), new object[] {sender, e}); return; }
 				// The first file download reveals the detail controls and locks the action button
 				// until an end state re-enables it.
 				if(e.State == (int)Updater.UpdateStates.download_update_file) {
@@ -515,6 +517,7 @@ namespace AutoUpdater
 		#region progressChanged
 		private void progressChanged(object sender, ProgressChangedEventArgs e)
 		{
+			if(InvokeRequired) { Invoke(new ProgressEventHandler(progressChanged), new object[] {sender, e}); return; }
 			// Maximum is set before Value, so a value above the old maximum is accepted.
 			progressBar.Maximum							= e.Maximum;
 			progressBar.Value							= e.CurrentValue;
