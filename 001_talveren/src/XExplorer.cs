@@ -39,6 +39,11 @@ namespace talveren
         /// </summary>
         private Updater autoUpdater = null;
 
+        /// <summary>
+        /// auf dem UI-Thread angelegtes Control, über das Ereignisse anderer Threads zurückkehren
+        /// </summary>
+        private System.Windows.Forms.Control uiControl = new System.Windows.Forms.Control();
+
 		#endregion
 
 		#region private properties
@@ -79,6 +84,47 @@ namespace talveren
             }
             set
             {
+            }
+        }
+
+        #endregion
+
+        #region Konstruktor
+
+        /// <summary>
+        /// baut die talveren-Toolbar für den Outlook-Explorer auf
+        /// </summary>
+        /// <param name="explorer">der Outlook-Explorer</param>
+        /// <param name="explorerID">ID des Explorer, Teil der Tags seiner Buttons</param>
+        public XExplorer(Explorer explorer, int explorerID)
+        {
+            try
+            {
+                this.explorer = (ExplorerClass)explorer;
+                this.explorerID = explorerID;
+                // das Handle jetzt auf dem UI-Thread anlegen, damit filesChecked dorthin zurückkehren kann
+                IntPtr handle = uiControl.Handle;
+                autoUpdater = new Updater(Options.productMainName, Options.languageCode, Options.productVersion);
+
+                this.explorer.FolderSwitch += new ExplorerEvents_10_FolderSwitchEventHandler(explorer_FolderSwitch);
+                this.explorer.ExplorerEvents_10_Event_Close += new ExplorerEvents_10_CloseEventHandler(explorer_Close);
+
+                // Platz 0 gehört dem Logo-Button des Custom-Menüs, das CustomControl i folgt auf Platz i + 1
+                customButtons = new ArrayList(new object[] { null });
+                customMenu = new ArrayList();
+
+                CreateToolbar();
+                localizePage();
+                loadArchivingTemplates();
+                checkLicense();
+                checkCurrentFolder();
+
+                // im Hintergrund nach einer neuen Version suchen
+                autoUpdateCheck();
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].XExplorer", e);
             }
         }
 
@@ -259,6 +305,31 @@ namespace talveren
             catch (System.Exception e)
             {
                 Log.writeError(@"[XExplorer].explorer_FolderSwitch", e);
+            }
+        }
+
+        /// <summary>
+        /// wird aufgerufen, wenn der Explorer geschlossen wird: Toolbar-Status speichern und abmelden
+        /// </summary>
+        private void explorer_Close()
+        {
+            try
+            {
+                if (oCommandBar != null)
+                {
+                    Options.showToolbar = oCommandBar.Visible;
+                    Options.toolbarPosition = (int)oCommandBar.Position;
+                    Options.toolbarRow = oCommandBar.RowIndex;
+                    Options.toolbarLeft = oCommandBar.Left;
+                    Options.SaveToolbarState();
+                }
+                explorer.FolderSwitch -= new ExplorerEvents_10_FolderSwitchEventHandler(explorer_FolderSwitch);
+                explorer.ExplorerEvents_10_Event_Close -= new ExplorerEvents_10_CloseEventHandler(explorer_Close);
+                OnExplorerClosed(EventArgs.Empty);
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].explorer_Close", e);
             }
         }
         #endregion
@@ -1372,6 +1443,7 @@ namespace talveren
         		    addDropdown_ArchivingTemplates();
 				    addText_Variable();
                     addButton_SelectFolder();
+                    addButton_OpenExplorer();
                     addButton_BulkSelection();
                     addButton_CdBurning();
 				    addButton_CreateAppointment();
@@ -1409,6 +1481,304 @@ namespace talveren
 			{
                 Log.writeError(@"[XExplorer].CreateToolbar", e);
 			}
+        }
+
+        /// <summary>
+        /// legt einen Button an; die ID des Explorer im Tag sorgt dafür, dass jeder Explorer nur die Klicks seiner Buttons erhält
+        /// </summary>
+        private CommandBarButton addButton(CommandBarControls controls, string name, MsoButtonStyle style, int faceId, _CommandBarButtonEvents_ClickEventHandler click)
+        {
+            CommandBarButton button = (CommandBarButton)controls.Add(MsoControlType.msoControlButton, omissing, omissing, omissing, true);
+            button.Tag = "talveren" + explorerID + "." + name;
+            button.Style = style;
+            if (faceId > 0)
+            {
+                button.FaceId = faceId;
+            }
+            button.Click += click;
+            return button;
+        }
+
+        /// <summary>
+        /// Button, der die Optionen (bzw. Registrierung/Info) öffnet
+        /// </summary>
+        private void addButton_talveren()
+        {
+            try
+            {
+                btnTalveRen = addButton(oCommandBar.Controls, "btnTalveRen", MsoButtonStyle.msoButtonIcon, 2950, new _CommandBarButtonEvents_ClickEventHandler(btnTalveRen_Click));
+                btnTalveRen.Caption = Options.resourceManager.GetString("OutlookButtonCaption");
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_talveren", e);
+            }
+        }
+
+        /// <summary>
+        /// das talveren-Menü mit seinen Einträgen
+        /// </summary>
+        private void addMenu_talveren()
+        {
+            try
+            {
+                miTalveRen = (CommandBarPopup)oCommandBar.Controls.Add(MsoControlType.msoControlPopup, omissing, omissing, omissing, true);
+                miTalveRen.Tag = "talveren" + explorerID + ".miTalveRen";
+                miTalveRen.Caption = Options.productName;
+
+                miOptions = addButton(miTalveRen.Controls, "miOptions", MsoButtonStyle.msoButtonCaption, 0, new _CommandBarButtonEvents_ClickEventHandler(miOptions_Click));
+                miLogfile = addButton(miTalveRen.Controls, "miLogfile", MsoButtonStyle.msoButtonCaption, 0, new _CommandBarButtonEvents_ClickEventHandler(miLogfile_Click));
+                miHomepage = addButton(miTalveRen.Controls, "miHomepage", MsoButtonStyle.msoButtonCaption, 0, new _CommandBarButtonEvents_ClickEventHandler(miHomepage_Click));
+                miHomepage.BeginGroup = true;
+                miUpdate = addButton(miTalveRen.Controls, "miUpdate", MsoButtonStyle.msoButtonCaption, 0, new _CommandBarButtonEvents_ClickEventHandler(miUpdate_Click));
+                miRegistration = addButton(miTalveRen.Controls, "miRegistration", MsoButtonStyle.msoButtonCaption, 0, new _CommandBarButtonEvents_ClickEventHandler(miRegistration_Click));
+                miHelp = addButton(miTalveRen.Controls, "miHelp", MsoButtonStyle.msoButtonCaption, 0, new _CommandBarButtonEvents_ClickEventHandler(miHelp_Click));
+                miHelp.BeginGroup = true;
+                miSupportMessage = addButton(miTalveRen.Controls, "miSupportMessage", MsoButtonStyle.msoButtonCaption, 0, new _CommandBarButtonEvents_ClickEventHandler(miSupportMessage_Click));
+                miInfo = addButton(miTalveRen.Controls, "miInfo", MsoButtonStyle.msoButtonCaption, 0, new _CommandBarButtonEvents_ClickEventHandler(miInfo_Click));
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addMenu_talveren", e);
+            }
+        }
+
+        /// <summary>
+        /// Dropdown der Archivierungsvorlagen
+        /// </summary>
+        private void addDropdown_ArchivingTemplates()
+        {
+            try
+            {
+                ddArchivingTemplates = (CommandBarComboBox)oCommandBar.Controls.Add(MsoControlType.msoControlDropdown, omissing, omissing, omissing, true);
+                ddArchivingTemplates.Tag = "talveren" + explorerID + ".ddArchivingTemplates";
+                ddArchivingTemplates.Style = MsoComboStyle.msoComboLabel;
+                ddArchivingTemplates.BeginGroup = true;
+                ddArchivingTemplates.Change += new _CommandBarComboBoxEvents_ChangeEventHandler(ddCategory_Change);
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addDropdown_ArchivingTemplates", e);
+            }
+        }
+
+        /// <summary>
+        /// Textfeld für die Variable, mit den Vorschlagswerten als Liste
+        /// </summary>
+        private void addText_Variable()
+        {
+            try
+            {
+                txtVariable = (CommandBarComboBox)oCommandBar.Controls.Add(MsoControlType.msoControlComboBox, omissing, omissing, omissing, true);
+                txtVariable.Tag = "talveren" + explorerID + ".txtVariable";
+                txtVariable.Style = MsoComboStyle.msoComboLabel;
+                txtVariable.TooltipText = Options.resourceManager.GetString("ttVariable");
+                txtVariable.Enabled = false;
+                txtVariable.Change += new _CommandBarComboBoxEvents_ChangeEventHandler(txtVariable_Change);
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addText_Variable", e);
+            }
+        }
+
+        private void addButton_SelectFolder()
+        {
+            try
+            {
+                btnSelectFolder = addButton(oCommandBar.Controls, "btnSelectFolder", MsoButtonStyle.msoButtonIcon, 23, new _CommandBarButtonEvents_ClickEventHandler(btnSelectFolder_Click));
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_SelectFolder", e);
+            }
+        }
+
+        private void addButton_OpenExplorer()
+        {
+            try
+            {
+                btnOpenExplorer = addButton(oCommandBar.Controls, "btnOpenExplorer", MsoButtonStyle.msoButtonIcon, 1661, new _CommandBarButtonEvents_ClickEventHandler(btnOpenExplorer_Click));
+                btnOpenExplorer.Caption = Options.productName + " Explorer";
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_OpenExplorer", e);
+            }
+        }
+
+        private void addButton_BulkSelection()
+        {
+            try
+            {
+                btnBulkSelection = addButton(oCommandBar.Controls, "btnBulkSelection", MsoButtonStyle.msoButtonIcon, 1569, new _CommandBarButtonEvents_ClickEventHandler(btnBulkSelection_Click));
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_BulkSelection", e);
+            }
+        }
+
+        private void addButton_CdBurning()
+        {
+            try
+            {
+                btnCdBurning = addButton(oCommandBar.Controls, "btnCdBurning", MsoButtonStyle.msoButtonIcon, 3998, new _CommandBarButtonEvents_ClickEventHandler(btnCdBurning_Click));
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_CdBurning", e);
+            }
+        }
+
+        private void addButton_CreateAppointment()
+        {
+            try
+            {
+                btnCreateAppointment = addButton(oCommandBar.Controls, "btnCreateAppointment", MsoButtonStyle.msoButtonIcon, 1106, new _CommandBarButtonEvents_ClickEventHandler(btnCreateAppointment_Click));
+                btnCreateAppointment.BeginGroup = true;
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_CreateAppointment", e);
+            }
+        }
+
+        private void addButton_CreateTask()
+        {
+            try
+            {
+                btnCreateTask = addButton(oCommandBar.Controls, "btnCreateTask", MsoButtonStyle.msoButtonIcon, 1100, new _CommandBarButtonEvents_ClickEventHandler(btnCreateTask_Click));
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_CreateTask", e);
+            }
+        }
+
+        private void addButton_CreateJournal()
+        {
+            try
+            {
+                btnCreateJournal = addButton(oCommandBar.Controls, "btnCreateJournal", MsoButtonStyle.msoButtonIcon, 1990, new _CommandBarButtonEvents_ClickEventHandler(btnCreateJournal_Click));
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_CreateJournal", e);
+            }
+        }
+
+        private void addButton_CreateContact()
+        {
+            try
+            {
+                btnCreateContact = addButton(oCommandBar.Controls, "btnCreateContact", MsoButtonStyle.msoButtonIcon, 1099, new _CommandBarButtonEvents_ClickEventHandler(btnCreateContact_Click));
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_CreateContact", e);
+            }
+        }
+
+        /// <summary>
+        /// Quelle der Aktionen (Email oder Clipboard); FaceId und Tooltipp setzt setActionSource
+        /// </summary>
+        private void addButton_SelectSource()
+        {
+            try
+            {
+                btnSelectSource = addButton(oCommandBar.Controls, "btnSelectSource", MsoButtonStyle.msoButtonIcon, 24, new _CommandBarButtonEvents_ClickEventHandler(btnSelectSource_Click));
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_SelectSource", e);
+            }
+        }
+
+        /// <summary>
+        /// das benutzerdefinierte Menü: Logo-Button (customButtons[0]) und Menü mit den Einträgen
+        /// </summary>
+        private void addMenu_Custom()
+        {
+            try
+            {
+                CustomMenu menu = Options.customMenu;
+                CommandBarButton btnLogo = addButton(oCommandBar.Controls, "logo.custom", MsoButtonStyle.msoButtonIcon, menu.FaceID, new _CommandBarButtonEvents_ClickEventHandler(btnCustomMenuLogo_Click));
+                btnLogo.Caption = menu.Caption;
+                if (menu.IconPath != string.Empty)
+                {
+                    btnLogo.Picture = getImage(menu.IconPath);
+                }
+                btnLogo.BeginGroup = true;
+                customButtons[0] = btnLogo;
+
+                CommandBarPopup popup = (CommandBarPopup)oCommandBar.Controls.Add(MsoControlType.msoControlPopup, omissing, omissing, omissing, true);
+                popup.Tag = "talveren" + explorerID + ".customMenu";
+                popup.Caption = menu.Caption;
+                for (int i = 0; i < menu.Items.Count; i++)
+                {
+                    CustomControl customControl = (CustomControl)menu.Items[i];
+                    CommandBarButton item = addButton(popup.Controls, "menu.custom" + i, MsoButtonStyle.msoButtonIconAndCaption, customControl.FaceID, new _CommandBarButtonEvents_ClickEventHandler(btnCustomMenu_Click));
+                    item.Caption = customControl.Caption;
+                    if (customControl.IconPath != string.Empty)
+                    {
+                        item.Picture = getImage(customControl.IconPath);
+                    }
+                    item.Enabled = customControl.Enabled;
+                    customMenu.Add(item);
+                }
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addMenu_Custom", e);
+            }
+        }
+
+        /// <summary>
+        /// ein benutzerdefinierter Button; index ist seine Position in Options.customControls
+        /// </summary>
+        private void addButton_Custom(int index, CustomControl customControl)
+        {
+            try
+            {
+                // ControlType bestimmt die Darstellung: "Icon", "Caption" oder beides
+                MsoButtonStyle style = MsoButtonStyle.msoButtonIconAndCaption;
+                if (string.Compare(customControl.ControlType, "Icon", true) == 0)
+                {
+                    style = MsoButtonStyle.msoButtonIcon;
+                }
+                else if (string.Compare(customControl.ControlType, "Caption", true) == 0)
+                {
+                    style = MsoButtonStyle.msoButtonCaption;
+                }
+                CommandBarButton button = addButton(oCommandBar.Controls, "button.custom" + index, style, customControl.FaceID, new _CommandBarButtonEvents_ClickEventHandler(btnCustomButton_Click));
+                button.Caption = customControl.Caption;
+                button.TooltipText = customControl.Caption;
+                if (customControl.IconPath != string.Empty)
+                {
+                    button.Picture = getImage(customControl.IconPath);
+                }
+                button.BeginGroup = (index == 0);
+                button.Enabled = customControl.Enabled;
+                customButtons.Add(button);
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_Custom", e);
+            }
+        }
+
+        private void addButton_Help()
+        {
+            try
+            {
+                btnHelp = addButton(oCommandBar.Controls, "btnHelp", MsoButtonStyle.msoButtonIcon, 49, new _CommandBarButtonEvents_ClickEventHandler(btnHelp_Click));
+                btnHelp.BeginGroup = true;
+            }
+            catch (System.Exception e)
+            {
+                Log.writeError(@"[XExplorer].addButton_Help", e);
+            }
         }
 
         /// <summary>
@@ -1696,6 +2066,7 @@ namespace talveren
 				        this.ddArchivingTemplates.Enabled = false;
 				        this.txtVariable.Enabled = false;
 				        this.btnSelectFolder.Enabled = false;
+				        this.btnOpenExplorer.Enabled = false;
 				        this.btnBulkSelection.Enabled = false;
 				        this.btnCdBurning.Enabled = false;
 				        this.btnCreateAppointment.Enabled = false;
@@ -1722,6 +2093,7 @@ namespace talveren
 				        // template uses a variable; checkCurrentFolder narrows this later.
 				        this.txtVariable.Enabled = true;
 				        this.btnSelectFolder.Enabled = true;
+				        this.btnOpenExplorer.Enabled = true;
 
                         if(Options.licenseType == 1)
                         {
@@ -1831,6 +2203,8 @@ namespace talveren
         /// </summary>
         private void filesChecked(object sender, FilesCheckedEventArgs e)
         {
+            // das Ereignis kommt vom Thread der Update-Prüfung: auf dem UI-Thread weitermachen
+            if (uiControl.InvokeRequired) { uiControl.BeginInvoke(new FilesCheckedEventHandler(filesChecked), sender, e); return; }
             try
             {
                 if(e.NewFiles > 0)
