@@ -421,6 +421,14 @@ namespace talveren
         }
 
         //==================================================================================================
+        private string getItemSubject(object item)
+        {
+            // Read late-bound, so any Outlook item type works; an item without a Subject gives "".
+            try { return Convert.ToString(item.GetType().InvokeMember("Subject", System.Reflection.BindingFlags.GetProperty, null, item, null)); }
+            catch { return ""; }
+        }
+
+        //==================================================================================================
         public void startArchiving()
         {
             try

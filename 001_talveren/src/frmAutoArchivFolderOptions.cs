@@ -169,9 +169,9 @@ namespace talveren
                 selectedAutoArchiveFolder = aaf;
                 loadFolder();
                 loadCategories(categoryList);
-                // Selects by reference, so only a CategoryItem instance that is also in
+                // The folder's first rule; selects by reference, so only a rule that is also in
                 // categoryList gets preselected; otherwise nothing is selected.
-                ddCategory.SelectedItem = aaf.category;
+                ddCategory.SelectedItem = aaf.Rules.Count > 0 ? aaf.Rules[0] : null;
             }
             catch (Exception ex)
             {
@@ -217,10 +217,10 @@ namespace talveren
                     // here.
                     if (ddCategory.SelectedIndex != -1)
                     {
-                        selectedAutoArchiveFolder.name = tvMailFolders.SelectedNode.Text;
-                        selectedAutoArchiveFolder.entryID = folderEntryID;
-                        selectedAutoArchiveFolder.storeID = folderStoreID;
-                        selectedAutoArchiveFolder.category = (CategoryItem)ddCategory.SelectedItem;
+                        selectedAutoArchiveFolder.Name = tvMailFolders.SelectedNode.Text;
+                        selectedAutoArchiveFolder.EntryID = folderEntryID;
+                        selectedAutoArchiveFolder.StoreID = folderStoreID;
+                        selectedAutoArchiveFolder.Rules = new ArrayList(new object[] { (ArchivingRule)ddCategory.SelectedItem });
                     }
 
                     this.DialogResult = DialogResult.OK;
@@ -272,7 +272,7 @@ namespace talveren
         {
             try
             {
-                helpProvider.HelpNamespace = talveren.Connect.helpFileName;
+                helpProvider.HelpNamespace = Options.helpFileName;
                 helpProvider.SetShowHelp(this, true);
                 helpProvider.SetHelpKeyword(this, "optionsAutoarchivingFolder_index.htm");
                 helpProvider.SetHelpNavigator(this, HelpNavigator.TopicId);
@@ -299,7 +299,7 @@ namespace talveren
                 Cursor.Current = Cursors.WaitCursor;
                 this.tvMailFolders.BeginUpdate();
                 this.tvMailFolders.Nodes.Clear();
-                addTreeNode(this.tvMailFolders.Nodes, ((Outlook.NameSpace)Connect.applicationObject.GetNamespace("MAPI")).Folders);
+                addTreeNode(this.tvMailFolders.Nodes, ((Outlook.NameSpace)Connect.ApplicationObject.GetNamespace("MAPI")).Folders);
 
                 //Ordnertypsymbole setzen
                 foreach (TreeNode tn in this.tvMailFolders.Nodes)
@@ -320,7 +320,7 @@ namespace talveren
             try
             {
                 ddCategory.Items.Clear();
-                foreach (CategoryItem category in categoryList)
+                foreach (ArchivingRule category in categoryList)
                 {
                     ddCategory.Items.Add(category);
                 }
@@ -351,7 +351,7 @@ namespace talveren
                         // Preselects the stored folder and expands its ancestors; parents are
                         // already attached because each node is added before its children are
                         // built.
-                        if(folders[i].EntryID == selectedAutoArchiveFolder.entryID && folders[i].StoreID == selectedAutoArchiveFolder.storeID)
+                        if(folders[i].EntryID == selectedAutoArchiveFolder.EntryID && folders[i].StoreID == selectedAutoArchiveFolder.StoreID)
                         {        
                             tvMailFolders.SelectedNode = newNode;
                             while (newNode.Parent != null)

@@ -846,7 +846,7 @@ namespace talveren
 				TreeNode subNode;
 				// Drive nodes are tagged like "C:". The appended backslash makes it "C:\", the
 				// drive root, and not the drive's current directory.
-				DirectoryInfo directory = new DirectoryInfo(treeNode.Tag.ToString() + "\\");
+				DirectoryInfo directory = new DirectoryInfo(treeNode.Tag.ToString().TrimEnd('/') + "\\");
 				foreach (DirectoryInfo drive in directory.GetDirectories())
 				{
 					subNode = new TreeNode(drive.Name.TrimEnd('\\'));
@@ -923,45 +923,43 @@ namespace talveren
 				string[] stringArray = null;
 				// "C:\Mail\Inbox" splits into "C:", "Mail" and "Inbox". The first part is matched
 				// against drive names without regard to case.
-				stringArray = path.Split(new char[] {'\\'});
+				stringArray = path.TrimEnd('\\', '/').Split(new char[] {'\\', '/'});
 				string pathUNC = stringArray[0];
 
 				tvFolder.Nodes.Clear();
-				SelectQuery query = new SelectQuery("select * from win32_logicaldisk");
-				ManagementObjectSearcher driveSearcher = new ManagementObjectSearcher(query);
-				foreach (ManagementObject drive in driveSearcher.Get())
+				foreach (DriveInfo drive in DriveInfo.GetDrives())
 				{
 					try
 					{
 						// VolumeName can be null, and ToString on it throws. The catch then builds
 						// the label from DriveType.
-						node = new TreeNode(drive["VolumeName"].ToString() + " (" + drive["Name"].ToString() + ")");
+						node = new TreeNode(drive.VolumeLabel + " (" + drive.Name.TrimEnd('\\') + ")");
 					}
 					catch
 					{
-						switch (drive["DriveType"].ToString())
+						switch (((int)drive.DriveType).ToString())
 						{
-							case "2": node = new TreeNode(drive["name"].ToString() + " Wechsel-Laufwerk"); break;
-							case "3": node = new TreeNode(drive["name"].ToString() + " Lokales-Laufwerk"); break;
-							case "4": node = new TreeNode(drive["name"].ToString() + " Netz-Laufwerk"); break;
-							case "5": node = new TreeNode(drive["name"].ToString() + " CD-Laufwerk"); break;
-							case "6": node = new TreeNode(drive["name"].ToString() + " Ram-Disk"); break;
-							default: node = new TreeNode(drive["name"].ToString()); break;
+							case "2": node = new TreeNode(drive.Name.TrimEnd('\\') + " Wechsel-Laufwerk"); break;
+							case "3": node = new TreeNode(drive.Name.TrimEnd('\\') + " Lokales-Laufwerk"); break;
+							case "4": node = new TreeNode(drive.Name.TrimEnd('\\') + " Netz-Laufwerk"); break;
+							case "5": node = new TreeNode(drive.Name.TrimEnd('\\') + " CD-Laufwerk"); break;
+							case "6": node = new TreeNode(drive.Name.TrimEnd('\\') + " Ram-Disk"); break;
+							default: node = new TreeNode(drive.Name.TrimEnd('\\')); break;
 						}
 					}
-					node.Tag = drive["name"].ToString();
+					node.Tag = drive.Name.TrimEnd('\\');
 					node.ImageIndex = 0;
 					node.SelectedImageIndex = 0;
 					tvFolder.Nodes.Add(node);
 
-					if (node.Tag.ToString().ToLower() == pathUNC.ToLower())
+					if (node.Tag.ToString().TrimEnd('/').ToLower() == pathUNC.ToLower())
 						parentNode = node;
 				}
 
 				// Each pass lists the subfolders of the prefix built so far under parentNode and
 				// keeps the node matching the next prefix. For the example the passes list C:\ and
 				// then C:\Mail.
-				if (Directory.Exists(pathUNC) == true)
+				if (Directory.Exists(pathUNC + "\\") == true)
 				{
 					pathUNC	+= "\\";
 					for (int j = 1; j < stringArray.Length; j++)
@@ -975,7 +973,7 @@ namespace talveren
 							node.ImageIndex = 1;
 							node.SelectedImageIndex = 2;	
 							parentNode.Nodes.Add(node);
-							if (node.Tag.ToString().ToLower() == pathUNC.ToLower().TrimEnd('\\'))
+							if (node.Tag.ToString().Replace('/', '\\').ToLower() == pathUNC.ToLower().TrimEnd('\\'))
 								childNode = node;
 						}
 						parentNode = childNode;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
-using ArchivingMailbox;
 using System.Resources;
 using System.Globalization;
 using System.Reflection;
