@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using OutlookHost;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace talveren.Tests
+{
+	/// <summary>
+	/// One Outlook stand-in with the add-in loaded, shared by the whole run as in Outlook itself
+	/// (the add-in keeps its state in statics): a fresh copy of the sample store and a fresh registry
+	/// in the run's folder (test.runsettings), then Host.Start as OutlookHost.exe does.
+	/// </summary>
+	public static class Outlook
+	{
+		public static readonly Host Host;
+		public static readonly string Store;
+		public static readonly string Home = Path.GetFullPath("test-home");
+
+		static Outlook()
+		{
+			if (Directory.Exists(Home)) Directory.Delete(Home, true);
+			Directory.CreateDirectory(Home);
+			Store = Path.Combine(Home, "store");
+			copy(Path.GetFullPath("sample-store"), Store);
+			// the update check reads its file from this machine
+			Directory.CreateDirectory(Path.Combine(Home, "downloads"));
+			Registry.LocalMachine.CreateSubKey(@"SOFTWARE\talveren").SetValue("Download URL", new Uri(Path.Combine(Home, "downloads") + "/").AbsoluteUri);
+			Microsoft.Office.Interop.Outlook.Ui.ShowWindows = false;
+			Host = Host.Start(Store);
+			Options.errSilentMode = true;
+		}
+
+		static void copy(string from, string to)
+		{
+			Directory.CreateDirectory(to);
+			foreach (string f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+			foreach (string d in Directory.GetDirectories(from)) copy(d, Path.Combine(to, Path.GetFileName(d)));
+		}
+
+		/// <summary>Answers the next modal window (a dialog or a message box) that opens while action runs, and returns its caption.</summary>
+		public static string Answer(Action action, Action<Form> answer)
+		{
+			string caption = null;
+			Timer t = new Timer { Interval = 100 };
+			t.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms)
+				{
+					if (f.Modal && f.Visible)
+					{
+						t.Stop();
+						caption = f.Text;
+						answer(f);
+						return;
+					}
+				}
+			};
+			t.Start();
+			try { action(); }
+			finally { t.Stop(); t.Dispose(); }
+			return caption;
+		}
+	}
+}
