@@ -107,6 +107,7 @@ namespace talveren
                 // Hiding the docked tree uncovers the New Folder row, and 23 px fits only that
                 // row.
                 tvFolder.Visible = false;
+                txtNewFolder.Focus();
                 this.Height = 23;
                 this.Width = 377;
             }
