@@ -255,7 +255,7 @@ namespace talveren
 				WebResponse httpResp = httpReq.GetResponse();
 				
 				BinaryReader webReader = new BinaryReader(httpResp.GetResponseStream(), System.Text.Encoding.UTF8);
-				FileStream downLoad = new FileStream(target.ToLower(), FileMode.Create);
+				FileStream downLoad = new FileStream(target, FileMode.Create);
 				BinaryWriter diskWriter = new BinaryWriter((Stream)downLoad);
 
 				int i;
