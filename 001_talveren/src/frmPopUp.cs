@@ -202,6 +202,7 @@ namespace talveren
 
 				Opacity -= 0.1;
 				this.Refresh();
+				Application.DoEvents();
 			}
 			this.Close();
 		} // End of slowHide
@@ -256,6 +257,7 @@ namespace talveren
 			}
 			this.Show();
 			this.Refresh();
+			Application.DoEvents();
 			slowHide();
 		} // End of showPopUp
 		#endregion
