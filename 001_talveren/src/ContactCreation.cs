@@ -1219,9 +1219,9 @@ namespace talveren
 		private void getFax(string Source)
 		{
 			this.faxNumber = getPhoneNumber(Source, this.faxTags);
-			// A fax number that starts with "-" is only an extension; it is appended to the phone
-			// number. This needs getPhone to have run first.
-			if ((this.faxNumber.StartsWith("-")) && (this.phoneNumber != string.Empty)) this.faxNumber = (this.phoneNumber + this.faxNumber).Trim();
+			// A fax number that starts with "-" is only an extension; it replaces the phone
+			// number's own extension. This needs getPhone to have run first.
+			if ((this.faxNumber.StartsWith("-")) && (this.phoneNumber != string.Empty)) this.faxNumber = (this.phoneNumber.Split('-')[0] + this.faxNumber).Trim();
 		}
 
 		/// <summary>

@@ -41,15 +41,15 @@ namespace talveren
             datePattern = new string[]
             {
                 // 01.10-29.10.2008, 17.-20.10.2005, 25.10-15.12.05
-                @"\s(([0-2]?[0-9]|30|31)(\.|st|nd|rd|th)?(\s{0,3}-\s{0,3})([0-2]?[0-9]|30|31)(\.|st|nd|rd|th)?)([,|-|/| |\u00A0|\t]{1,3})(([0]?[1-9]|[1][0-2])|((Jan|Jän|Feb|Fév|Mar|Mär|Apr|Avr|Mai|May|Jun|Jui|Jul|Aug|Sep|Okt|Oct|Nov|Dez|Dec|Déc)\p{L}+))(([.|,|-|/| |\u00A0|\t]{1,3})((19|20)?\d{2}))?\b",
+                @"\s(([0-2]?[0-9]|30|31)(\.|st|nd|rd|th)?(\s{0,3}-\s{0,3})([0-2]?[0-9]|30|31)(\.|st|nd|rd|th)?)([.|,|-|/| |\u00A0|\t]{1,3})(([0]?[1-9]|[1][0-2])|((Jan|Jän|Feb|Fév|Mar|Mär|Apr|Avr|Mai|May|Jun|Jui|Jul|Aug|Sep|Okt|Oct|Nov|Dez|Dec|Déc)\p{L}*))(([.|,|-|/| |\u00A0|\t]{1,3})((19|20)?\d{2}))?\b",
 
                 // 28 Feb, 5 November 2004, 1. December
-                @"\s([0-2]?[0-9]|30|31)(st|nd|rd|th)?([.|,|-|/| |\u00A0|\t]{1,3})(([0]?[1-9]|[1][0-2])|((Jan|Jän|Feb|Fév|Mar|Mär|Apr|Avr|Mai|May|Jun|Jui|Jul|Aug|Sep|Okt|Oct|Nov|Dez|Dec|Déc)\p{L}+))(([.|,|-|/| |\u00A0|\t]{1,3})((19|20)?\d{2}))?\b",
+                @"\s([0-2]?[0-9]|30|31)(st|nd|rd|th)?([.|,|-|/| |\u00A0|\t]{1,3})(([0]?[1-9]|[1][0-2])|((Jan|Jän|Feb|Fév|Mar|Mär|Apr|Avr|Mai|May|Jun|Jui|Jul|Aug|Sep|Okt|Oct|Nov|Dez|Dec|Déc)\p{L}*))(([.|,|-|/| |\u00A0|\t]{1,3})((19|20)?\d{2}))?\b",
 
-                @"\s((19|20)?\d{2})([.|,|-|/| |\u00A0|\t]{1,3})(([0]?[1-9]|[1][0-2])|((Jan|Jän|Feb|Fév|Mar|Mär|Apr|Avr|Mai|May|Jun|Jui|Jul|Aug|Sep|Okt|Oct|Nov|Dez|Dec|Déc)\p{L}+))([.|,|-|/| |\u00A0|\t]{1,3})([0-2]?[0-9]|30|31)(st|nd|rd|th)?\b",
+                @"\s((19|20)?\d{2})([.|,|-|/| |\u00A0|\t]{1,3})(([0]?[1-9]|[1][0-2])|((Jan|Jän|Feb|Fév|Mar|Mär|Apr|Avr|Mai|May|Jun|Jui|Jul|Aug|Sep|Okt|Oct|Nov|Dez|Dec|Déc)\p{L}*))([.|,|-|/| |\u00A0|\t]{1,3})([0-2]?[0-9]|30|31)(st|nd|rd|th)?\b",
 
                 // Nov 29, 2004
-                @"\s((([0]?[1-9]|[1][0-2])|((Jan|Jän|Feb|Fév|Mar|Mär|Apr|Avr|Mai|May|Jun|Jui|Jul|Aug|Sep|Okt|Oct|Nov|Dez|Dec|Déc)\p{L}+))([.|,|-|/| |\u00A0|\t]{1,3})([0-2]?[0-9]|30|31)(st|nd|rd|th)?([.|,|-|/| |\u00A0|\t]{1,3})(19|20)?\d{2})\b"
+                @"\s((([0]?[1-9]|[1][0-2])|((Jan|Jän|Feb|Fév|Mar|Mär|Apr|Avr|Mai|May|Jun|Jui|Jul|Aug|Sep|Okt|Oct|Nov|Dez|Dec|Déc)\p{L}*))([.|,|-|/| |\u00A0|\t]{1,3})([0-2]?[0-9]|30|31)(st|nd|rd|th)?([.|,|-|/| |\u00A0|\t]{1,3})(19|20)?\d{2})\b"
             };
 
             timePattern = @"\s((([0-1]?[0-9])|([2][0-4]))(:|\.)([0-5][0-9])(([| |\u00A0|\t]{1,3})?(pm|am))?)|(\s(([0-1]?[0-9])|([2][0-4]))([| |\u00A0|\t]{1,3})?(pm|am|h|Uhr))\b";
@@ -184,9 +184,9 @@ namespace talveren
                     foreach (Match m in mc)
                     {
                         // Removes ordinal suffixes so the date converter can parse "5th November
-                        // 2004" as "5 November 2004". These plain substring replaces apply
-                        // anywhere in the matched text.
-                        dateText = m.Value.Replace("st", "").Replace("nd", "").Replace("rd", "").Replace("th", "");
+                        // 2004" as "5 November 2004". Only a suffix right after a digit goes, so
+                        // "August" stays whole.
+                        dateText = Regex.Replace(m.Value, @"(\d)(st|nd|rd|th)", "$1", RegexOptions.IgnoreCase);
 
                         if (cDate == 0)
                         {

@@ -256,6 +256,8 @@ namespace talveren
 			}
 			this.Show();
 			this.Refresh();
+			// Mono paints the labels only when this thread handles its messages
+			Application.DoEvents();
 			slowHide();
 		} // End of showPopUp
 		#endregion
