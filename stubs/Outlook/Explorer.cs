@@ -159,7 +159,7 @@ namespace Microsoft.Office.Interop.Outlook
 		readonly ExplorerClass explorer;
 		readonly TreeView tree = new TreeView();
 		readonly ListView list = new ListView();
-		readonly ToolStripPanel bars = new ToolStripPanel();
+		readonly Panel bars = new Panel { AutoSize = true };
 		readonly Timer timer = new Timer();
 		int barsVersion = -1, itemsVersion = -1;
 		Items shownItems;
@@ -254,9 +254,10 @@ namespace Microsoft.Office.Interop.Outlook
 				foreach (CommandBarClass b in explorer.CommandBars.bars)
 				{
 					if (!b.Visible) continue;
-					ToolStrip strip = new ToolStrip { Enabled = b.Enabled, Text = b.Name };
+					// a flow layout wraps a bar wider than the window onto more rows
+					ToolStrip strip = new ToolStrip { Enabled = b.Enabled, Text = b.Name, Dock = DockStyle.Top, LayoutStyle = ToolStripLayoutStyle.Flow };
 					foreach (CommandBarControlClass c in b.controls.list) AddItem(strip.Items, c, false);
-					bars.Join(strip, bars.Rows.Length);
+					bars.Controls.Add(strip);
 				}
 				bars.ResumeLayout();
 			}
