@@ -614,7 +614,7 @@ namespace talveren
 					}
 					else
 					{
-						metaTagPos =	content.ToLower().IndexOf("\\uc");
+						metaTagPos =	content.ToLower().IndexOf("\\uc") > -1 ? content.ToLower().IndexOf("\\uc") : content.ToLower().IndexOf("\\pard");
 					}
 					//{\info{\*\HashCode FB7F65A09E00CAA43CE48D8D056C2B}}
 					if (metaTagPos > 0) 

@@ -635,7 +635,7 @@ namespace talveren
 					}
 					else
 					{
-						pos                             = email.ToLower().IndexOf("\\uc");
+						pos                             = email.ToLower().IndexOf("\\uc") > -1 ? email.ToLower().IndexOf("\\uc") : email.ToLower().IndexOf("\\pard");
 					}
 					if(pos > 0)
 					{

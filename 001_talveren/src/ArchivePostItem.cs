@@ -751,7 +751,7 @@ namespace talveren
                         if(rtfString.ToLower().IndexOf(@"\viewkind") > -1)
                             pos             = rtfString.ToLower().IndexOf(@"\viewkind");
                         else 
-                            pos             = rtfString.ToLower().IndexOf(@"\uc");
+                            pos             = rtfString.ToLower().IndexOf(@"\uc") > -1 ? rtfString.ToLower().IndexOf(@"\uc") : rtfString.ToLower().IndexOf(@"\pard");
 
                         if(pos > 0)
                             rtfString       = rtfString.Substring(0,pos) + @"{\info{\*\HashCode " + hashCode + @"}}" + rtfString.Substring(pos);

@@ -631,7 +631,7 @@ namespace talveren
                     }
                     else
                     {
-                        pos = body.ToLower().IndexOf("\\uc");
+                        pos = body.ToLower().IndexOf("\\uc") > -1 ? body.ToLower().IndexOf("\\uc") : body.ToLower().IndexOf("\\pard");
                     }
 
                     if (pos > 0)

@@ -260,7 +260,7 @@ namespace talveren
                 date = date.Trim();
                 // The leading weekday word is dropped. For example, "Monday, 5 March 2012
                 // 10:00:00" becomes "5 March 2012 10:00:00" before parsing.
-                date = date.Substring(date.IndexOf(" ")).Trim();
+                if (date.IndexOf(",") > -1) date = date.Substring(date.IndexOf(",") + 1).Trim();
                 switch (languageCode)
                 {
                     case "en":

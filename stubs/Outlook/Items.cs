@@ -241,7 +241,7 @@ namespace Microsoft.Office.Interop.Outlook
 		public string Body { get { return body; } set { body = value ?? ""; if (html != null) html = null; bodyChanged = true; } }
 		public string HTMLBody
 		{
-			get { return html ?? "<html><body><pre>" + System.Net.WebUtility.HtmlEncode(body) + "</pre></body></html>"; }
+			get { return html ?? "<html><head></head><body><pre>" + System.Net.WebUtility.HtmlEncode(body) + "</pre></body></html>"; }
 			set { html = value; body = HtmlToText(value ?? ""); bodyChanged = true; }
 		}
 		/// <summary>Whether the item has an HTML body of its own (not made from the text).</summary>
