@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
 using Xunit;
@@ -23,7 +24,8 @@ namespace talveren.Tests
 		{
 			ArchivingTemplateContainer c = new ArchivingTemplateContainer("1", Path.Combine(Outlook.Home, "archive-templates.xml"));
 			for (int i = 0; i <= 8; i++) c.ArchivingTemplates.Add(T("T" + i, i, "types\\" + i));
-			c.ArchivingTemplates.Add(T("Attach", 2, "attach", t => { t.ArchiveAttachment = true; t.AttachmentPath = Root + "\\attach\\files"; t.CreateAttachmentLink = true; }));
+			foreach (bool link in new[] { true, false })
+				c.ArchivingTemplates.Add(T("Attach" + link, 2, "attach" + link, t => { t.ArchiveAttachment = true; t.AttachmentPath = Root + "\\attach" + link + "\\files"; t.CreateAttachmentLink = link; }));
 			c.ArchivingTemplates.Add(T("Names", 1, "names\\<@FROM-NAME@>\\<@DATE[yyyy]@>", t => t.EmailFileName = "<@SUBJECT[7]@> <@SENDER@>"));
 			c.ArchivingTemplates.Add(T("Plain", 1, "plain"));
 			c.ArchivingTemplates.Add(T("Kinds", 3, "kinds"));
@@ -153,18 +155,19 @@ namespace talveren.Tests
 			Assert.Equal(mail.ReceivedTime.AddHours(DateTime.Now.IsDaylightSavingTime() ? -1 : 0), File.GetLastWriteTime(archived));
 		}
 
-		[Fact]
-		public void AttachmentsAreSavedToTheirFolderAndLinkedInTheMail()
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void AttachmentsAreSavedToTheirFolderAndLinkedInTheMailIfTheTemplateSaysSo(bool link)
 		{
-			MailItem mail = (MailItem)Folder("Attach", Offer).Items[1];
-			Archive("Attach");
+			MailItem mail = (MailItem)Folder("Attach" + link, Offer).Items[1];
+			Archive("Attach" + link);
 
-			string saved = Path.Combine(Root, "attach", "files", "prices.csv");
-			Assert.Equal("a;1", File.ReadAllText(saved).Trim());
-			Assert.Contains("prices.csv", Text(Path.Combine(Root, "attach", "Offer for 2008.htm")));
-			// the mail keeps a link and a list instead of the file
-			Assert.Matches("<a href=\"file:///[^\"]*files.prices.csv\">prices.csv</a>", mail.HTMLBody);
-			Assert.Equal("Attachments.txt", mail.Attachments.Cast<Attachment>().Single().FileName);
+			Assert.Equal("a;1", File.ReadAllText(Path.Combine(Root, "attach" + link, "files", "prices.csv")).Trim());
+			Assert.Contains("prices.csv", Text(Path.Combine(Root, "attach" + link, "Offer for 2008.htm")));
+			// a linked mail keeps a link and a list instead of the file
+			Assert.Equal(link, Regex.IsMatch(mail.HTMLBody, "<a href=\"file:///[^\"]*files.prices.csv\">prices.csv</a>"));
+			Assert.Equal(link ? "Attachments.txt" : "prices.csv", mail.Attachments.Cast<Attachment>().Single().FileName);
 		}
 
 		[Fact]
