@@ -227,7 +227,7 @@ namespace talveren
 				tmpString=messageDetails.Subject;
 				body = body + breakString + tmpString;
 
-				tmpString=attachments.LongInfoTXT;
+				tmpString=attachments.InfoTXT;
 				body = body + breakString + tmpString;
 
 				// Without an archive file, the placeholders "---" and "? Bytes" keep the column
@@ -287,7 +287,7 @@ namespace talveren
 				tmpString=messageDetails.Subject;
 				body = body + breakString + tmpString;
 
-				tmpString=attachments.LongInfoTXT;
+				tmpString=attachments.InfoTXT;
 				body = body + breakString + tmpString;
 
 				if (fileInfo!=null)

@@ -421,11 +421,6 @@ namespace talveren
                 // scan decides between a full and a partial scan based on whether this list is
                 // empty.
                 senderAddresses = regKey1.GetValue ("Sender Emailaddresses", "").ToString ();
-                // The scan runs in the background while Load continues. Its Save writes whatever
-                // values the option fields hold at the moment it finishes.
-                ThreadStart thsScan = new ThreadStart (checkSenderAddresses);
-                scanSenderAddressesThread = new Thread (thsScan);
-                scanSenderAddressesThread.Start ();
                 actionsDefaultSource = Convert.ToInt32 (regKey1.GetValue ("Actions Defaultsource", 0));
                 // The unwanted-strings file is optional. It is looked up next to the application,
                 // so applicationPath must be set before Load.
@@ -727,6 +722,11 @@ namespace talveren
 				// Localized texts are loaded last, after the culture has been set from the stored
 				// language code.
 				LocalizedValues.Load ();
+                // The scan runs in the background after Load has read everything. Its Save writes whatever
+                // values the option fields hold at the moment it finishes.
+                ThreadStart thsScan = new ThreadStart (checkSenderAddresses);
+                scanSenderAddressesThread = new Thread (thsScan);
+                scanSenderAddressesThread.Start ();
             }
             catch (Exception exc)
             {
