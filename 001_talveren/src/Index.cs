@@ -154,7 +154,7 @@ namespace talveren
 
 				// This drops the last extension so the format's own extension can be added. For
 				// example, "index.dat" becomes "index", and then "index.txt" for the TXT format.
-				if (fileName.LastIndexOf(".")>-1) fileName=fileName.Substring(0,fileName.LastIndexOf("."));
+				if (fileName.LastIndexOf(".")>fileName.LastIndexOf("\\")) fileName=fileName.Substring(0,fileName.LastIndexOf("."));
 
 				// This clears text left over from an earlier document. TXT, CSV and HTML headers
 				// then assign body afresh, while XML never uses body.
