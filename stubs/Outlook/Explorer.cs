@@ -369,8 +369,9 @@ namespace Microsoft.Office.Interop.Outlook
 				buttons.Controls.Add(cancel); buttons.Controls.Add(ok);
 				f.AcceptButton = ok; f.CancelButton = cancel;
 				f.Controls.Add(tree); f.Controls.Add(buttons);
-				if (f.ShowDialog() != DialogResult.OK || tree.SelectedNode == null) return null;
-				return (MAPIFolder)tree.SelectedNode.Tag;
+				MAPIFolder picked = null;     // Mono's TreeView forgets its selection when the dialog closes
+				tree.AfterSelect += (s, e) => picked = (MAPIFolder)e.Node.Tag;
+				return f.ShowDialog() == DialogResult.OK ? picked : null;
 			}
 		}
 
