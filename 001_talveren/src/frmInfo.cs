@@ -264,7 +264,7 @@ namespace talveren
 			{
 				frmRegistration frm = new frmRegistration();
 				frm.ShowDialog();
-				this.Hide();
+				this.Close();
 			}
 			catch(Exception  ex) 
 			{
@@ -273,14 +273,14 @@ namespace talveren
 		}
 
 		/// <summary>
-		/// The form is hidden, not closed, so it and its controls stay available to whoever created
-		/// it.
+		/// Closing a modal form hides it without disposing, so it and its controls stay available to
+		/// whoever created it.
 		/// </summary>
 		private void btnOk_Click(object sender, EventArgs e)
 		{
 			try
 			{
-				this.Hide();
+				this.Close();
 			}
 			catch(Exception  ex) 
 			{

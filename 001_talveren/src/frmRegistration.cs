@@ -507,9 +507,10 @@ namespace talveren
 		{
 			try
 			{
-				// Both OK and Cancel only hide the form, so the same instance and its state stay
-				// available to the caller.
-				this.Hide();
+				// Both OK and Cancel close the modal form, which hides it without disposing, so the
+				// same instance and its state stay available to the caller (Hide alone left the
+				// owner windows disabled under Mono).
+				this.Close();
 			}
 			catch (Exception ex)
 			{
@@ -524,7 +525,7 @@ namespace talveren
 		{
 			try
 			{
-				this.Hide();
+				this.Close();
 			}
 			catch (Exception ex)
 			{
