@@ -19,7 +19,8 @@ namespace talveren
 			{
 				// Paths come first: the error log and Options.Load need them.
 				Assembly addIn = Assembly.GetExecutingAssembly();
-				Options.applicationPath = Path.GetDirectoryName(addIn.Location);
+				// CodeBase, not Location: a shadow-copied add-in runs from a cache folder without its files.
+				Options.applicationPath = Path.GetDirectoryName(new Uri(addIn.CodeBase).LocalPath);
 				Options.commonApplicationData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData).TrimEnd('\\') + @"\" + Options.productMainName;
 				Directory.CreateDirectory(Options.commonApplicationData);
 				Options.errLogFileName = Options.commonApplicationData + @"\" + "error.log";

@@ -216,9 +216,16 @@ namespace talveren.Tests
 				Options.Load();
 				Options.errSilentMode = true;
 				second = Host.NewWindow();
-				Host.Select("Lunch on Friday");
+				// with the message log on, the archived mail gets its row in the log database
+				string db = Path.Combine(Outlook.Home, "custom-log.mdx");
+				File.Copy(Path.Combine(Options.applicationPath, "talveren.mdx"), db, true);
+				Options.log = true;
+				Options.appLogFileName = db;
+				Host.Select("Project update");
 				Host.Click("button.custom0");
-				Assert.True(File.Exists(Path.Combine(archive, "Lunch on Friday.txt")));
+				Assert.True(File.Exists(Path.Combine(archive, "Project update.txt")));
+				Sql.dataBase = db;
+				Assert.Equal("Project update", Sql.Query("SELECT subject FROM email").Tables[0].Rows[0][0]);
 				Host.Click("Run program");
 				Assert.True(ran(program));
 				Host.Click("logo.custom");
