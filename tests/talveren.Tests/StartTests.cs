@@ -52,20 +52,24 @@ namespace talveren.Tests
 		public void EachExplorerGetsTheToolbarWithCaptionsFromTheResources()
 		{
 			Assert.NotNull(Host.Explorer.CommandBars["talveren Outlook-PlugIn"]);
-			Assert.Equal("Options", control("talveren0.miOptions").Caption);
+			Assert.Equal("Options", control("miOptions").Caption);
+			string firstTag = control("miOptions").Tag;
 			ExplorerClass second = Host.NewWindow();
 			try
 			{
 				Assert.NotNull(second.CommandBars["talveren Outlook-PlugIn"]);
-				Assert.Equal("Support message", control("talveren1.miSupportMessage").Caption);
-				Assert.Equal("talveren Explorer", control("talveren1.btnOpenExplorer").Caption);
+				Assert.NotEqual(firstTag, control("miOptions").Tag);
+				Assert.Equal("Support message", control("miSupportMessage").Caption);
+				Assert.Equal("talveren Explorer", control("btnOpenExplorer").Caption);
 			}
 			finally { second.Close(); }
 		}
 
 		[Fact]
-		public void DefaultsAreWrittenToTheRegistryOnFirstStart()
+		public void FirstStartWritesTheDefaultsAndBeginsTheEvaluation()
 		{
+			Assert.Equal(0, Options.licenseType);
+			Assert.Equal(30, Options.evaluationPeriod);
 			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\talveren");
 			Assert.Equal("en", key.GetValue("Language Code"));
 			Assert.Equal("<@SUBJECT@> (<@SENDER@>)", key.GetValue("Default Filename"));
