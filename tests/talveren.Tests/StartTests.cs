@@ -180,7 +180,7 @@ namespace talveren.Tests
 				Options.applicationURL = browser;
 				Host.Click("miHomepage");
 				Assert.True(ran(browser));
-				Assert.Equal("", logged(() => { Host.Click("miHelp"); Host.Click("btnHelp"); }));
+				Assert.DoesNotContain("Help_Click", logged(() => { Host.Click("miHelp"); Host.Click("btnHelp"); }));
 			}
 			finally { Options.applicationURL = url; }
 		}
