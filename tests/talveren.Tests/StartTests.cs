@@ -206,6 +206,7 @@ namespace talveren.Tests
 			Directory.CreateDirectory(archive);
 			string program = recorder("program"), logo = recorder("logo");
 			RegistryKey containers = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\talveren\Templates Container");
+			senderScanDone();
 			containers.SetValue("custom", templates);
 			RegistryKey machine = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\talveren");
 			customControl(machine.CreateSubKey(@"Custom Controls\Archive"), "Archive", "Custom", "");
@@ -227,13 +228,13 @@ namespace talveren.Tests
 				Options.appLogFileName = db;
 				Host.Select("Project update");
 				Host.Click("button.custom0");
-				Assert.True(File.Exists(Path.Combine(archive, "Project update.txt")));
+				Assert.True(File.Exists(Path.Combine(archive, "Project update.txt")), "archived");
 				Sql.dataBase = db;
 				Assert.Equal("Project update", Sql.Query("SELECT subject FROM email").Tables[0].Rows[0][0]);
 				Host.Click("Run program");
-				Assert.True(ran(program));
+				Assert.True(ran(program), "program started");
 				Host.Click("logo.custom");
-				Assert.True(ran(logo));
+				Assert.True(ran(logo), "logo's program started");
 				// a program that can't be started goes to the error log
 				Assert.Contains("([XExplorer].btnCustomMenu_Click)", logged(() => Host.Click("Missing program")));
 			}
@@ -241,6 +242,7 @@ namespace talveren.Tests
 			{
 				machine.DeleteSubKeyTree("Custom Controls");
 				machine.DeleteSubKeyTree("Custom Menu");
+				senderScanDone();
 				containers.DeleteValue("custom");
 				Options.licenseType = 0;
 				Options.customControls.Clear();
@@ -250,6 +252,13 @@ namespace talveren.Tests
 				if (second != null) second.Close();
 				Host.SwitchFolder("Inbox");
 			}
+		}
+
+		/// <summary>Waits for the sender scan of the last Options.Load, which ends by saving the options (the template containers too).</summary>
+		static void senderScanDone()
+		{
+			Thread scan = (Thread)typeof(Options).GetField("scanSenderAddressesThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+			if (scan != null) scan.Join();
 		}
 
 		static void customControl(RegistryKey key, string caption, string template, string launch)
