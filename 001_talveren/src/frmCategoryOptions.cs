@@ -1708,6 +1708,7 @@ namespace talveren
 			try
 			{
 				// Nothing is written back to the template on cancel.
+				this.DialogResult = DialogResult.Cancel;
 				this.Hide();
 			}
 			catch (Exception ex)

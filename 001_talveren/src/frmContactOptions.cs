@@ -156,7 +156,7 @@ namespace talveren
 			// 
 			this.lblWeb.Location = new System.Drawing.Point(8, 180);
 			this.lblWeb.Name = "lblWeb";
-			this.lblWeb.Size = new System.Drawing.Size(380, 13);
+			this.lblWeb.Size = new System.Drawing.Size(380, 14);
 			this.lblWeb.TabIndex = 12;
 			this.lblWeb.Text = "Webadresse";
 			// 
@@ -172,7 +172,7 @@ namespace talveren
 			// 
 			this.lblEmail.Location = new System.Drawing.Point(8, 140);
 			this.lblEmail.Name = "lblEmail";
-			this.lblEmail.Size = new System.Drawing.Size(380, 13);
+			this.lblEmail.Size = new System.Drawing.Size(380, 14);
 			this.lblEmail.TabIndex = 10;
 			this.lblEmail.Text = "Emailadresse";
 			// 
@@ -188,7 +188,7 @@ namespace talveren
 			// 
 			this.lblFax.Location = new System.Drawing.Point(8, 100);
 			this.lblFax.Name = "lblFax";
-			this.lblFax.Size = new System.Drawing.Size(380, 13);
+			this.lblFax.Size = new System.Drawing.Size(380, 14);
 			this.lblFax.TabIndex = 8;
 			this.lblFax.Text = "Fax";
 			// 
@@ -204,7 +204,7 @@ namespace talveren
 			// 
 			this.lblMobile.Location = new System.Drawing.Point(8, 60);
 			this.lblMobile.Name = "lblMobile";
-			this.lblMobile.Size = new System.Drawing.Size(380, 13);
+			this.lblMobile.Size = new System.Drawing.Size(380, 14);
 			this.lblMobile.TabIndex = 6;
 			this.lblMobile.Text = "Mobiltelefon";
 			// 
@@ -220,7 +220,7 @@ namespace talveren
 			// 
 			this.lblPhone.Location = new System.Drawing.Point(8, 20);
 			this.lblPhone.Name = "lblPhone";
-			this.lblPhone.Size = new System.Drawing.Size(380, 13);
+			this.lblPhone.Size = new System.Drawing.Size(380, 14);
 			this.lblPhone.TabIndex = 4;
 			this.lblPhone.Text = "Telefon";
 			// 
@@ -364,6 +364,7 @@ namespace talveren
 			
 			try
 			{
+				this.DialogResult = DialogResult.Cancel;
 				this.Hide();
 			}
 			catch (System.Exception h)

@@ -280,6 +280,7 @@ namespace talveren
 		{
 			try
 			{
+				this.DialogResult = DialogResult.OK;
 				this.Hide();
 			}
 			catch(Exception  ex) 

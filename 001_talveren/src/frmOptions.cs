@@ -1466,6 +1466,9 @@ namespace talveren
 			{
 				// Options is not touched, so the cloned lists edited in the dialog are simply left
 				// behind. The designer also gives this button DialogResult.Cancel.
+				// The creation settings, the language and an import changed Options' own objects:
+				// they are read back from the registry.
+				Options.Load();
 				this.Hide();
 			}
 			catch (Exception ex)
@@ -2577,6 +2580,7 @@ namespace talveren
 				cbLog.Text = Options.resourceManager.GetString("cbLog");
 				lblLogFileName.Text = Options.resourceManager.GetString("lblLogFileName");
 				llCreateLogFile.Text = Options.resourceManager.GetString("llCreateLogFile");
+				cbLogBody.Text = Options.resourceManager.GetString("cbLogBody");
 				
 				// Index
 				cbIndex.Text = Options.resourceManager.GetString("cbIndex");

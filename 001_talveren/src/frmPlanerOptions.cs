@@ -300,6 +300,7 @@ namespace talveren
 			{
 				// DialogResult is not set to OK, so the caller can tell this from OK and the
 				// PlanerCreation is left unchanged.
+				this.DialogResult = DialogResult.Cancel;
 				this.Hide();
 			}
 			catch(Exception h)

@@ -249,7 +249,7 @@ namespace talveren {
 			// 
 			this.lblRuleName.Location = new System.Drawing.Point(8, 11);
 			this.lblRuleName.Name = "lblRuleName";
-			this.lblRuleName.Size = new System.Drawing.Size(380, 13);
+			this.lblRuleName.Size = new System.Drawing.Size(380, 14);
 			this.lblRuleName.TabIndex = 54;
 			this.lblRuleName.Text = "Name";
 			// 
@@ -287,7 +287,7 @@ namespace talveren {
 			// 
 			this.lblArchivingTemplate.Location = new System.Drawing.Point(8, 53);
 			this.lblArchivingTemplate.Name = "lblArchivingTemplate";
-			this.lblArchivingTemplate.Size = new System.Drawing.Size(380, 13);
+			this.lblArchivingTemplate.Size = new System.Drawing.Size(380, 14);
 			this.lblArchivingTemplate.TabIndex = 57;
 			this.lblArchivingTemplate.Text = "Archivierungs Vorlage";
 			// 
@@ -333,7 +333,7 @@ namespace talveren {
 			// 
 			this.lblAttachmentPattern.Location = new System.Drawing.Point(9, 171);
 			this.lblAttachmentPattern.Name = "lblAttachmentPattern";
-			this.lblAttachmentPattern.Size = new System.Drawing.Size(359, 13);
+			this.lblAttachmentPattern.Size = new System.Drawing.Size(359, 14);
 			this.lblAttachmentPattern.TabIndex = 22;
 			this.lblAttachmentPattern.Text = "Dateianhang Name";
 			// 
@@ -348,7 +348,7 @@ namespace talveren {
 			// 
 			this.lblBodyPattern.Location = new System.Drawing.Point(9, 131);
 			this.lblBodyPattern.Name = "lblBodyPattern";
-			this.lblBodyPattern.Size = new System.Drawing.Size(359, 13);
+			this.lblBodyPattern.Size = new System.Drawing.Size(359, 14);
 			this.lblBodyPattern.TabIndex = 21;
 			this.lblBodyPattern.Text = "Nachrichtentext";
 			// 
@@ -363,7 +363,7 @@ namespace talveren {
 			// 
 			this.lblRecipientPattern.Location = new System.Drawing.Point(9, 91);
 			this.lblRecipientPattern.Name = "lblRecipientPattern";
-			this.lblRecipientPattern.Size = new System.Drawing.Size(359, 13);
+			this.lblRecipientPattern.Size = new System.Drawing.Size(359, 14);
 			this.lblRecipientPattern.TabIndex = 20;
 			this.lblRecipientPattern.Text = "Empfänger";
 			// 
@@ -378,7 +378,7 @@ namespace talveren {
 			// 
 			this.lblSenderPattern.Location = new System.Drawing.Point(9, 51);
 			this.lblSenderPattern.Name = "lblSenderPattern";
-			this.lblSenderPattern.Size = new System.Drawing.Size(359, 13);
+			this.lblSenderPattern.Size = new System.Drawing.Size(359, 14);
 			this.lblSenderPattern.TabIndex = 17;
 			this.lblSenderPattern.Text = "Absender";
 			// 
@@ -393,7 +393,7 @@ namespace talveren {
 			// 
 			this.lblSubjectPattern.Location = new System.Drawing.Point(9, 11);
 			this.lblSubjectPattern.Name = "lblSubjectPattern";
-			this.lblSubjectPattern.Size = new System.Drawing.Size(359, 13);
+			this.lblSubjectPattern.Size = new System.Drawing.Size(359, 14);
 			this.lblSubjectPattern.TabIndex = 13;
 			this.lblSubjectPattern.Text = "Betreff";
 			// 
@@ -604,6 +604,7 @@ namespace talveren {
 
 		private void btnCancel_Click(object sender, System.EventArgs e) {
 			try {
+				this.DialogResult = DialogResult.Cancel;
 				this.Hide();
 			} catch (Exception ex) {
 				Log.writeError("[frmRuleOptions].btnCancel_Click",ex);

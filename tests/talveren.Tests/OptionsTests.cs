@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Microsoft.Win32;
+using Xunit;
+
+namespace talveren.Tests
+{
+	/// <summary>The options dialog and its sub-dialogs, opened from the toolbar, and the archiving explorer window.</summary>
+	public class OptionsTests
+	{
+		static readonly string Dir = Directory.CreateDirectory(Path.Combine(Outlook.Home, "options")).FullName;
+
+		static object Call(object form, string handler, params object[] args)
+		{
+			MethodInfo m = form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			return m.Invoke(form, args.Length > 0 ? args : new object[] { null, EventArgs.Empty });
+		}
+
+		static T Get<T>(object form, string field)
+		{
+			return (T)form.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(form);
+		}
+
+		static IEnumerable<Control> All(Control c)
+		{
+			foreach (Control x in c.Controls) { yield return x; foreach (Control y in All(x)) yield return y; }
+		}
+
+		/// <summary>As Outlook.Answer, but answers the newest modal window, so that it also answers a dialog opened from a dialog.</summary>
+		static string Answer(Action action, Action<Form> answer)
+		{
+			var before = Application.OpenForms.Cast<Form>().ToList();
+			string caption = null;
+			var t = new System.Windows.Forms.Timer { Interval = 100 };
+			t.Tick += (s, e) =>
+			{
+				Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible && !before.Contains(x));
+				if (f == null) return;
+				t.Stop();
+				caption = f.Text;
+				answer(f);
+			};
+			t.Start();
+			try { action(); }
+			finally { t.Stop(); t.Dispose(); }
+			return caption;
+		}
+
+		/// <summary>Answers Mono's file dialog with a path, or a message box with a button.</summary>
+		static void Type(Form dialog, string path)
+		{
+			All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+			Press(dialog, "Save", "Open");
+		}
+
+		static void Press(Form dialog, params string[] captions)
+		{
+			All(dialog).OfType<Button>().First(b => captions.Contains(b.Text.Replace("&", ""))).PerformClick();
+		}
+
+		/// <summary>Opens the options from the toolbar button (full version) and lets edit work in the dialog.</summary>
+		static void Options(Action<frmOptions> edit)
+		{
+			int license = talveren.Options.licenseType;
+			talveren.Options.licenseType = 2;
+			try { Assert.Equal("Options", Answer(() => Outlook.Host.Click("btnTalveRen"), f => edit((frmOptions)f))); }
+			finally { talveren.Options.licenseType = license; }
+		}
+
+		/// <summary>A new template in frmCategoryOptions archiving into folder.</summary>
+		static Action<Form> Template(string name, string folder)
+		{
+			return f =>
+			{
+				Get<TextBox>(f, "txtCategory").Text = name;
+				Get<RadioButton>(f, "rbEmailFolderPredefined").Checked = true;
+				Get<TextBox>(f, "txtEmailPath").Text = folder;
+				Call(f, "btnOK_Click");
+			};
+		}
+
+		static RegistryKey Key(string sub = "")
+		{
+			return Registry.CurrentUser.OpenSubKey(@"SOFTWARE\talveren" + sub);
+		}
+
+		static string Combo()
+		{
+			var box = (Microsoft.Office.Core.CommandBarComboBox)Outlook.Host.Explorer.CommandBars.FindControl("ddArchivingTemplates");
+			return string.Join("|", Enumerable.Range(1, box.ListCount).Select(i => box.get_List(i)));
+		}
+
+		[Fact]
+		public void OkSavesRegistryAndContainerFileAndTheToolbarReloads()
+		{
+			string xml = Path.Combine(Dir, "containers.xml");
+			Options(f =>
+			{
+				Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, xml));
+				Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Projects", Dir));
+				Get<ListBox>(f, "lstArchivingTemplates").SelectedIndex = 0;
+				Answer(() => Call(f, "btnCopyArchivingTemplate_Click"), c => Call(c, "btnOK_Click"));
+				Get<ComboBox>(f, "ddDefaultArchivingTemplate").SelectedIndex = 1;
+				Call(f, "ddDefaultArchivingTemplate_SelectionChangeCommitted");
+				Get<CheckBox>(f, "cbSetEmailDate").Checked = false;
+				Call(f, "btnOk_Click");
+			});
+			try
+			{
+				Assert.Equal(xml, Key(@"\Templates Container").GetValue("1"));
+				Assert.Equal("False", Key().GetValue("Set Emaildate"));
+				Assert.Equal("Projects (Copy)", Key().GetValue("Default Archivingtemplate"));
+				var doc = new XmlDocument();
+				doc.Load(xml);
+				Assert.Equal("Projects|Projects (Copy)", string.Join("|", doc.SelectNodes("//ArchivingTemplate/Name").Cast<XmlNode>().Select(n => n.InnerText)));
+				Assert.Equal("Projects|Projects (Copy)", Combo());
+			}
+			finally
+			{
+				Options(f =>
+				{
+					Call(f, "btnRemoveArchivingTemplatesContainer_Click");
+					Get<CheckBox>(f, "cbSetEmailDate").Checked = true;
+					Call(f, "btnOk_Click");
+				});
+			}
+			Assert.Equal(0, Key(@"\Templates Container").ValueCount);
+			Assert.Equal("", Combo());
+		}
+
+		[Fact]
+		public void CancelKeepsTheOldValues()
+		{
+			string body = talveren.Options.appointmentCreation.bodyText, phone = talveren.Options.contactCreation.PhoneTags;
+			Options(f =>
+			{
+				Get<CheckBox>(f, "cbSetEmailDate").Checked = false;
+				Get<ComboBox>(f, "ddLanguage").SelectedIndex = 1;
+				Answer(() => Call(f, "btnOpenAppointmentOptions_Click"), p => { Get<TextBox>(p, "txtBody").Text = "changed"; Call(p, "btnOK_Click"); });
+				Answer(() => Call(f, "btnOpenContactOptions_Click"), p => { Get<TextBox>(p, "txtKeywordsPhone").Text = "Ruf"; Call(p, "btnOK_Click"); });
+				Get<Button>(f, "btnCancel").PerformClick();
+			});
+			Assert.True(talveren.Options.setEmailDate);
+			Assert.Equal("en", talveren.Options.languageCode);
+			Assert.Equal("en-US", Thread.CurrentThread.CurrentUICulture.Name);
+			Assert.Equal(body, talveren.Options.appointmentCreation.bodyText);
+			Assert.Equal(phone, talveren.Options.contactCreation.PhoneTags);
+		}
+
+		[Fact]
+		public void SubDialogsWriteTheirSettingsOnOkOnly()
+		{
+			Options(f =>
+			{
+				Answer(() => Call(f, "btnOpenTaskOptions_Click"), p => { Get<CheckBox>(p, "cbShowItem").Checked = true; Get<TextBox>(p, "txtBody").Text = "task body"; Call(p, "btnOK_Click"); });
+				Answer(() => Call(f, "btnOpenJournalOptions_Click"), p => { Get<TextBox>(p, "txtBody").Text = "not kept"; Call(p, "btnCancel_Click"); });
+				Answer(() => Call(f, "btnOpenContactOptions_Click"), p =>
+				{
+					Get<TextBox>(p, "txtKeywordsWeb").Text = "";
+					Call(p, "btnReset_Click");
+					Assert.NotEqual("", Get<TextBox>(p, "txtKeywordsWeb").Text);
+					Get<TextBox>(p, "txtKeywordsFax").Text = "Telefax";
+					Call(p, "btnOK_Click");
+				});
+				Call(f, "btnOk_Click");
+			});
+			try
+			{
+				Assert.Equal("task body", Key(@"\Task").GetValue("Body"));
+				Assert.Equal("True", Key(@"\Task").GetValue("Show Item"));
+				Assert.Equal("", Key(@"\Journal").GetValue("Body"));
+				Assert.Equal("Telefax", Key(@"\Contact").GetValue("Fax Tags"));
+			}
+			finally
+			{
+				Options(f =>
+				{
+					Answer(() => Call(f, "btnOpenTaskOptions_Click"), p => { Get<CheckBox>(p, "cbShowItem").Checked = false; Get<TextBox>(p, "txtBody").Text = ""; Call(p, "btnOK_Click"); });
+					Answer(() => Call(f, "btnOpenContactOptions_Click"), p => { Call(p, "btnReset_Click"); Call(p, "btnOK_Click"); });
+					Call(f, "btnOk_Click");
+				});
+			}
+		}
+	}
+}
