@@ -425,7 +425,6 @@ namespace talveren
                 // values the option fields hold at the moment it finishes.
                 ThreadStart thsScan = new ThreadStart (checkSenderAddresses);
                 scanSenderAddressesThread = new Thread (thsScan);
-                scanSenderAddressesThread.Start ();
                 actionsDefaultSource = Convert.ToInt32 (regKey1.GetValue ("Actions Defaultsource", 0));
                 // The unwanted-strings file is optional. It is looked up next to the application,
                 // so applicationPath must be set before Load.
@@ -724,6 +723,8 @@ namespace talveren
 					}
 				}
 
+				// The scan's Save rewrites the keys read above: it starts once they are read.
+				scanSenderAddressesThread.Start ();
 				// Localized texts are loaded last, after the culture has been set from the stored
 				// language code.
 				LocalizedValues.Load ();

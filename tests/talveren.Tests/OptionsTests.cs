@@ -70,7 +70,9 @@ namespace talveren.Tests
 			int license = talveren.Options.licenseType;
 			talveren.Options.licenseType = 2;
 			try { Assert.Equal("Options", Answer(() => Outlook.Host.Click("btnTalveRen"), f => edit((frmOptions)f))); }
-			finally { talveren.Options.licenseType = license; }
+			finally { talveren.Options.licenseType = license; talveren.Options.errSilentMode = true; }
+			// Options.Load's sender scan saves the options again: wait for it before reading the registry.
+			((Thread)typeof(talveren.Options).GetField("scanSenderAddressesThread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Join();
 		}
 
 		/// <summary>A new template in frmCategoryOptions archiving into folder.</summary>
@@ -186,6 +188,51 @@ namespace talveren.Tests
 					Call(f, "btnOk_Click");
 				});
 			}
+		}
+			[Fact]
+		public void RulesAndAutoArchiveFoldersAreSaved()
+		{
+			Microsoft.Office.Interop.Outlook.Ui.PickFolderAnswer = () => Outlook.Host.Folder("Inbox");
+			try
+			{
+				Options(f =>
+				{
+					Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, Path.Combine(Dir, "rules.xml")));
+					Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Mail", Dir));
+					Answer(() => Call(f, "btnNewRule_Click"), r =>
+					{
+						Get<TextBox>(r, "txtRuleName").Text = "From Bob";
+						Get<ComboBox>(r, "ddArchivingTemplates").SelectedIndex = 0;
+						Get<RadioButton>(r, "rbArchiveFiltered").Checked = true;
+						Get<TextBox>(r, "txtSenderPattern").Text = "Bob";
+						Call(r, "btnOK_Click");
+					});
+					Call(f, "btnNewAutoArchiveFolder_Click");
+					var rules = Get<CheckedListBox>(f, "clstArchivingRules");
+					rules.SetItemChecked(0, true);
+					Call(f, "clstArchivingRules_SelectedValueChanged");
+					Get<RadioButton>(f, "rbArchivingTrigger_Schedule").Checked = true;
+					Get<NumericUpDown>(f, "nddArchivingTriggerHours").Value = 17;
+					Call(f, "btnOk_Click");
+				});
+				Assert.Equal("Bob", Key(@"\Rules\From Bob").GetValue("Sender Pattern"));
+				Assert.Equal("Mail", Key(@"\Rules\From Bob").GetValue("Archiving Template"));
+				Assert.Equal("2", Key(@"\AutoArchive Folders\Inbox").GetValue("ArchivingTrigger"));
+				Assert.Equal("17", Key(@"\AutoArchive Folders\Inbox").GetValue("ArchivingTriggerHours"));
+				// Mono's registry keeps key names in lower case
+				Assert.Equal(new[] { "From Bob" }, Key(@"\AutoArchive Folders\Inbox\Rules").GetSubKeyNames(), StringComparer.OrdinalIgnoreCase);
+			}
+			finally
+			{
+				Microsoft.Office.Interop.Outlook.Ui.PickFolderAnswer = null;
+				Options(f =>
+				{
+					foreach (string list in new[] { "lstAutoArchiveFolders", "lstRules", "lstArchivingTemplatesContainers" })
+						Get<ListBox>(f, list).Items.Clear();
+					Call(f, "btnOk_Click");
+				});
+			}
+			Assert.Empty(Key(@"\Rules").GetSubKeyNames());
 		}
 	}
 }
