@@ -369,8 +369,11 @@ namespace Microsoft.Office.Interop.Outlook
 				buttons.Controls.Add(cancel); buttons.Controls.Add(ok);
 				f.AcceptButton = ok; f.CancelButton = cancel;
 				f.Controls.Add(tree); f.Controls.Add(buttons);
-				if (f.ShowDialog() != DialogResult.OK || tree.SelectedNode == null) return null;
-				return (MAPIFolder)tree.SelectedNode.Tag;
+				// Mono clears SelectedNode when the dialog closes: the choice is kept as it is made
+				MAPIFolder picked = null;
+				tree.AfterSelect += (s, e) => picked = (MAPIFolder)e.Node.Tag;
+				if (f.ShowDialog() != DialogResult.OK) return null;
+				return picked;
 			}
 		}
 
