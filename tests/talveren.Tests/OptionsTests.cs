@@ -19,7 +19,7 @@ namespace talveren.Tests
 		static object Call(object form, string handler, params object[] args)
 		{
 			MethodInfo m = form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return m.Invoke(form, args.Length > 0 ? args : new object[] { null, EventArgs.Empty });
+			return m.Invoke(form, args.Length > 0 || m.GetParameters().Length == 0 ? args : new object[] { null, null });
 		}
 
 		static T Get<T>(object form, string field)
@@ -233,6 +233,128 @@ namespace talveren.Tests
 				});
 			}
 			Assert.Empty(Key(@"\Rules").GetSubKeyNames());
+		}
+			[Fact]
+		public void ExportAndImportOfOptionsAndTemplates()
+		{
+			string options = Path.Combine(Dir, "export-options.xml"), selected = Path.Combine(Dir, "export-selected.xml"), all = Path.Combine(Dir, "export-all.xml");
+			int imported = 0, added = 0;
+			bool identity = true;
+			Options(f =>
+			{
+				var containers = Get<ListBox>(f, "lstArchivingTemplatesContainers");
+				Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, Path.Combine(Dir, "backup.xml")));
+				Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Backup", Dir));
+				Get<CheckBox>(f, "cbCheckIdentity").Checked = true;
+				Answer(() => Call(f, "llExportOptions_LinkClicked"), d => Type(d, options));
+				Answer(() => Call(f, "llExportSelectedArchivingTemplates_LinkClicked"), d => Type(d, selected));
+				Answer(() => Call(f, "llExportAllArchivingTemplates_LinkClicked"), d => Type(d, all));
+				Get<CheckBox>(f, "cbCheckIdentity").Checked = false;
+				containers.Items.Clear();
+				Answer(() => Call(f, "llImportOptions_LinkClicked"), d => Type(d, options));
+				identity = Get<CheckBox>(f, "cbCheckIdentity").Checked;
+				imported = Get<System.Collections.ArrayList>(containers.Items[0], "archivingTemplates").Count;
+				Answer(() => Call(f, "btnAddArchivingTemplatesContainer_Click"), d => Type(d, selected));
+				added = Get<ListBox>(f, "lstArchivingTemplates").Items.Count;
+				Get<Button>(f, "btnCancel").PerformClick();
+			});
+			Assert.True(identity);
+			Assert.Equal(1, imported);
+			Assert.Equal(1, added);
+			Assert.Equal(File.ReadAllText(selected), File.ReadAllText(all).Replace("      <LogFileName />\r\n", "").Replace("      <LogFileName />\n", ""));
+			Assert.False(talveren.Options.checkIdentity);
+		}
+
+		[Fact]
+		public void ChoosingALogFileCreatesTheDatabase()
+		{
+			string path = talveren.Options.applicationPath, log = null;
+			talveren.Options.applicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+			try
+			{
+				Options(f =>
+				{
+					Get<CheckBox>(f, "cbLog").Checked = true;
+					Answer(() => Call(f, "llCreateLogFile_LinkClicked"), d => Type(d, Path.Combine(Dir, "archive-log")));
+					log = Get<TextBox>(f, "txtLogFileName").Text;
+					Get<Button>(f, "btnCancel").PerformClick();
+				});
+			}
+			finally { talveren.Options.applicationPath = path; }
+			Assert.Equal(Path.Combine(Dir, "archive-log.mdb"), log);
+			Assert.Equal(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "talveren.mdx")), File.ReadAllBytes(log));
+		}
+
+		[Theory]
+		[InlineData("", true, "/tmp", "", false)]
+		[InlineData("T", false, "/tmp", "", false)]
+		[InlineData("T", true, "/tmp/<@VARIABLE@>", "", false)]
+		[InlineData("T", true, "/tmp/<@VARIABLE@>", "Project", true)]
+		[InlineData("T", true, "<@SUBJECT@>/<@DATE[yyyy]@>", "", true)]
+		[InlineData("T", true, "/dev/null/<@SUBJECT@>", "", false)]
+		public void CategoryOptionsCheckBeforeOk(string name, bool email, string path, string caption, bool ok)
+		{
+			var template = new ArchivingTemplate();
+			var c = new frmCategoryOptions(template);
+			Get<TextBox>(c, "txtCategory").Text = name;
+			Get<CheckBox>(c, "cbArchiveEmail").Checked = email;
+			Get<RadioButton>(c, "rbEmailFolderPredefined").Checked = true;
+			// with the attachments in the mail's folder (a placeholder) no path is checked
+			Get<RadioButton>(c, "rbAttachmentFolderPredefined").Checked = true;
+			Get<TextBox>(c, "txtAttachmentPath").Text = "";
+			Get<TextBox>(c, "txtEmailPath").Text = path.StartsWith("<") ? Path.Combine(Dir, path) : path;
+			Get<TextBox>(c, "txtVariableCaption").Text = caption;
+			string warning = Answer(() => Call(c, "btnOK_Click"), m => Press(m, "OK"));
+			Assert.Equal(ok, warning == null);
+			Assert.Equal(ok ? name : "", template.Name);
+			c.Dispose();
+		}
+			[Fact]
+		public void ExplorerWindowBrowsesArchivesAndManagesFiles()
+		{
+			string folder = Directory.CreateDirectory(Path.Combine(Dir, "explorer")).FullName, sub = Directory.CreateDirectory(Path.Combine(folder, "sub")).FullName;
+			File.WriteAllText(Path.Combine(folder, "note.txt"), "note");
+			var template = new ArchivingTemplate(folder) { Name = "Explorer" };
+			talveren.Options.archivingTemplates.Add(template);
+			Outlook.Host.Click("btnOpenExplorer");
+			frmExplorer x = Application.OpenForms.OfType<frmExplorer>().Last();
+			var files = Get<ListView>(x, "lvFiles");
+			Func<string, ListViewItem> select = name =>
+			{
+				Call(x, "loadFiles");
+				ListViewItem item = files.Items.Cast<ListViewItem>().First(i => i.Text == name);
+				item.Selected = true;
+				return item;
+			};
+			try
+			{
+				Assert.Equal(folder, Get<ComboBox>(x, "ddArchivingPath").Text);
+				Assert.Contains(Get<TreeView>(x, "tvFolder").Nodes.Cast<TreeNode>(), n => (string)n.Tag == "/");
+				Assert.Equal(new[] { "sub", "note.txt" }, files.Items.Cast<ListViewItem>().Select(i => i.Text));
+
+				Outlook.Host.Select("Lunch on Friday");
+				Call(x, "btnStartArchiving_Click");
+				Assert.Single(Directory.GetFiles(folder, "Lunch on Friday (*Bob Stone*).msg"));
+
+				Call(x, "lvFiles_AfterLabelEdit", null, new LabelEditEventArgs(select("note.txt").Index, "renamed.txt"));
+				Assert.True(File.Exists(Path.Combine(folder, "renamed.txt")));
+
+				select("renamed.txt");
+				Call(x, "lvFiles_KeyUp", null, new KeyEventArgs(Keys.C | Keys.Control));
+				Get<ComboBox>(x, "ddArchivingPath").Text = sub;
+				Call(x, "lvFiles_KeyUp", null, new KeyEventArgs(Keys.V | Keys.Control));
+				Assert.Equal("note", File.ReadAllText(Path.Combine(sub, "renamed.txt")));
+
+				select("renamed.txt");
+				Answer(() => Call(x, "lvFiles_KeyUp", null, new KeyEventArgs(Keys.Delete)), m => Press(m, "Yes"));
+				Assert.False(File.Exists(Path.Combine(sub, "renamed.txt")));
+			}
+			finally
+			{
+				x.Close();
+				talveren.Options.archivingTemplates.Remove(template);
+				Outlook.Host.SwitchFolder("Inbox");
+			}
 		}
 	}
 }
