@@ -106,22 +106,33 @@ namespace talveren.Tests
 			{
 				Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, xml));
 				Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Projects", Dir));
-				Get<ListBox>(f, "lstArchivingTemplates").SelectedIndex = 0;
+				var templates = Get<ListBox>(f, "lstArchivingTemplates");
+				templates.SelectedIndex = 0;
 				Answer(() => Call(f, "btnCopyArchivingTemplate_Click"), c => Call(c, "btnOK_Click"));
+				templates.SelectedIndex = 0;
+				Call(f, "btnMoveDownArchivingTemplate_Click");
+				templates.SelectedIndex = 0;
+				Answer(() => Call(f, "btnEditArchivingTemplate_Click"), c => { Get<TextBox>(c, "txtCategory").Text = "Invoices"; Call(c, "btnOK_Click"); });
+				Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Removed", Dir));
+				templates.SelectedIndex = 2;
+				Call(f, "btnRemoveArchivingTemplate_Click");
 				Get<ComboBox>(f, "ddDefaultArchivingTemplate").SelectedIndex = 1;
 				Call(f, "ddDefaultArchivingTemplate_SelectionChangeCommitted");
 				Get<CheckBox>(f, "cbSetEmailDate").Checked = false;
+				Get<ComboBox>(f, "ddLanguage").SelectedIndex = 2;
 				Call(f, "btnOk_Click");
 			});
 			try
 			{
 				Assert.Equal(xml, Key(@"\Templates Container").GetValue("1"));
 				Assert.Equal("False", Key().GetValue("Set Emaildate"));
-				Assert.Equal("Projects (Copy)", Key().GetValue("Default Archivingtemplate"));
+				Assert.Equal("Projects", Key().GetValue("Default Archivingtemplate"));
+				Assert.Equal("fr", Key().GetValue("Language Code"));
+				Assert.Equal("fr-FR", Thread.CurrentThread.CurrentUICulture.Name);
 				var doc = new XmlDocument();
 				doc.Load(xml);
-				Assert.Equal("Projects|Projects (Copy)", string.Join("|", doc.SelectNodes("//ArchivingTemplate/Name").Cast<XmlNode>().Select(n => n.InnerText)));
-				Assert.Equal("Projects|Projects (Copy)", Combo());
+				Assert.Equal("Invoices|Projects", string.Join("|", doc.SelectNodes("//ArchivingTemplate/Name").Cast<XmlNode>().Select(n => n.InnerText)));
+				Assert.Equal("Invoices|Projects", Combo());
 			}
 			finally
 			{
@@ -129,6 +140,7 @@ namespace talveren.Tests
 				{
 					Call(f, "btnRemoveArchivingTemplatesContainer_Click");
 					Get<CheckBox>(f, "cbSetEmailDate").Checked = true;
+					Get<ComboBox>(f, "ddLanguage").SelectedIndex = 0;
 					Call(f, "btnOk_Click");
 				});
 			}
