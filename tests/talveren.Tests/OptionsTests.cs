@@ -32,26 +32,6 @@ namespace talveren.Tests
 			foreach (Control x in c.Controls) { yield return x; foreach (Control y in All(x)) yield return y; }
 		}
 
-		/// <summary>As Outlook.Answer, but answers the newest modal window, so that it also answers a dialog opened from a dialog.</summary>
-		static string Answer(Action action, Action<Form> answer)
-		{
-			var before = Application.OpenForms.Cast<Form>().ToList();
-			string caption = null;
-			var t = new System.Windows.Forms.Timer { Interval = 100 };
-			t.Tick += (s, e) =>
-			{
-				Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible && !before.Contains(x));
-				if (f == null) return;
-				t.Stop();
-				caption = f.Text;
-				answer(f);
-			};
-			t.Start();
-			try { action(); }
-			finally { t.Stop(); t.Dispose(); }
-			return caption;
-		}
-
 		/// <summary>Answers Mono's file dialog with a path, or a message box with a button.</summary>
 		static void Type(Form dialog, string path)
 		{
@@ -69,7 +49,7 @@ namespace talveren.Tests
 		{
 			int license = talveren.Options.licenseType;
 			talveren.Options.licenseType = 2;
-			try { Assert.Equal("Options", Answer(() => Outlook.Host.Click("btnTalveRen"), f => edit((frmOptions)f))); }
+			try { Assert.Equal("Options", Outlook.Answer(() => Outlook.Host.Click("btnTalveRen"), f => edit((frmOptions)f))); }
 			finally { talveren.Options.licenseType = license; talveren.Options.errSilentMode = true; }
 			// Options.Load's sender scan saves the options again: wait for it before reading the registry.
 			((Thread)typeof(talveren.Options).GetField("scanSenderAddressesThread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Join();
@@ -104,16 +84,16 @@ namespace talveren.Tests
 			string xml = Path.Combine(Dir, "containers.xml");
 			Options(f =>
 			{
-				Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, xml));
-				Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Projects", Dir));
+				Outlook.Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, xml));
+				Outlook.Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Projects", Dir));
 				var templates = Get<ListBox>(f, "lstArchivingTemplates");
 				templates.SelectedIndex = 0;
-				Answer(() => Call(f, "btnCopyArchivingTemplate_Click"), c => Call(c, "btnOK_Click"));
+				Outlook.Answer(() => Call(f, "btnCopyArchivingTemplate_Click"), c => Call(c, "btnOK_Click"));
 				templates.SelectedIndex = 0;
 				Call(f, "btnMoveDownArchivingTemplate_Click");
 				templates.SelectedIndex = 0;
-				Answer(() => Call(f, "btnEditArchivingTemplate_Click"), c => { Get<TextBox>(c, "txtCategory").Text = "Invoices"; Call(c, "btnOK_Click"); });
-				Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Removed", Dir));
+				Outlook.Answer(() => Call(f, "btnEditArchivingTemplate_Click"), c => { Get<TextBox>(c, "txtCategory").Text = "Invoices"; Call(c, "btnOK_Click"); });
+				Outlook.Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Removed", Dir));
 				templates.SelectedIndex = 2;
 				Call(f, "btnRemoveArchivingTemplate_Click");
 				Get<ComboBox>(f, "ddDefaultArchivingTemplate").SelectedIndex = 1;
@@ -156,8 +136,8 @@ namespace talveren.Tests
 			{
 				Get<CheckBox>(f, "cbSetEmailDate").Checked = false;
 				Get<ComboBox>(f, "ddLanguage").SelectedIndex = 1;
-				Answer(() => Call(f, "btnOpenAppointmentOptions_Click"), p => { Get<TextBox>(p, "txtBody").Text = "changed"; Call(p, "btnOK_Click"); });
-				Answer(() => Call(f, "btnOpenContactOptions_Click"), p => { Get<TextBox>(p, "txtKeywordsPhone").Text = "Ruf"; Call(p, "btnOK_Click"); });
+				Outlook.Answer(() => Call(f, "btnOpenAppointmentOptions_Click"), p => { Get<TextBox>(p, "txtBody").Text = "changed"; Call(p, "btnOK_Click"); });
+				Outlook.Answer(() => Call(f, "btnOpenContactOptions_Click"), p => { Get<TextBox>(p, "txtKeywordsPhone").Text = "Ruf"; Call(p, "btnOK_Click"); });
 				Get<Button>(f, "btnCancel").PerformClick();
 			});
 			Assert.True(talveren.Options.setEmailDate);
@@ -172,9 +152,9 @@ namespace talveren.Tests
 		{
 			Options(f =>
 			{
-				Answer(() => Call(f, "btnOpenTaskOptions_Click"), p => { Get<CheckBox>(p, "cbShowItem").Checked = true; Get<TextBox>(p, "txtBody").Text = "task body"; Call(p, "btnOK_Click"); });
-				Answer(() => Call(f, "btnOpenJournalOptions_Click"), p => { Get<TextBox>(p, "txtBody").Text = "not kept"; Call(p, "btnCancel_Click"); });
-				Answer(() => Call(f, "btnOpenContactOptions_Click"), p =>
+				Outlook.Answer(() => Call(f, "btnOpenTaskOptions_Click"), p => { Get<CheckBox>(p, "cbShowItem").Checked = true; Get<TextBox>(p, "txtBody").Text = "task body"; Call(p, "btnOK_Click"); });
+				Outlook.Answer(() => Call(f, "btnOpenJournalOptions_Click"), p => { Get<TextBox>(p, "txtBody").Text = "not kept"; Call(p, "btnCancel_Click"); });
+				Outlook.Answer(() => Call(f, "btnOpenContactOptions_Click"), p =>
 				{
 					Get<TextBox>(p, "txtKeywordsWeb").Text = "";
 					Call(p, "btnReset_Click");
@@ -195,8 +175,8 @@ namespace talveren.Tests
 			{
 				Options(f =>
 				{
-					Answer(() => Call(f, "btnOpenTaskOptions_Click"), p => { Get<CheckBox>(p, "cbShowItem").Checked = false; Get<TextBox>(p, "txtBody").Text = ""; Call(p, "btnOK_Click"); });
-					Answer(() => Call(f, "btnOpenContactOptions_Click"), p => { Call(p, "btnReset_Click"); Call(p, "btnOK_Click"); });
+					Outlook.Answer(() => Call(f, "btnOpenTaskOptions_Click"), p => { Get<CheckBox>(p, "cbShowItem").Checked = false; Get<TextBox>(p, "txtBody").Text = ""; Call(p, "btnOK_Click"); });
+					Outlook.Answer(() => Call(f, "btnOpenContactOptions_Click"), p => { Call(p, "btnReset_Click"); Call(p, "btnOK_Click"); });
 					Call(f, "btnOk_Click");
 				});
 			}
@@ -209,9 +189,9 @@ namespace talveren.Tests
 			{
 				Options(f =>
 				{
-					Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, Path.Combine(Dir, "rules.xml")));
-					Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Mail", Dir));
-					Answer(() => Call(f, "btnNewRule_Click"), r =>
+					Outlook.Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, Path.Combine(Dir, "rules.xml")));
+					Outlook.Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Mail", Dir));
+					Outlook.Answer(() => Call(f, "btnNewRule_Click"), r =>
 					{
 						Get<TextBox>(r, "txtRuleName").Text = "From Bob";
 						Get<ComboBox>(r, "ddArchivingTemplates").SelectedIndex = 0;
@@ -255,18 +235,18 @@ namespace talveren.Tests
 			Options(f =>
 			{
 				var containers = Get<ListBox>(f, "lstArchivingTemplatesContainers");
-				Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, Path.Combine(Dir, "backup.xml")));
-				Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Backup", Dir));
+				Outlook.Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, Path.Combine(Dir, "backup.xml")));
+				Outlook.Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Backup", Dir));
 				Get<CheckBox>(f, "cbCheckIdentity").Checked = true;
-				Answer(() => Call(f, "llExportOptions_LinkClicked"), d => Type(d, options));
-				Answer(() => Call(f, "llExportSelectedArchivingTemplates_LinkClicked"), d => Type(d, selected));
-				Answer(() => Call(f, "llExportAllArchivingTemplates_LinkClicked"), d => Type(d, all));
+				Outlook.Answer(() => Call(f, "llExportOptions_LinkClicked"), d => Type(d, options));
+				Outlook.Answer(() => Call(f, "llExportSelectedArchivingTemplates_LinkClicked"), d => Type(d, selected));
+				Outlook.Answer(() => Call(f, "llExportAllArchivingTemplates_LinkClicked"), d => Type(d, all));
 				Get<CheckBox>(f, "cbCheckIdentity").Checked = false;
 				containers.Items.Clear();
-				Answer(() => Call(f, "llImportOptions_LinkClicked"), d => Type(d, options));
+				Outlook.Answer(() => Call(f, "llImportOptions_LinkClicked"), d => Type(d, options));
 				identity = Get<CheckBox>(f, "cbCheckIdentity").Checked;
 				imported = Get<System.Collections.ArrayList>(containers.Items[0], "archivingTemplates").Count;
-				Answer(() => Call(f, "btnAddArchivingTemplatesContainer_Click"), d => Type(d, selected));
+				Outlook.Answer(() => Call(f, "btnAddArchivingTemplatesContainer_Click"), d => Type(d, selected));
 				added = Get<ListBox>(f, "lstArchivingTemplates").Items.Count;
 				Get<Button>(f, "btnCancel").PerformClick();
 			});
@@ -287,7 +267,7 @@ namespace talveren.Tests
 				Options(f =>
 				{
 					Get<CheckBox>(f, "cbLog").Checked = true;
-					Answer(() => Call(f, "llCreateLogFile_LinkClicked"), d => Type(d, Path.Combine(Dir, "archive-log")));
+					Outlook.Answer(() => Call(f, "llCreateLogFile_LinkClicked"), d => Type(d, Path.Combine(Dir, "archive-log")));
 					log = Get<TextBox>(f, "txtLogFileName").Text;
 					Get<Button>(f, "btnCancel").PerformClick();
 				});
@@ -316,7 +296,7 @@ namespace talveren.Tests
 			Get<TextBox>(c, "txtAttachmentPath").Text = "";
 			Get<TextBox>(c, "txtEmailPath").Text = path.StartsWith("<") ? Path.Combine(Dir, path) : path;
 			Get<TextBox>(c, "txtVariableCaption").Text = caption;
-			string warning = Answer(() => Call(c, "btnOK_Click"), m => Press(m, "OK"));
+			string warning = Outlook.Answer(() => Call(c, "btnOK_Click"), m => Press(m, "OK"));
 			Assert.Equal(ok, warning == null);
 			Assert.Equal(ok ? name : "", template.Name);
 			c.Dispose();
@@ -358,7 +338,7 @@ namespace talveren.Tests
 				Assert.Equal("note", File.ReadAllText(Path.Combine(sub, "renamed.txt")));
 
 				select("renamed.txt");
-				Answer(() => Call(x, "lvFiles_KeyUp", null, new KeyEventArgs(Keys.Delete)), m => Press(m, "Yes"));
+				Outlook.Answer(() => Call(x, "lvFiles_KeyUp", null, new KeyEventArgs(Keys.Delete)), m => Press(m, "Yes"));
 				Assert.False(File.Exists(Path.Combine(sub, "renamed.txt")));
 			}
 			finally

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using OutlookHost;
@@ -41,23 +42,19 @@ namespace talveren.Tests
 			foreach (string d in Directory.GetDirectories(from)) copy(d, Path.Combine(to, Path.GetFileName(d)));
 		}
 
-		/// <summary>Answers the next modal window (a dialog or a message box) that opens while action runs, and returns its caption.</summary>
+		/// <summary>Answers the newest modal window (a dialog or a message box) that opens while action runs, and returns its caption.</summary>
 		public static string Answer(Action action, Action<Form> answer)
 		{
+			var before = Application.OpenForms.Cast<Form>().ToList();
 			string caption = null;
 			Timer t = new Timer { Interval = 100 };
 			t.Tick += (s, e) =>
 			{
-				foreach (Form f in Application.OpenForms)
-				{
-					if (f.Modal && f.Visible)
-					{
-						t.Stop();
-						caption = f.Text;
-						answer(f);
-						return;
-					}
-				}
+				Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible && !before.Contains(x));
+				if (f == null) return;
+				t.Stop();
+				caption = f.Text;
+				answer(f);
 			};
 			t.Start();
 			try { action(); }
