@@ -72,7 +72,6 @@ namespace Microsoft.Office.Interop.Outlook
 		bool closed;
 
 		public event ExplorerEvents_10_FolderSwitchEventHandler FolderSwitch;
-		public event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
 		public event ExplorerEvents_10_CloseEventHandler ExplorerEvents_10_Event_Close;
 
 		internal ExplorerClass(Application app, Folder folder) { this.app = app; current = folder; }
@@ -99,7 +98,6 @@ namespace Microsoft.Office.Interop.Outlook
 		{
 			selected = new List<object>(items);
 			if (form != null) form.ShowSelection();
-			if (SelectionChange != null) SelectionChange();
 		}
 
 		/// <summary>Stand-in only: a click on the command bar control with this Tag or Caption (none when it is disabled).</summary>
@@ -149,7 +147,6 @@ namespace Microsoft.Office.Interop.Outlook
 		internal void SetSelected(List<object> items)
 		{
 			selected = items;
-			if (SelectionChange != null) SelectionChange();
 		}
 	}
 

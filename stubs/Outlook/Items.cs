@@ -255,11 +255,9 @@ namespace Microsoft.Office.Interop.Outlook
 		public string Categories { get { return categories; } set { categories = value ?? ""; } }
 		public OlImportance Importance { get { return importance; } set { importance = value; } }
 		public DateTime CreationTime { get { return creationTime; } internal set { creationTime = value; } }
-		public DateTime LastModificationTime { get { return file != null && File.Exists(file) ? File.GetLastWriteTime(file) : creationTime; } }
 		public DateTime SentOn { get { return sentOn == DateTime.MinValue ? new DateTime(4501, 1, 1) : sentOn; } }
 		public DateTime ReceivedTime { get { return receivedTime == DateTime.MinValue ? new DateTime(4501, 1, 1) : receivedTime; } }
 		public int Size { get { return file != null && File.Exists(file) ? (int)new FileInfo(file).Length : (body ?? "").Length; } }
-		public bool Saved { get { return file != null && !bodyChanged; } }
 		public bool UnRead { get { return Bool("UnRead"); } set { Set("UnRead", value); } }
 		public OlFlagStatus FlagStatus { get { return (OlFlagStatus)Int("FlagStatus"); } set { Set("FlagStatus", (int)value); } }
 		public string FlagRequest { get { return Str("FlagRequest"); } set { Set("FlagRequest", value); } }
@@ -270,7 +268,6 @@ namespace Microsoft.Office.Interop.Outlook
 		public Attachments Attachments { get { return attachments; } }
 		public string To { get { return Names(1); } set { SetNames(1, value); } }
 		public string CC { get { return Names(2); } set { SetNames(2, value); } }
-		public string BCC { get { return Names(3); } set { SetNames(3, value); } }
 		void SetNames(int type, string names)
 		{
 			recipients.list.RemoveAll(r => r.Type == type);
@@ -500,7 +497,6 @@ namespace Microsoft.Office.Interop.Outlook
 		/// <summary>Stand-in only: the attachment's bytes.</summary>
 		public byte[] Data { get; internal set; }
 		public int Size { get { return Data.Length; } }
-		public string PathName { get { return ""; } }
 		public OlAttachmentType Type { get { return OlAttachmentType.olByValue; } }
 		public int Index { get { return owner.list.IndexOf(this) + 1; } }
 		public int Position { get { return 0; } }

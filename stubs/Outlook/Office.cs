@@ -123,7 +123,6 @@ namespace Microsoft.Office.Core
 		MsoButtonStyle Style { get; set; }
 		int FaceId { get; set; }
 		stdole.IPictureDisp Picture { get; set; }
-		stdole.IPictureDisp Mask { get; set; }
 		MsoButtonState State { get; set; }
 		event _CommandBarButtonEvents_ClickEventHandler Click;
 		/// <summary>Stand-in only: what a click on the control does (nothing when disabled).</summary>
@@ -134,13 +133,11 @@ namespace Microsoft.Office.Core
 	{
 		void AddItem(string Text, object Index);
 		void Clear();
-		void RemoveItem(int Index);
 		string Text { get; set; }
 		int ListIndex { get; set; }
 		int ListCount { get; }
 		string get_List(int Index);
 		void set_List(int Index, string Value);
-		int DropDownLines { get; set; }
 		int DropDownWidth { get; set; }
 		MsoComboStyle Style { get; set; }
 		event _CommandBarComboBoxEvents_ChangeEventHandler Change;
@@ -294,7 +291,6 @@ namespace Microsoft.Office.Core
 		public MsoButtonStyle Style { get { return style; } set { style = value; Touch(); } }
 		public int FaceId { get { return faceId; } set { faceId = value; Touch(); } }
 		public stdole.IPictureDisp Picture { get; set; }
-		public stdole.IPictureDisp Mask { get; set; }
 		public MsoButtonState State { get { return state; } set { state = value; Touch(); } }
 		public event _CommandBarButtonEvents_ClickEventHandler Click;
 
@@ -319,7 +315,6 @@ namespace Microsoft.Office.Core
 			Touch();
 		}
 		public void Clear() { items.Clear(); listIndex = 0; text = ""; Touch(); }
-		public void RemoveItem(int Index) { items.RemoveAt(Index - 1); if (listIndex > items.Count) listIndex = 0; Touch(); }
 		public string Text
 		{
 			get { return text; }
@@ -344,7 +339,6 @@ namespace Microsoft.Office.Core
 		public int ListCount { get { return items.Count; } }
 		public string get_List(int Index) { return items[Index - 1]; }
 		public void set_List(int Index, string Value) { items[Index - 1] = Value; Touch(); }
-		public int DropDownLines { get; set; }
 		public int DropDownWidth { get; set; }
 		public MsoComboStyle Style { get { return style; } set { style = value; Touch(); } }
 		public event _CommandBarComboBoxEvents_ChangeEventHandler Change;

@@ -13,11 +13,9 @@ namespace Microsoft.Office.Interop.Outlook
 	public enum OlFolderDisplayMode { olFolderDisplayNormal = 0, olFolderDisplayFolderOnly = 1, olFolderDisplayNoNavigation = 2 }
 
 	public delegate void ItemsEvents_ItemAddEventHandler(object Item);
-	public delegate void ItemsEvents_ItemRemoveEventHandler();
 	public delegate void ExplorersEvents_NewExplorerEventHandler(Explorer Explorer);
 	public delegate void ExplorerEvents_10_FolderSwitchEventHandler();
 	public delegate void ExplorerEvents_10_CloseEventHandler();
-	public delegate void ExplorerEvents_10_SelectionChangeEventHandler();
 
 	public interface _Application
 	{
@@ -232,10 +230,9 @@ namespace Microsoft.Office.Interop.Outlook
 
 	public class Account
 	{
-		internal Account(string name, string address) { DisplayName = name; SmtpAddress = address; UserName = name; }
+		internal Account(string name, string address) { DisplayName = name; SmtpAddress = address; }
 		public string DisplayName { get; private set; }
 		public string SmtpAddress { get; private set; }
-		public string UserName { get; private set; }
 	}
 
 	public class Accounts : IEnumerable
@@ -268,7 +265,6 @@ namespace Microsoft.Office.Interop.Outlook
 		public string EntryID { get { return NameSpace.Hex(ns.Relative(path)); } }
 		public string StoreID { get { return ns.StoreID; } }
 		public string FolderPath { get { return parent == null ? "\\\\" + name : parent.FolderPath + "\\" + name; } }
-		public string FullFolderPath { get { return FolderPath; } }
 		public OlItemType DefaultItemType { get { return ns.TypeOf(path); } }
 		public object Parent { get { return (object)parent ?? ns; } }
 		public NameSpace Session { get { return ns; } }
@@ -367,7 +363,6 @@ namespace Microsoft.Office.Interop.Outlook
 		internal int version;
 
 		public event ItemsEvents_ItemAddEventHandler ItemAdd;
-		public event ItemsEvents_ItemRemoveEventHandler ItemRemove;
 
 		internal Items(Folder folder)
 		{
@@ -409,7 +404,6 @@ namespace Microsoft.Office.Interop.Outlook
 		{
 			if (!list.Remove(item)) return;
 			version++;
-			if (ItemRemove != null) ItemRemove();
 		}
 	}
 }

@@ -81,7 +81,6 @@ namespace Redemption
 
 		public void Save() { I.Save(); }
 		public void Send() { I.Send(); }
-		public void Import(string Path, int Type) { throw new NotSupportedException("Import is not supported by the stand-in."); }
 	}
 
 	public class SafeMailItem : SafeItem { }
@@ -189,7 +188,6 @@ namespace Redemption
 			if (Outlook.Application.Running == null) throw new InvalidOperationException("No Outlook profile is open.");
 			ns = Outlook.Application.Running.Session;
 		}
-		public object MAPIOBJECT { get { return ns; } set { ns = value as Outlook.NameSpace; } }
 		public void Logoff() { ns = null; }
 
 		/// <summary>Every account of the store is a POP3 account here.</summary>

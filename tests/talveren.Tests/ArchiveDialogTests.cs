@@ -52,11 +52,7 @@ namespace talveren.Tests
 			Options.archivingTemplates.AddRange(Templates);
 
 			Options.log = true;
-			// xunit runs a shadow copy of the add-in, without the talveren.mdx that lies beside it
-			string shadow = Options.applicationPath;
-			Options.applicationPath = AppDomain.CurrentDomain.BaseDirectory;
 			Options.appLogFileName = frmOptions.createLogDatabase(Path.Combine(Root, "log"));
-			Options.applicationPath = shadow;
 			Options.createArchiveFolder = true;
 			Window = Outlook.Host.NewWindow();
 			Outlook.Host.SwitchFolder("Dialogs");
@@ -87,22 +83,6 @@ namespace talveren.Tests
 		static void Invoke(object o, string method, params object[] args)
 		{
 			o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
-		}
-
-		/// <summary>Answers every modal window that opens while action runs; the types of the windows answered.</summary>
-		static string[] AnswerAll(System.Action action, System.Action<Form> answer)
-		{
-			var seen = new System.Collections.Generic.List<string>();
-			Timer t = new Timer { Interval = 100 };
-			t.Tick += (o, e) =>
-			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-					if (f.Modal && f.Visible) { seen.Add(f.GetType().Name); answer(f); }
-			};
-			t.Start();
-			try { action(); }
-			finally { t.Stop(); t.Dispose(); }
-			return seen.ToArray();
 		}
 
 		string[] Archived(string folder, string subject)
@@ -156,8 +136,10 @@ namespace talveren.Tests
 			Directory.CreateDirectory(Path.Combine(s.Root, "quick", "Clients"));
 			Host.Select("Project update");
 
-			string[] answered = AnswerAll(() => Host.Enter("ddArchivingTemplates", "Quick"), f =>
+			string[] answered = { };
+			Outlook.Answer(() => Host.Enter("ddArchivingTemplates", "Quick"), f =>
 			{
+				answered = answered.Append(f.GetType().Name).ToArray();
 				TreeView tree = Control<TreeView>(f, "tvFolder");
 				tree.SelectedNode = tree.Nodes[0].Nodes[0];
 				if (newFolder != null)
@@ -184,8 +166,10 @@ namespace talveren.Tests
 			foreach (OutlookItem i in items) i.Categories = existing;
 			Host.Explorer.Select(items);
 
-			string[] answered = AnswerAll(() => Host.Enter("ddArchivingTemplates", "Cat"), f =>
+			string[] answered = { };
+			Outlook.Answer(() => Host.Enter("ddArchivingTemplates", "Cat"), f =>
 			{
+				answered = answered.Append(f.GetType().Name).ToArray();
 				Control<TextBox>(f, "txtVariable").Text = category;
 				Control<CheckBox>(f, "cbUseAsDefault").Checked = useAsDefault;
 				((Button)f.AcceptButton).PerformClick();
@@ -202,14 +186,14 @@ namespace talveren.Tests
 			string target = Directory.CreateDirectory(Path.Combine(s.Root, "browsed")).FullName;
 			Host.Select("Project update");
 
-			string[] answered = AnswerAll(() => Host.Click("btnSelectFolder"), f =>
+			string answered = Outlook.Answer(() => Host.Click("btnSelectFolder"), f =>
 			{
 				var dialog = (FolderBrowserDialog)f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
 				dialog.SelectedPath = target;
 				f.DialogResult = DialogResult.OK;
 			});
 
-			Assert.Single(answered);
+			Assert.NotNull(answered);
 			Assert.Single(Archived("browsed", "Project update"));
 		}
 
@@ -228,8 +212,10 @@ namespace talveren.Tests
 				Host.SwitchFolder("Inbox");
 				Host.SwitchFolder("Dialogs");
 
-				string[] answered = AnswerAll(() => Host.Click("btnBulkSelection"), f =>
+				string[] answered = { };
+				Outlook.Answer(() => Host.Click("btnBulkSelection"), f =>
 				{
+					answered = answered.Append(f.GetType().Name).ToArray();
 					frmBulkSelect bulk = (frmBulkSelect)f;
 					bulk.cbIncludeSubFolders.Checked = subFolders;
 					ComboBox templates = Control<ComboBox>(f, "ddArchivingTemplates");

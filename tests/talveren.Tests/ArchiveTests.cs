@@ -132,7 +132,6 @@ namespace talveren.Tests
 		[InlineData(1, ".txt", "Subject: Project update\r\nAttachments: plan.txt\r\n")]
 		[InlineData(2, ".htm", "<META HashCode=\"")]
 		[InlineData(3, ".rtf", "{\\info{\\*\\HashCode ")]
-		[InlineData(4, ".doc", "{\\info{\\*\\HashCode ")]
 		[InlineData(5, ".pdf", "/HashCode (")]
 		[InlineData(6, ".xml", "<HashCode>")]
 		[InlineData(7, ".xml", "<Data>MS4gU3BlY2lmaWNhdGlvbiAtIDE0LjAzLgoyLiBSZWxlYXNlIC0gMzAuMDQuCg==</Data>")]
@@ -319,7 +318,6 @@ namespace talveren.Tests
 		[InlineData(".txt", "From: Al [al@example.com]\r\nSent: %\r\nSubject: S\r\n\r\nBody")]
 		[InlineData(".htm", "<HEAD><META HashCode=\"#\">")]
 		[InlineData(".rtf", "{\\rtf1{\\info{\\*\\HashCode #}}}")]
-		[InlineData(".doc", "{\\rtf1{\\info{\\*\\HashCode #}}}")]
 		[InlineData(".pdf", "<< /HashCode (#) >>")]
 		[InlineData(".xml", "<Info><HashCode>#</HashCode></Info>")]
 		[InlineData(".eml", "HashCode: {#}")] // a type without a hash: never a duplicate

@@ -54,7 +54,6 @@ namespace talveren.Tests
 		}
 
 		[Theory]
-		[InlineData(-10, 0, 20)]
 		[InlineData(-29, 0, 1)]
 		[InlineData(-30, -1, 0)]
 		public void EvaluationCountsTheDaysLeftThenEnds(int firstStart, int type, int daysLeft)

@@ -27,23 +27,6 @@ namespace talveren.Tests
 			return (T)form.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(form);
 		}
 
-		static IEnumerable<Control> All(Control c)
-		{
-			foreach (Control x in c.Controls) { yield return x; foreach (Control y in All(x)) yield return y; }
-		}
-
-		/// <summary>Answers Mono's file dialog with a path, or a message box with a button.</summary>
-		static void Type(Form dialog, string path)
-		{
-			All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-			Press(dialog, "Save", "Open");
-		}
-
-		static void Press(Form dialog, params string[] captions)
-		{
-			All(dialog).OfType<Button>().First(b => captions.Contains(b.Text.Replace("&", ""))).PerformClick();
-		}
-
 		/// <summary>Opens the options from the toolbar button (full version) and lets edit work in the dialog.</summary>
 		static void Options(Action<frmOptions> edit)
 		{
@@ -52,7 +35,7 @@ namespace talveren.Tests
 			try { Assert.Equal("Options", Outlook.Answer(() => Outlook.Host.Click("btnTalveRen"), f => edit((frmOptions)f))); }
 			finally { talveren.Options.licenseType = license; talveren.Options.errSilentMode = true; }
 			// Options.Load's sender scan saves the options again: wait for it before reading the registry.
-			((Thread)typeof(talveren.Options).GetField("scanSenderAddressesThread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Join();
+			StoredOptions.WaitForScan();
 		}
 
 		/// <summary>A new template in frmCategoryOptions archiving into folder.</summary>
@@ -84,7 +67,7 @@ namespace talveren.Tests
 			string xml = Path.Combine(Dir, "containers.xml");
 			Options(f =>
 			{
-				Outlook.Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, xml));
+				Outlook.Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Outlook.Type(d, xml));
 				Outlook.Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Projects", Dir));
 				var templates = Get<ListBox>(f, "lstArchivingTemplates");
 				templates.SelectedIndex = 0;
@@ -189,7 +172,7 @@ namespace talveren.Tests
 			{
 				Options(f =>
 				{
-					Outlook.Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, Path.Combine(Dir, "rules.xml")));
+					Outlook.Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Outlook.Type(d, Path.Combine(Dir, "rules.xml")));
 					Outlook.Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Mail", Dir));
 					Outlook.Answer(() => Call(f, "btnNewRule_Click"), r =>
 					{
@@ -235,18 +218,18 @@ namespace talveren.Tests
 			Options(f =>
 			{
 				var containers = Get<ListBox>(f, "lstArchivingTemplatesContainers");
-				Outlook.Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Type(d, Path.Combine(Dir, "backup.xml")));
+				Outlook.Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Outlook.Type(d, Path.Combine(Dir, "backup.xml")));
 				Outlook.Answer(() => Call(f, "btnNewArchivingTemplate_Click"), Template("Backup", Dir));
 				Get<CheckBox>(f, "cbCheckIdentity").Checked = true;
-				Outlook.Answer(() => Call(f, "llExportOptions_LinkClicked"), d => Type(d, options));
-				Outlook.Answer(() => Call(f, "llExportSelectedArchivingTemplates_LinkClicked"), d => Type(d, selected));
-				Outlook.Answer(() => Call(f, "llExportAllArchivingTemplates_LinkClicked"), d => Type(d, all));
+				Outlook.Answer(() => Call(f, "llExportOptions_LinkClicked"), d => Outlook.Type(d, options));
+				Outlook.Answer(() => Call(f, "llExportSelectedArchivingTemplates_LinkClicked"), d => Outlook.Type(d, selected));
+				Outlook.Answer(() => Call(f, "llExportAllArchivingTemplates_LinkClicked"), d => Outlook.Type(d, all));
 				Get<CheckBox>(f, "cbCheckIdentity").Checked = false;
 				containers.Items.Clear();
-				Outlook.Answer(() => Call(f, "llImportOptions_LinkClicked"), d => Type(d, options));
+				Outlook.Answer(() => Call(f, "llImportOptions_LinkClicked"), d => Outlook.Type(d, options));
 				identity = Get<CheckBox>(f, "cbCheckIdentity").Checked;
 				imported = Get<System.Collections.ArrayList>(containers.Items[0], "archivingTemplates").Count;
-				Outlook.Answer(() => Call(f, "btnAddArchivingTemplatesContainer_Click"), d => Type(d, selected));
+				Outlook.Answer(() => Call(f, "btnAddArchivingTemplatesContainer_Click"), d => Outlook.Type(d, selected));
 				added = Get<ListBox>(f, "lstArchivingTemplates").Items.Count;
 				Get<Button>(f, "btnCancel").PerformClick();
 			});
@@ -260,19 +243,14 @@ namespace talveren.Tests
 		[Fact]
 		public void ChoosingALogFileCreatesTheDatabase()
 		{
-			string path = talveren.Options.applicationPath, log = null;
-			talveren.Options.applicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
-			try
+			string log = null;
+			Options(f =>
 			{
-				Options(f =>
-				{
-					Get<CheckBox>(f, "cbLog").Checked = true;
-					Outlook.Answer(() => Call(f, "llCreateLogFile_LinkClicked"), d => Type(d, Path.Combine(Dir, "archive-log")));
-					log = Get<TextBox>(f, "txtLogFileName").Text;
-					Get<Button>(f, "btnCancel").PerformClick();
-				});
-			}
-			finally { talveren.Options.applicationPath = path; }
+				Get<CheckBox>(f, "cbLog").Checked = true;
+				Outlook.Answer(() => Call(f, "llCreateLogFile_LinkClicked"), d => Outlook.Type(d, Path.Combine(Dir, "archive-log")));
+				log = Get<TextBox>(f, "txtLogFileName").Text;
+				Get<Button>(f, "btnCancel").PerformClick();
+			});
 			Assert.Equal(Path.Combine(Dir, "archive-log.mdb"), log);
 			Assert.Equal(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "talveren.mdx")), File.ReadAllBytes(log));
 		}
@@ -296,7 +274,7 @@ namespace talveren.Tests
 			Get<TextBox>(c, "txtAttachmentPath").Text = "";
 			Get<TextBox>(c, "txtEmailPath").Text = path.StartsWith("<") ? Path.Combine(Dir, path) : path;
 			Get<TextBox>(c, "txtVariableCaption").Text = caption;
-			string warning = Outlook.Answer(() => Call(c, "btnOK_Click"), m => Press(m, "OK"));
+			string warning = Outlook.Answer(() => Call(c, "btnOK_Click"), m => Outlook.Press(m, "OK"));
 			Assert.Equal(ok, warning == null);
 			Assert.Equal(ok ? name : "", template.Name);
 			c.Dispose();
@@ -338,7 +316,7 @@ namespace talveren.Tests
 				Assert.Equal("note", File.ReadAllText(Path.Combine(sub, "renamed.txt")));
 
 				select("renamed.txt");
-				Outlook.Answer(() => Call(x, "lvFiles_KeyUp", null, new KeyEventArgs(Keys.Delete)), m => Press(m, "Yes"));
+				Outlook.Answer(() => Call(x, "lvFiles_KeyUp", null, new KeyEventArgs(Keys.Delete)), m => Outlook.Press(m, "Yes"));
 				Assert.False(File.Exists(Path.Combine(sub, "renamed.txt")));
 			}
 			finally

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -42,24 +43,44 @@ namespace talveren.Tests
 			foreach (string d in Directory.GetDirectories(from)) copy(d, Path.Combine(to, Path.GetFileName(d)));
 		}
 
-		/// <summary>Answers the newest modal window (a dialog or a message box) that opens while action runs, and returns its caption.</summary>
+		/// <summary>Answers each modal window (a dialog or a message box) that opens while action runs, and returns the first one's caption.</summary>
 		public static string Answer(Action action, Action<Form> answer)
 		{
-			var before = Application.OpenForms.Cast<Form>().ToList();
+			var seen = Application.OpenForms.Cast<Form>().ToList();
 			string caption = null;
 			Timer t = new Timer { Interval = 100 };
 			t.Tick += (s, e) =>
 			{
-				Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible && !before.Contains(x));
+				Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible && !seen.Contains(x));
 				if (f == null) return;
 				t.Stop();
-				caption = f.Text;
+				seen.Add(f);
+				caption = caption ?? f.Text;
 				answer(f);
+				t.Start();
 			};
 			t.Start();
 			try { action(); }
 			finally { t.Stop(); t.Dispose(); }
 			return caption;
+		}
+
+		/// <summary>Answers Mono's file dialog with a path.</summary>
+		public static void Type(Form dialog, string path)
+		{
+			All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+			Press(dialog, "Save", "Open");
+		}
+
+		/// <summary>Presses the first button with one of these captions.</summary>
+		public static void Press(Form dialog, params string[] captions)
+		{
+			All(dialog).OfType<Button>().First(b => captions.Contains(b.Text.Replace("&", ""))).PerformClick();
+		}
+
+		static IEnumerable<Control> All(Control c)
+		{
+			foreach (Control x in c.Controls) { yield return x; foreach (Control y in All(x)) yield return y; }
 		}
 	}
 }

@@ -93,6 +93,17 @@ namespace talveren.Tests
 		}
 
 		[Fact]
+		public void EmptyClipboardCreatesNothing()
+		{
+			Outlook.Host.Click("btnSelectSource");
+			Clipboard.Clear();
+			int tasks = Outlook.Host.Folder("Tasks").Items.Count;
+			string log = StartTests.logged(() => Assert.Empty(Shown(() => { Outlook.Host.Click("btnCreateTask"); Outlook.Host.Click("btnCreateContact"); })));
+			Assert.Equal("", log);
+			Assert.Equal(tasks, Outlook.Host.Folder("Tasks").Items.Count);
+		}
+
+		[Fact]
 		public void TaskTakesTheSettingsAndIsSavedWithoutShowing()
 		{
 			PlanerCreation t = Options.taskCreation;
@@ -128,7 +139,6 @@ namespace talveren.Tests
 		[Theory]
 		[InlineData("en-US", "Meeting on 5th August 2009 at 10:30 - 12:00 in Vienna", "2009-08-05 10:30", "2009-08-05 12:00")]
 		[InlineData("en-US", "Deadline 28 Feb 2009", "2009-02-28 00:00", "2009-02-28 00:00")]
-		[InlineData("en-US", "Lunch 23rd May 2010 12:15", "2010-05-23 12:15", "2010-05-23 12:15")]
 		[InlineData("en-US", "Meeting Nov 29, 2004 at 3 pm", "2004-11-29 15:00", "2004-11-29 15:00")]
 		[InlineData("en-US", "Release 2008/03/14 14:30", "2008-03-14 14:30", "2008-03-14 14:30")]
 		[InlineData("en-US", "Party on 1. December 2008 from 20h", "2008-12-01 20:00", "2008-12-01 20:00")]

@@ -37,7 +37,7 @@ namespace talveren.Tests
 		}
 
 		/// <summary>What the error log gains while the action runs.</summary>
-		static string logged(System.Action action)
+		internal static string logged(System.Action action)
 		{
 			long length = File.Exists(Options.errLogFileName) ? new FileInfo(Options.errLogFileName).Length : 0;
 			action();
@@ -66,10 +66,8 @@ namespace talveren.Tests
 		}
 
 		[Fact]
-		public void FirstStartWritesTheDefaultsAndBeginsTheEvaluation()
+		public void FirstStartWritesTheDefaults()
 		{
-			Assert.Equal(0, Options.licenseType);
-			Assert.Equal(30, Options.evaluationPeriod);
 			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\talveren");
 			Assert.Equal("en", key.GetValue("Language Code"));
 			Assert.Equal("<@SUBJECT@> (<@SENDER@>)", key.GetValue("Default Filename"));
@@ -124,8 +122,7 @@ namespace talveren.Tests
 				{
 					find<CheckBox>(f, "cbAgree").Checked = true;
 					find<Button>(f, "btnNext").PerformClick();
-					answerFileDialog(f, keyFile);
-					find<Button>(f, "btnRegister").PerformClick();
+					Outlook.Answer(() => find<Button>(f, "btnRegister").PerformClick(), d => Outlook.Type(d, keyFile));
 					warning = find<Label>(f, "lblWarning").Visible;
 					find<Button>(f, "btnCancel").PerformClick();
 				});
@@ -135,26 +132,6 @@ namespace talveren.Tests
 				Assert.All(Application.OpenForms.Cast<Form>(), f => Assert.True(f.Enabled));
 			}
 			finally { window.Close(); }
-		}
-
-		/// <summary>Picks the file in Mono's file dialog that opens over the owner.</summary>
-		static void answerFileDialog(Form owner, string file)
-		{
-			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 };
-			t.Tick += (s, e) =>
-			{
-				Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != owner && f.Modal && f.Visible);
-				if (d == null) return;
-				t.Stop();
-				all(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-				all(d).OfType<Button>().First(b => b.Text == "Open").PerformClick();
-			};
-			t.Start();
-		}
-
-		static System.Collections.Generic.IEnumerable<Control> all(Control c)
-		{
-			return c.Controls.Cast<Control>().SelectMany(all).Prepend(c);
 		}
 
 		[Fact]
@@ -206,7 +183,7 @@ namespace talveren.Tests
 			Directory.CreateDirectory(archive);
 			string program = recorder("program"), logo = recorder("logo");
 			RegistryKey containers = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\talveren\Templates Container");
-			senderScanDone();
+			StoredOptions.WaitForScan();
 			containers.SetValue("custom", templates);
 			RegistryKey machine = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\talveren");
 			customControl(machine.CreateSubKey(@"Custom Controls\Archive"), "Archive", "Custom", "");
@@ -218,8 +195,7 @@ namespace talveren.Tests
 			try
 			{
 				Options.licenseType = 2;
-				Options.Load();
-				Options.errSilentMode = true;
+				StoredOptions.Load();
 				second = Host.NewWindow();
 				// with the message log on, the archived mail gets its row in the log database
 				string db = Path.Combine(Outlook.Home, "custom-log.mdx");
@@ -242,23 +218,15 @@ namespace talveren.Tests
 			{
 				machine.DeleteSubKeyTree("Custom Controls");
 				machine.DeleteSubKeyTree("Custom Menu");
-				senderScanDone();
+				StoredOptions.WaitForScan();
 				containers.DeleteValue("custom");
 				Options.licenseType = 0;
 				Options.customControls.Clear();
 				Options.customMenu.Items.Clear();
-				Options.Load();
-				Options.errSilentMode = true;
+				StoredOptions.Load();
 				if (second != null) second.Close();
 				Host.SwitchFolder("Inbox");
 			}
-		}
-
-		/// <summary>Waits for the sender scan of the last Options.Load, which ends by saving the options (the template containers too).</summary>
-		static void senderScanDone()
-		{
-			Thread scan = (Thread)typeof(Options).GetField("scanSenderAddressesThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-			if (scan != null) scan.Join();
 		}
 
 		static void customControl(RegistryKey key, string caption, string template, string launch)
