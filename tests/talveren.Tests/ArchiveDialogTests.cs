@@ -85,6 +85,14 @@ namespace talveren.Tests
 			o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 		}
 
+		/// <summary>Outlook.Answer, and the types of the windows answered.</summary>
+		static string[] AnswerAll(System.Action action, System.Action<Form> answer)
+		{
+			var seen = new System.Collections.Generic.List<string>();
+			Outlook.Answer(action, f => { seen.Add(f.GetType().Name); answer(f); });
+			return seen.ToArray();
+		}
+
 		string[] Archived(string folder, string subject)
 		{
 			string dir = Path.Combine(s.Root, folder);
@@ -136,10 +144,8 @@ namespace talveren.Tests
 			Directory.CreateDirectory(Path.Combine(s.Root, "quick", "Clients"));
 			Host.Select("Project update");
 
-			string[] answered = { };
-			Outlook.Answer(() => Host.Enter("ddArchivingTemplates", "Quick"), f =>
+			string[] answered = AnswerAll(() => Host.Enter("ddArchivingTemplates", "Quick"), f =>
 			{
-				answered = answered.Append(f.GetType().Name).ToArray();
 				TreeView tree = Control<TreeView>(f, "tvFolder");
 				tree.SelectedNode = tree.Nodes[0].Nodes[0];
 				if (newFolder != null)
@@ -166,10 +172,8 @@ namespace talveren.Tests
 			foreach (OutlookItem i in items) i.Categories = existing;
 			Host.Explorer.Select(items);
 
-			string[] answered = { };
-			Outlook.Answer(() => Host.Enter("ddArchivingTemplates", "Cat"), f =>
+			string[] answered = AnswerAll(() => Host.Enter("ddArchivingTemplates", "Cat"), f =>
 			{
-				answered = answered.Append(f.GetType().Name).ToArray();
 				Control<TextBox>(f, "txtVariable").Text = category;
 				Control<CheckBox>(f, "cbUseAsDefault").Checked = useAsDefault;
 				((Button)f.AcceptButton).PerformClick();
@@ -186,14 +190,14 @@ namespace talveren.Tests
 			string target = Directory.CreateDirectory(Path.Combine(s.Root, "browsed")).FullName;
 			Host.Select("Project update");
 
-			string answered = Outlook.Answer(() => Host.Click("btnSelectFolder"), f =>
+			string[] answered = AnswerAll(() => Host.Click("btnSelectFolder"), f =>
 			{
 				var dialog = (FolderBrowserDialog)f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
 				dialog.SelectedPath = target;
 				f.DialogResult = DialogResult.OK;
 			});
 
-			Assert.NotNull(answered);
+			Assert.Single(answered);
 			Assert.Single(Archived("browsed", "Project update"));
 		}
 
@@ -212,10 +216,8 @@ namespace talveren.Tests
 				Host.SwitchFolder("Inbox");
 				Host.SwitchFolder("Dialogs");
 
-				string[] answered = { };
-				Outlook.Answer(() => Host.Click("btnBulkSelection"), f =>
+				string[] answered = AnswerAll(() => Host.Click("btnBulkSelection"), f =>
 				{
-					answered = answered.Append(f.GetType().Name).ToArray();
 					frmBulkSelect bulk = (frmBulkSelect)f;
 					bulk.cbIncludeSubFolders.Checked = subFolders;
 					ComboBox templates = Control<ComboBox>(f, "ddArchivingTemplates");
