@@ -1522,7 +1522,7 @@ namespace talveren
 			{
 				string sourceText = "";
 				// Only plain text on the clipboard is used; otherwise nothing is created.
-				if (Clipboard.GetDataObject()?.GetDataPresent(DataFormats.Text) == true)
+				if (Clipboard.GetDataObject() != null && Clipboard.GetDataObject().GetDataPresent(DataFormats.Text))
 				{
 					sourceText = Clipboard.GetDataObject().GetData(DataFormats.Text).ToString();
 

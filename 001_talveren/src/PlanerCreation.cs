@@ -417,7 +417,7 @@ namespace talveren
 
                         // With no text on the clipboard, subject stays empty and no item is
                         // created.
-                        if (Clipboard.GetDataObject()?.GetDataPresent(DataFormats.Text) == true)
+                        if (Clipboard.GetDataObject() != null && Clipboard.GetDataObject().GetDataPresent(DataFormats.Text))
                             getPlanerDetails(Clipboard.GetDataObject().GetData(DataFormats.Text).ToString());
 
                         break;
@@ -524,7 +524,7 @@ namespace talveren
                     default:
                         messageInfo = null;
 
-                        if (Clipboard.GetDataObject()?.GetDataPresent(DataFormats.Text) == true)
+                        if (Clipboard.GetDataObject() != null && Clipboard.GetDataObject().GetDataPresent(DataFormats.Text))
                             getPlanerDetails(Clipboard.GetDataObject().GetData(DataFormats.Text).ToString());
 
                         break;
@@ -623,7 +623,7 @@ namespace talveren
                     default:
                         messageInfo = null;
 
-                        if (Clipboard.GetDataObject()?.GetDataPresent(DataFormats.Text) == true)
+                        if (Clipboard.GetDataObject() != null && Clipboard.GetDataObject().GetDataPresent(DataFormats.Text))
                             getPlanerDetails(Clipboard.GetDataObject().GetData(DataFormats.Text).ToString());
 
                         break;

@@ -289,9 +289,13 @@ namespace talveren.Tests
 			Outlook.Host.Click("btnOpenExplorer");
 			frmExplorer x = Application.OpenForms.OfType<frmExplorer>().Last();
 			var files = Get<ListView>(x, "lvFiles");
+			// the window's folder watcher reloads the list on a pool thread while the test reads it: switch it off,
+			// again after each loadFiles, which builds a new one
+			Get<FileSystemWatcher>(x, "watcher").EnableRaisingEvents = false;
 			Func<string, ListViewItem> select = name =>
 			{
 				Call(x, "loadFiles");
+				Get<FileSystemWatcher>(x, "watcher").EnableRaisingEvents = false;
 				ListViewItem item = files.Items.Cast<ListViewItem>().First(i => i.Text == name);
 				item.Selected = true;
 				return item;
