@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -11,6 +12,13 @@ namespace talveren.Tests
 		// a folder of its own: the check at start reads the (empty) folder of the run's "Download URL" at the same time
 		static readonly string Downloads = Directory.CreateDirectory(Path.Combine(Outlook.Home, "update")).FullName;
 		static readonly string Url = new Uri(Downloads + "/").AbsoluteUri;
+
+		// the check at start, on a thread of its own, deletes the update file in the temp folder that a test downloads
+		// and then reads; it ends failing on that empty folder (errorCode): the tests start after it
+		static UpdateTests()
+		{
+			SpinWait.SpinUntil(() => Updater.errorCode != 0, 60000);
+		}
 
 		// writes the product's update file (talveren_en.xml) and its installer (capitals: saved and started under that name)
 		static void serve(string name, string version)
