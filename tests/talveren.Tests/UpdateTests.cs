@@ -9,7 +9,7 @@ namespace talveren.Tests
 {
 	public class UpdateTests
 	{
-		// a folder of its own: the check at start reads the (empty) folder of the run's "Download URL" at the same time
+		// a folder of its own: the run's "Download URL" folder stays empty for the check at start (see below)
 		static readonly string Downloads = Directory.CreateDirectory(Path.Combine(Outlook.Home, "update")).FullName;
 		static readonly string Url = new Uri(Downloads + "/").AbsoluteUri;
 
