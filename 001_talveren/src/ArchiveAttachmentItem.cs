@@ -138,6 +138,7 @@ namespace talveren
                 // written.
                 if (!isInsideFolder(archivFileName, archivePath))
                 {
+                    archivFileName = "";
                     throw new IOException("Attachment file name points outside the archive folder: " + attachment.FileName);
                 }
                 //Anhang ist auch nach Vorhandensein im Verzeichnis auf Integrität zu Prüfen
