@@ -131,7 +131,7 @@ namespace talveren
 					}
 
 					// Link zu den archivierten Attachments in die Mail schreiben
-					if (archivingTemplate.ArchiveAttachment && archivingTemplate.CreateAttachmentLink)
+					if (archivingTemplate.ArchiveAttachment && archivingTemplate.CreateAttachmentLink && this.archivingResult != 1)
 					{
 						// Attachments aus altem Item entfernen (beim ƒndern und Speichern des Body-Inhalts werden alle Attachments
 						// im Body, also AttachmentLinksHTML, neu angelegt, deshalb erst entfernen)
@@ -222,7 +222,7 @@ namespace talveren
 					setCategories();
 
 					// zum Schluss die FileInfo erstellen
-					if (File.Exists(archivFileName)) 
+					if (File.Exists(archivFileName) && this.archivingResult != 2) 
 					{
 						FileInfo f = new FileInfo(archivFileName);
 
@@ -1152,6 +1152,19 @@ namespace talveren
 						}
 					}
 
+					// gesonderte Behandlung für Doppelpunkt
+					while (ret.LastIndexOf(":") > 1) 
+					{
+						if (ret.LastIndexOf(":") < ret.Length-1) 
+						{
+							ret = ret.Substring(0, ret.LastIndexOf(":")) + " " + ret.Substring(ret.LastIndexOf(":") + 1);
+						} 
+						else 
+						{
+							ret = ret.Substring(0, ret.LastIndexOf(":"));
+						}
+					}
+
 					if (!Directory.Exists(ret)) 
 					{
 						if (Options.createArchiveFolder) 
@@ -1210,7 +1223,7 @@ namespace talveren
 					}
 					subjectLength -= 5;
 				}
-				while (subjectLength >= 0 && ((ArchivPath + "\\" + ret).Length > 245));
+				while (subjectLength > 0 && ((ArchivPath + "\\" + ret).Length > 245));
 
 				// falls der Benutzer einen Dateinamen ausw‰hlen soll
 				if (ret.IndexOf("<@BROWSE@>") > -1)
@@ -1398,7 +1411,9 @@ namespace talveren
 				}
 
 				// Header-Variablen ersetzen
-				ret = replaceVariable("SUBJECT",ret, removePathSeparators(details.Subject));
+				string subject = removePathSeparators(details.Subject);
+				if (MaxLength > 0 && subject != null && subject.Length > MaxLength) subject = subject.Substring(0, MaxLength);
+				ret = replaceVariable("SUBJECT",ret, subject);
 				
 				// darauf achten, dass der Backslash am Anfang beibehalten wird
 				if (ret.StartsWith(@"\\"))

@@ -300,6 +300,16 @@ namespace talveren.Tests
 			Assert.True(File.Exists(Path.Combine(Root, "paths", "a b", "c", "Project update.txt")));
 		}
 
+		[Fact]
+		public void ALongSubjectIsShortenedUntilThePathFits()
+		{
+			string subject = string.Join(" ", Enumerable.Repeat("A long subject", 25));
+			Save((MailItem)Folder("Long", "From: Al <al@example.com>\nSubject: " + subject + "\n\nBody\n").Items[1], Root + "\\long");
+			string name = Path.GetFileNameWithoutExtension(Files(Path.Combine(Root, "long")).Single());
+			Assert.StartsWith(name, subject);
+			Assert.True((Path.Combine(Root, "long") + "\\" + name).Length <= 245);
+		}
+
 		[Theory]
 		[InlineData(DialogResult.Yes, 1)] // cancels
 		[InlineData(DialogResult.No, 2)]  // goes on, and the file can't be written
