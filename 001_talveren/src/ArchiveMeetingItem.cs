@@ -131,7 +131,7 @@ namespace talveren
                             programParamList.AddRange(archiveAttachments.ProgramParamList);
                         }
                     }
-                    if(archivingTemplate.ArchiveAttachment && archivingTemplate.CreateAttachmentLink)
+                    if(archivingTemplate.ArchiveAttachment && archivingTemplate.CreateAttachmentLink && archivingResult != 1)
                     {
                         // The attachments are removed from the item here and replaced by links in
                         // the body, so the archived copy below holds links, not the files.
@@ -199,9 +199,9 @@ namespace talveren
 					}
 
 					// All follow-up steps (file date, log, index, flag, program, task, journal,
-					// delete) run only if the file exists, so a failed or skipped save never
-					// deletes the item.
-					if(File.Exists(archivFileName))
+					// delete) run only if the save did not fail and the file exists, so a failed
+					// or skipped save never deletes the item.
+					if(archivingResult != 2 && File.Exists(archivFileName))
 					{
 						System.IO.FileInfo fileinfo = new FileInfo(archivFileName);
 					
@@ -1173,6 +1173,18 @@ namespace talveren
 						}
 					}
 
+					while(Path.LastIndexOf(":") > 1)
+					{
+						if(Path.LastIndexOf(":") < Path.Length - 1)
+						{
+							Path = Path.Substring(0,Path.LastIndexOf(":")) + " " + Path.Substring(Path.LastIndexOf(":")+1);
+						}
+						else
+						{
+							Path = Path.Substring(0,Path.LastIndexOf(":"));
+						}
+					}
+
 					//Create folder
 					if(!Directory.Exists(Path))
 					{
@@ -1215,9 +1227,8 @@ namespace talveren
 		private string createFilename(string Source, ref string ArchivPath)
 		{
 			string          fileName            = "";
-            // The subject length is the starting cap for every variable length, and each pass
-            // lowers it by 5 until the full path fits in 245 characters or the cap drops below
-            // zero.
+            // The subject length is the starting cap for the subject, and each pass lowers it
+            // by 5 until the full path fits in 245 characters or the cap reaches zero.
             int             maxLength           = details.Subject.Length;
 
             try
@@ -1241,10 +1252,10 @@ namespace talveren
                         }
                         // Example: with a 60-character subject the caps tried are 60, 55, 50 and
                         // so on; the loop stops at the first name whose path is 245 characters or
-                        // less, or gives up after the cap 0 when the name is still too long.
+                        // less, or gives up after the last cap above 0 when the name is still too long.
                         maxLength               -= 5;
                 }
-                while(maxLength >= 0 && (ArchivPath + "\\" + fileName).Length > 245);
+                while(maxLength > 0 && (ArchivPath + "\\" + fileName).Length > 245);
 
                 //Select filename
                 if(fileName.IndexOf("<@BROWSE@>") > -1)
@@ -1446,7 +1457,7 @@ namespace talveren
 				}
 
 				//Email-Subject
-                resultString                                    = replaceVariable("SUBJECT",resultString,details.Subject);
+                resultString                                    = replaceVariable("SUBJECT",resultString,(MaxLength > 0 && MaxLength < details.Subject.Length) ? details.Subject.Substring(0,MaxLength) : details.Subject);
 
                 // A leading double backslash marks a UNC path; it is restored with an extra
                 // backslash because the Replace below collapses every doubled backslash, including
