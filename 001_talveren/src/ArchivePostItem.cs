@@ -195,7 +195,7 @@ namespace talveren
                         }
                         
                         // Anlagenliste in Nachricht einfügen? 
-                        if(archivingTemplate.ArchiveAttachment == true && archivingTemplate.CreateAttachmentLink == true)
+                        if(archivingTemplate.ArchiveAttachment == true && archivingTemplate.CreateAttachmentLink == true && archivingResult != 1)
                         {
                             // The message is rewritten to hold links to the archived files.
                             // RemoveAll must run before the HTMLBody edit so AttachmentLinksHTML
@@ -288,7 +288,8 @@ namespace talveren
                         
                         // Follow-up steps run whenever a file exists at archivFileName. This
                         // includes one that already existed when a duplicate was detected, or one
-                        // left behind after a failed write (result 2).
+                        // left behind after a failed write (result 2); only the delete
+                        // is skipped then.
                         if(File.Exists(archivFileName) == true)
                         {
                             // DateInfo übernehmen, wenn gewünscht
@@ -368,7 +369,7 @@ namespace talveren
                                 
                             // Deleting comes last, after logging, index, task and journal have
                             // used oItem; afterwards oItem must not be touched.
-                            if(archivingTemplate.DeleteMail == true)
+                            if(archivingTemplate.DeleteMail == true && archivingResult != 2)
                             {
                                 delete();
                             }
@@ -1255,12 +1256,19 @@ namespace talveren
 
                     if(archivingResult == 0)
                     {
-                        // Only invalid characters are stripped here; the drive-colon cleanup done
-                        // in createPath is not applied to attachment paths.
+                        // As in createPath, invalid characters are stripped and colons after
+                        // the drive are cleaned.
                         foreach(char c in Options.invalidPathChars)
                         {
                             while(tempPath.IndexOf(c) > -1)
                                 tempPath    = tempPath.Remove(tempPath.IndexOf(c),1);
+                        }
+                        while(tempPath.LastIndexOf(":") > 1)
+                        {
+                            if(tempPath.LastIndexOf(":") < tempPath.Length - 1)
+                                tempPath    = tempPath.Substring(0,tempPath.LastIndexOf(":")) + " " + tempPath.Substring(tempPath.LastIndexOf(":") + 1);
+                            else
+                                tempPath    = tempPath.Substring(0,tempPath.LastIndexOf(":"));
                         }
                         //Pfad überprüfen und gegebenenfalls erstellen
                         if(!Directory.Exists(tempPath))
@@ -1334,13 +1342,11 @@ namespace talveren
                             filename            = replaceVariables(Source, maxLength);
                         }
                         // Each pass lowers the budget by 5 until path plus name fits 245
-                        // characters or the budget goes negative. replaceVariables takes MaxLength
-                        // but never reads it, so every pass builds the same name and the loop only
-                        // ends once the budget passes zero. Example: a 12-character subject gives
-                        // 3 passes, 12, 7 and 2.
+                        // characters or the budget reaches zero; replaceVariables cuts the subject
+                        // to it. Example: a 12-character subject gives 3 passes, 12, 7 and 2.
                         maxLength               -= 5;
                     }
-                    while((ArchivPath + @"\" + filename).Length > 245 && maxLength >= 0);
+                    while((ArchivPath + @"\" + filename).Length > 245 && maxLength > 0);
                     #endregion
 
                     // A remaining <@BROWSE@> marker means the user picks the file. The chosen
@@ -1527,7 +1533,7 @@ namespace talveren
                         tempString                          = replaceVariable("CATEGORIES", tempString, details.Categories);
                     }
 
-                    tempString                          = replaceVariable("SUBJECT", tempString, details.Subject);
+                    tempString                          = replaceVariable("SUBJECT", tempString, (MaxLength > 0 && MaxLength < details.Subject.Length) ? details.Subject.Substring(0, MaxLength) : details.Subject);
 
                     // Collapses the doubled backslashes that empty or slash-ending substitutions
                     // produce. A leading "\\" is re-prefixed with one extra backslash so a UNC
