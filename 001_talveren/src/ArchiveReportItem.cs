@@ -152,7 +152,7 @@ namespace talveren
                         }
                     }
 
-                    if (this.archivingTemplate.ArchiveAttachment && this.archivingTemplate.CreateAttachmentLink)
+                    if (this.archivingTemplate.ArchiveAttachment && this.archivingTemplate.CreateAttachmentLink && this.archivingResult != 1)
                     {
                         // Removes the attachments from the item and puts links to the archived
                         // copies at the top of the body. The item is saved only when
@@ -286,7 +286,7 @@ namespace talveren
 
                         // Deletion comes last, so the task, journal and log above can still read
                         // the item.
-                        if (this.archivingTemplate.DeleteMail)
+                        if (this.archivingTemplate.DeleteMail && this.archivingResult != 2)
                         {
                             this.delete();
                         }
@@ -1175,10 +1175,22 @@ namespace talveren
                     }
                 }
 
-                // Unlike createPath, colons are not cleaned here. Only the characters in
+                // As in createPath, colons after the drive are cleaned and the characters in
                 // Options.invalidPathChars are removed.
                 if (this.archivingResult == 0)
                 {
+                    while (archivPath.LastIndexOf(":") > 1)
+                    {
+                        if (archivPath.LastIndexOf(":") < archivPath.Length - 1)
+                        {
+                            archivPath = archivPath.Substring(0, archivPath.LastIndexOf(":")) + " " + archivPath.Substring(archivPath.LastIndexOf(":") + 1);
+                        }
+                        else
+                        {
+                            archivPath = archivPath.Substring(0, archivPath.LastIndexOf(":"));
+                        }
+                    }
+
                     foreach (char invalidChar in Options.invalidPathChars)
                     {
                         while (archivPath.IndexOf(invalidChar) > -1)
@@ -1232,7 +1244,7 @@ namespace talveren
             string archivName = "";
             // Starts with the full subject length. Each pass below shortens the subject
             // placeholder by 5 characters until the full path fits in 245 characters or the length
-            // would drop below zero.
+            // reaches zero.
             int maxSubjectLenght = details.Subject.Length;
 
             try
@@ -1256,11 +1268,10 @@ namespace talveren
                         archivName = this.replaceVariables(Source, maxSubjectLenght);
                     }
 
-                    // This length is passed as MaxLength to replaceVariables, but replaceVariables
-                    // never uses it. The shortening only takes effect through whatever placeholder
-                    // lengths the template itself contains.
+                    // This length is passed as MaxLength to replaceVariables, which cuts the
+                    // subject to it before the SUBJECT placeholder is replaced.
                     maxSubjectLenght = maxSubjectLenght - 5;
-                } while (maxSubjectLenght >= 0 && (ArchivPath + "\\" + archivName).Length > 245);
+                } while (maxSubjectLenght > 0 && (ArchivPath + "\\" + archivName).Length > 245);
 
                 if (archivName.IndexOf("<@BROWSE@>") > -1)
                 {
@@ -1477,7 +1488,7 @@ namespace talveren
 
                 // SUBJECT is replaced last. Any "<@...@>" text inside the subject itself is
                 // therefore not expanded again.
-                returnString = this.replaceVariable("SUBJECT", returnString, details.Subject);
+                returnString = this.replaceVariable("SUBJECT", returnString, (MaxLength > 0 && MaxLength < details.Subject.Length) ? details.Subject.Substring(0, MaxLength) : details.Subject);
 
                 // Collapses double backslashes that appear when an inserted value starts or ends
                 // with one. A leading "\\\\" is kept as a UNC prefix. For example,
