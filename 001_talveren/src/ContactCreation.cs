@@ -717,7 +717,7 @@ namespace talveren
 					// The tag is put into the pattern unescaped; splitTags keeps only \w
 					// characters, so a tag can't carry regex metacharacters. Single letters such
 					// as "T" or "F" match any standalone letter followed by digits.
-					r = new Regex(@"\b" + phoneTag + @"\b" + @"((\W+\d+)+(\W+DW\W+\d+)?|(\W+DW\W+\d+)?)", RegexOptions.IgnoreCase);
+					r = new Regex(@"\b" + phoneTag + @"\b" + @"((\W+\d+)+(\W+DW\W+\d+)?|(\W+DW\W+\d+))", RegexOptions.IgnoreCase);
 					m = r.Match(Source);
 					if (m.Success)
 					{
@@ -784,7 +784,7 @@ namespace talveren
 				// - AG, OEG, KEG, OG, OHG, KG, GesBR, GBR, Ltd, Limited, Inc
 				// - GmbH, Ges.m.b.H. und Ges.mbH., jeweils in Schreibvarianten
 
-				r = new Regex(@"(\n|\r)?.{2,}(Gmbh|(Ges.+mbh)|KG|KEG|OHG|OEG|OG|GesBR|Gbr|ARGE|AG|Ltd|Limited|PLC|Inc)\s+", RegexOptions.IgnoreCase);
+				r = new Regex(@"(\n|\r)?.{2,}\b(Gmbh|(Ges.+mbh)|KG|KEG|OHG|OEG|OG|GesBR|Gbr|ARGE|AG|Ltd|Limited|PLC|Inc)\s+", RegexOptions.IgnoreCase);
 				m = r.Match(Source);
 				if (m.Success) companyName = firstCharUpper(m.Value.Trim());
 
@@ -1101,7 +1101,7 @@ namespace talveren
 						m = r.Match(work);
 						postalCode = m.Value.Trim();
 
-						r = new Regex(@"(\b[A-Za-z]{2,}[-\. \t]?)+(\d{5}([- ]+\d{4})?)", RegexOptions.IgnoreCase);
+						r = new Regex(@"\b[A-Za-z]{2}[-\. \t]?\d{5}([- ]+\d{4})?", RegexOptions.IgnoreCase);
 						m = r.Match(work);
 						// Two letters before the ZIP code are taken as the state abbreviation.
 						// Otherwise the text after the first comma, minus the ZIP code, is used as
@@ -1118,7 +1118,7 @@ namespace talveren
 						}
 
 						r = new Regex(@"(\b[A-Za-z]{2,}[-\. \t]?)+(\d{5}([- ]+\d{4})?)", RegexOptions.IgnoreCase);
-						m = r.Match(work);
+						if (!m.Success) m = r.Match(work);
 						if (m.Success) city = work.Replace(m.Value, "").Replace(",", "").Trim();
 
 						if (state == city) state = "";
