@@ -72,6 +72,12 @@ namespace talveren
 			}
 		}
 
+		private static string csvField(string value)
+		{
+			if (value == null || value.IndexOfAny(new char[] {';', '"', '\r', '\n'}) < 0) return value;
+			return "\"" + value.Replace("\"", "\"\"") + "\"";
+		}
+
 		/// <summary>
 		/// Standard Header HTML
 		/// </summary>
@@ -267,7 +273,7 @@ namespace talveren
 
 				String breakString = ";";
 
-				// The separator is a plain semicolon and fields are written as they come.
+				// The separator is a plain semicolon; recipient, subject and file name fields are quoted when needed.
 				body += "\r\n";
 				tmpString = messageDetails.Received.ToString();
 				body = body + tmpString;
@@ -275,16 +281,16 @@ namespace talveren
 				tmpString=messageDetails.Sender.Address;
 				body = body + breakString + tmpString;
 
-				tmpString=messageDetails.ToRecipientsTXT;
+				tmpString=csvField(messageDetails.ToRecipientsTXT);
 				body = body + breakString + tmpString;
 
-				tmpString=messageDetails.CcRecipientsTXT;
+				tmpString=csvField(messageDetails.CcRecipientsTXT);
 				body = body + breakString + tmpString;
 
-				tmpString=messageDetails.BccRecipientsTXT;
+				tmpString=csvField(messageDetails.BccRecipientsTXT);
 				body = body + breakString + tmpString;
 
-				tmpString=messageDetails.Subject;
+				tmpString=csvField(messageDetails.Subject);
 				body = body + breakString + tmpString;
 
 				tmpString=attachments.InfoTXT;
@@ -292,7 +298,7 @@ namespace talveren
 
 				if (fileInfo!=null)
 				{
-					tmpString=fileInfo.Name;
+					tmpString=csvField(fileInfo.Name);
 					body = body + breakString + tmpString;
 
 					tmpString=fileInfo.Length.ToString() + " Bytes";
