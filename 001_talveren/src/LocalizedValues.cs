@@ -93,9 +93,7 @@ namespace talveren
 
 				ErrUnknown = Options.resourceManager.GetString("errUnknown");
 				ErrMissingPath = Options.resourceManager.GetString("errMissingPath");
-				// ErrMissingVariable reads the "errMissingPath" key, so both fields hold the same
-				// text.
-				ErrMissingVariable = Options.resourceManager.GetString("errMissingPath");
+				ErrMissingVariable = Options.resourceManager.GetString("errMissingVariable");
 				ErrEmailObject = Options.resourceManager.GetString("errEmailObject");
 				ErrNoMailsSelected = Options.resourceManager.GetString("errNoMailsSelected");
 				ErrArchiveMail1 = Options.resourceManager.GetString("errArchiveMail1");
