@@ -525,10 +525,9 @@ namespace talveren
 					int countSelection = 0;
                     bool exists = false;
 
-					// This handler assumes a template is still selected; if ListIndex is 0 the
-					// index becomes -1 and the ArrayList access throws, which ends in the catch
-					// below.
-					archivingTemplate = ((ArchivingTemplate)archivingTemplates[ddArchivingTemplates.ListIndex - 1]).Clone();
+					// This handler uses the template that the dropdown or a custom button set
+					// before enabling the variable box.
+					archivingTemplate = archivingTemplate.Clone();
 
                     archivingTemplate.Variable = txtVariable.Text;
 
@@ -1965,10 +1964,8 @@ namespace talveren
 						    // wenn eine Variable in der Vorlage verwendet wird, das Textfeld aktivieren
 						    if(ddArchivingTemplates.ListIndex > 0)
 						    {
-							    // This reads the field archivingTemplate, which is only set once
-							    // an archiving run has started; before that it may be null and the
-							    // catch below logs the error.
-							    if(this.archivingTemplate.EmailPath.ToUpper ().IndexOf (@"<@VARIABLE@>") > -1)
+							    // This reads the template currently selected in the dropdown.
+							    if(((ArchivingTemplate)archivingTemplates[ddArchivingTemplates.ListIndex - 1]).EmailPath.ToUpper ().IndexOf (@"<@VARIABLE@>") > -1)
 							    {
 								    this.txtVariable.Enabled = true;
 							    }
