@@ -548,7 +548,7 @@ namespace talveren
 				archivingTemplate.Variable = ddVariable.Text.Trim();
 				
 				// soll eine 2. Variable genutzt werden, werden die Daten geladen
-				if(emailPath.ToUpper().IndexOf("<@VARIABLE2@>") > -1 || emailFileName.ToUpper().IndexOf("<@VARIABLE2@>") > -1 || attachmentPath.ToUpper().IndexOf("<@VARIABLE2@>") > -1)
+				if(!ddVariable.Focused && (emailPath.ToUpper().IndexOf("<@VARIABLE2@>") > -1 || emailFileName.ToUpper().IndexOf("<@VARIABLE2@>") > -1 || attachmentPath.ToUpper().IndexOf("<@VARIABLE2@>") > -1))
 				{ 
 					// ddVariable2 laden und setzen
 					loadVariableProposedValues(ddVariable2, false, "<@VARIABLE2@>");
@@ -804,6 +804,7 @@ namespace talveren
 				// Only the category mode keeps a template from the list. The other modes fall back
 				// to the default template until btnOk_Click replaces it.
 				if(!rbCategory.Checked){archivingTemplate = Options.defaultArchivingTemplate;}
+				else if(ddArchivingTemplates.SelectedIndex > -1){archivingTemplate = (ArchivingTemplate)ddArchivingTemplates.SelectedItem;}
 				
 				gbSelectFolder.Visible = rbSelectFolder.Checked;
 			}
