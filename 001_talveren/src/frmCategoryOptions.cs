@@ -1341,8 +1341,15 @@ namespace talveren
 		{
 			try
 			{
-				txtEmailFileName.Text = "<@BROWSE@>";
-				txtEmailFileName.Enabled = false;
+				if(rbFilenameBrowse.Checked)
+				{
+					txtEmailFileName.Text = "<@BROWSE@>";
+					txtEmailFileName.Enabled = false;
+				}
+				else if(txtEmailFileName.Text == "<@BROWSE@>")
+				{
+					txtEmailFileName.Text = "";
+				}
 			}
 			catch (Exception ex)
 			{
@@ -1380,9 +1387,16 @@ namespace talveren
 		{
 			try
 			{
-				txtAttachmentPath.Text = "<@BROWSE@>";
-				txtAttachmentPath.Enabled = false;
-				picSelectFolderAttachment.Enabled = false;
+				if(rbAttachmentFolderBrowse.Checked)
+				{
+					txtAttachmentPath.Text = "<@BROWSE@>";
+					txtAttachmentPath.Enabled = false;
+					picSelectFolderAttachment.Enabled = false;
+				}
+				else if(txtAttachmentPath.Text == "<@BROWSE@>")
+				{
+					txtAttachmentPath.Text = "";
+				}
 			}
 			catch (Exception ex)
 			{
