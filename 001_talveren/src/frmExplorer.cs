@@ -57,7 +57,8 @@ namespace talveren
 			// Runs after loadCategories so the tree opens on whichever path the first template
 			// set.
 			this.loadPath(this.ddArchivingPath.Text);
-			this.archivingTemplate = new ArchivingTemplate();
+			if (this.ddCategory.SelectedItem == null)
+				this.archivingTemplate = new ArchivingTemplate();
 			// false only refreshes the button images for the start values, 8 and 0, without
 			// advancing them.
 			this.changeArchivingFormat(false);		
@@ -727,7 +728,10 @@ namespace talveren
 					{
 						foreach(ListViewItem item in this.lvFiles.SelectedItems)
 						{
-							File.Delete(item.Tag.ToString());
+							if (Directory.Exists(item.Tag.ToString()))
+								Directory.Delete(item.Tag.ToString(), true);
+							else
+								File.Delete(item.Tag.ToString());
 						}
 					}
 				}
@@ -870,7 +874,7 @@ namespace talveren
 					this.watcher.EnableRaisingEvents = false;
 
 				this.lvFiles.Items.Clear();
-				DirectoryInfo curDir = new DirectoryInfo(ddArchivingPath.Text.Trim('\\'));
+				DirectoryInfo curDir = new DirectoryInfo(ddArchivingPath.Text.TrimEnd('\\') + "\\");
 				ListViewItem item;
 				// Folders are listed before files, and every Tag holds a full path for
 				// double-click, rename, delete and clipboard.
@@ -1010,6 +1014,7 @@ namespace talveren
 			watcher.Created += new FileSystemEventHandler(OnChanged);
 			watcher.Deleted += new FileSystemEventHandler(OnChanged);
 			watcher.Renamed += new RenamedEventHandler(OnRenamed);
+			watcher.SynchronizingObject = this;
 			watcher.EnableRaisingEvents = true;
 		}
 

@@ -288,7 +288,7 @@ namespace talveren.Tests
 			Outlook.Host.Click("btnOpenExplorer");
 			frmExplorer x = Application.OpenForms.OfType<frmExplorer>().Last();
 			var files = Get<ListView>(x, "lvFiles");
-			// the window's folder watcher reloads the list on a pool thread while the test reads it: switch it off,
+			// the window's folder watcher reloads the list while the test reads it: switch it off,
 			// again after each loadFiles, which builds a new one
 			Get<FileSystemWatcher>(x, "watcher").EnableRaisingEvents = false;
 			Func<string, ListViewItem> select = name =>
@@ -321,6 +321,11 @@ namespace talveren.Tests
 				select("renamed.txt");
 				Outlook.Answer(() => Call(x, "lvFiles_KeyUp", null, new KeyEventArgs(Keys.Delete)), m => Outlook.Press(m, "Yes"));
 				Assert.False(File.Exists(Path.Combine(sub, "renamed.txt")));
+
+				Get<ComboBox>(x, "ddArchivingPath").Text = folder;
+				select("sub");
+				Outlook.Answer(() => Call(x, "lvFiles_KeyUp", null, new KeyEventArgs(Keys.Delete)), m => Outlook.Press(m, "Yes"));
+				Assert.False(Directory.Exists(sub));
 			}
 			finally
 			{
