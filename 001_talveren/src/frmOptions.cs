@@ -1484,8 +1484,15 @@ namespace talveren
 				// The switch takes effect at once. localizePage sets the thread's UI culture and
 				// replaces the shared Options.resourceManager. Options.languageCode itself is
 				// written only in saveOptions.
+				int indexFileTypeIndex = ddIndexFileType.SelectedIndex;
+				int weekDayIndex = ddArchivingTriggerWeekDay.SelectedIndex;
+				int defaultSourceIndex = ddActionsDefaultSource.SelectedIndex;
 				languageCode = getLanguageCode(ddLanguage.SelectedIndex);
 				localizePage(languageCode);
+				// localizePage refills these combos, so their selections are restored.
+				ddIndexFileType.SelectedIndex = indexFileTypeIndex;
+				ddArchivingTriggerWeekDay.SelectedIndex = weekDayIndex;
+				ddActionsDefaultSource.SelectedIndex = defaultSourceIndex;
 				setControls(true);
 				this.Refresh();
 			}
@@ -1809,11 +1816,11 @@ namespace talveren
 				// state.
 				if(e.NewValue == CheckState.Checked)
 				{
-					((ArchivingTemplate)lstArchivingTemplates.SelectedItem).Visible = true;
+					((ArchivingTemplate)lstArchivingTemplates.Items[e.Index]).Visible = true;
 				}
 				else
 				{
-					((ArchivingTemplate)lstArchivingTemplates.SelectedItem).Visible = false;
+					((ArchivingTemplate)lstArchivingTemplates.Items[e.Index]).Visible = false;
 				}
 
 				// Writes the list back into the container, which is what saveOptions and the

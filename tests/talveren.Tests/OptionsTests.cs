@@ -64,6 +64,7 @@ namespace talveren.Tests
 		public void OkSavesRegistryAndContainerFileAndTheToolbarReloads()
 		{
 			string xml = Path.Combine(Dir, "containers.xml");
+			int indexFileType = talveren.Options.indexFileType, source = talveren.Options.actionsDefaultSource;
 			Options(f =>
 			{
 				Outlook.Answer(() => Call(f, "btnNewArchivingTemplatesContainer_Click"), d => Outlook.Type(d, xml));
@@ -90,6 +91,8 @@ namespace talveren.Tests
 				Assert.Equal("False", Key().GetValue("Set Emaildate"));
 				Assert.Equal("Projects", Key().GetValue("Default Archivingtemplate"));
 				Assert.Equal("fr", Key().GetValue("Language Code"));
+				// the language's combos are filled anew, their choices stay
+				Assert.Equal(new[] { indexFileType, source }, new[] { talveren.Options.indexFileType, talveren.Options.actionsDefaultSource });
 				Assert.Equal("fr-FR", Thread.CurrentThread.CurrentUICulture.Name);
 				var doc = new XmlDocument();
 				doc.Load(xml);
