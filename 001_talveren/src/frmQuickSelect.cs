@@ -97,7 +97,7 @@ namespace talveren
 
         private void tvFolder_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Return)
+            if (e.KeyCode == Keys.Return && tvFolder.SelectedNode != null)
             {
                 DialogResult = DialogResult.OK;
                 template.EmailPath = ((DirectoryInfo)tvFolder.SelectedNode.Tag).FullName;
@@ -152,6 +152,10 @@ namespace talveren
             if (e.KeyCode == Keys.Return)
             {
                 // The new folder is created under the selected node and needs a selection.
+                if (tvFolder.SelectedNode == null)
+                {
+                    return;
+                }
                 string newFolder = ((DirectoryInfo)tvFolder.SelectedNode.Tag).FullName + "\\" + 
                     txtNewFolder.Text.Trim();
 
