@@ -55,8 +55,8 @@ namespace AutoUpdater
 			// register events
 			//
 			autoUpdater.StatusChanged += new ChangedEventHandler( statusChanged );
-			// These handlers are invoked by the updater from its background thread and set control
-			// properties directly, so changes to them run off the UI thread.
+			// These handlers are invoked by the updater from its background thread and pass their
+			// control changes on to the UI thread.
 			autoUpdater.ProgressChanged += new ProgressEventHandler( progressChanged );
 
 			//
@@ -447,6 +447,12 @@ namespace AutoUpdater
 		{
 			try
 			{
+				if ( this.InvokeRequired )
+				{
+					this.Invoke( new ChangedEventHandler( statusChanged ), new object[] { sender, e } );
+					return;
+				}
+
 				//
 				// set actual action
 				//
@@ -502,6 +508,12 @@ namespace AutoUpdater
 
 		void progressChanged( object sender, AutoUpdater.ProgressChangedEventArgs e )
 		{
+			if ( this.InvokeRequired )
+			{
+				this.Invoke( new ProgressEventHandler( progressChanged ), new object[] { sender, e } );
+				return;
+			}
+
 			// Maximum is set before Value because Value must lie between Minimum and Maximum;
 			// reversing the order would throw whenever the new value exceeds the old maximum.
 			progressBar.Maximum = e.Maximum;
