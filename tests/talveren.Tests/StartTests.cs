@@ -11,7 +11,7 @@ using Application = System.Windows.Forms.Application;
 
 namespace talveren.Tests
 {
-	/// <summary>The add-in's start in the Outlook stand-in, its menu and the custom controls (JOBS 1, 12, 16, 17, 18, 20).</summary>
+	/// <summary>The add-in's start in the Outlook stand-in, its menu and the custom controls.</summary>
 	public class StartTests
 	{
 		static readonly OutlookHost.Host Host = Outlook.Host;
