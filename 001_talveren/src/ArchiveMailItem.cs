@@ -895,7 +895,7 @@ namespace talveren
 			try
 			{
 				// neuen zuordbaren Dateinamen suchen
-				bool isFilename=true;
+				bool nameTaken=true;
 				string fileNameXml = "";
 
 				// zunaechst einmal ein abox-File 
@@ -908,12 +908,12 @@ namespace talveren
 					Options.aboxID++;
 					archivFileName = emailPath + "\\m" + Options.aboxID.ToString() + ".msg";
 					fileNameXml = emailPath + "\\m" + Options.aboxID.ToString() + ".xml";
-					if (!File.Exists(archivFileName) && !File.Exists(fileNameXml)) isFilename = false;
+					if (!File.Exists(archivFileName) && !File.Exists(fileNameXml)) nameTaken = false;
 				}
-				while (isFilename);
+				while (nameTaken);
 
 				// MSG-Dokument speichern
-				if (!isFilename) 
+				if (!nameTaken) 
 				{
 					// Outlook-File erzeugen
 					sItem.SaveAs(archivFileName, OlSaveAsType.olMSG);
@@ -1452,7 +1452,7 @@ namespace talveren
 			{
 				Regex rx;
 				Match m;
-				bool lStop=false;
+				bool fromRight=false;
 				int stringLength=0;
 
 				// MatchCollection wegen korrekter Groﬂ/Kleinschreibung bilden
@@ -1470,7 +1470,7 @@ namespace talveren
 						{
 							if(m.Value.IndexOf("R") > -1)
 							{
-								lStop=true;
+								fromRight=true;
 							}
 							// LŠnge des Ausschnitts bestimmen
 							rx = new Regex(@"\d+");
@@ -1486,7 +1486,7 @@ namespace talveren
 						// Teilstring auslesen oder kompletten Wert
 						if (stringLength > 0 && stringLength < Value.Length)
 						{
-							if (lStop)
+							if (fromRight)
 							{
 								ret = ret.Replace(matchItem.Value, Value.Substring(Value.Length-stringLength)); 
 							}
@@ -1613,7 +1613,7 @@ namespace talveren
 		{
 			try
 			{
-				string flagStatus="";
+				string flagRequest="";
 				string txtFlagRequest = Options.resourceManager.GetString("flagRequest");
 				if (oItem.FlagStatus == OlFlagStatus.olNoFlag)
 				{
@@ -1622,27 +1622,27 @@ namespace talveren
 				}
 				else 
 				{
-					flagStatus = oItem.FlagRequest;
-					flagStatus = flagStatus.Replace(txtFlagRequest, string.Empty);
-					flagStatus = txtFlagRequest + "; " + flagStatus;
-					flagStatus = flagStatus.Replace("; ; ", "; ");
-					while (flagStatus.StartsWith(";"))
+					flagRequest = oItem.FlagRequest;
+					flagRequest = flagRequest.Replace(txtFlagRequest, string.Empty);
+					flagRequest = txtFlagRequest + "; " + flagRequest;
+					flagRequest = flagRequest.Replace("; ; ", "; ");
+					while (flagRequest.StartsWith(";"))
 					{
-						flagStatus = flagStatus.TrimStart(new char[] {';'}).Trim();
+						flagRequest = flagRequest.TrimStart(new char[] {';'}).Trim();
 					}
-					while (flagStatus.EndsWith(";"))
+					while (flagRequest.EndsWith(";"))
 					{
-						flagStatus = flagStatus.TrimEnd(new char[] {';'}).Trim();
+						flagRequest = flagRequest.TrimEnd(new char[] {';'}).Trim();
 					}
-					if (flagStatus.Length > 100)
+					if (flagRequest.Length > 100)
 					{
-						flagStatus = flagStatus.Substring(0,100);
-						if (flagStatus.IndexOf(";") != -1) 
+						flagRequest = flagRequest.Substring(0,100);
+						if (flagRequest.IndexOf(";") != -1) 
 						{
-							flagStatus = flagStatus.Substring(0,flagStatus.LastIndexOf(";"));
+							flagRequest = flagRequest.Substring(0,flagRequest.LastIndexOf(";"));
 						}
 					}
-					oItem.FlagRequest = flagStatus;
+					oItem.FlagRequest = flagRequest;
 				}
 				oItem.Save();
 			}

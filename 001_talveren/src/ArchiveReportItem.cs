@@ -357,13 +357,13 @@ namespace talveren
         {
             try
             {
-                Boolean attTypeValid = false;
+                Boolean alreadyArchived = false;
 
-                // If a file with the same hash already exists, attTypeValid comes back true and
+                // If a file with the same hash already exists, alreadyArchived comes back true and
                 // nothing is written. The same rule applies in every saveAs method.
-                Archiving.CreateUniqueArchiveFileName(this.emailPath + "\\" + this.emailFileName + ".msg", out archivFileName, hashCode, out attTypeValid);
+                Archiving.CreateUniqueArchiveFileName(this.emailPath + "\\" + this.emailFileName + ".msg", out archivFileName, hashCode, out alreadyArchived);
 
-                if (!attTypeValid)
+                if (!alreadyArchived)
                 {
                     int prSourceProperty = PR_TRANSPORT_MESSAGE_HEADERS;
                     Object prSourceValue = "";
@@ -411,11 +411,11 @@ namespace talveren
         {
             try
             {
-                Boolean attTypeValid = false;
+                Boolean alreadyArchived = false;
 
-                Archiving.CreateUniqueArchiveFileName(emailPath + "\\" + emailFileName + ".txt", out archivFileName, hashCode, out attTypeValid);
+                Archiving.CreateUniqueArchiveFileName(emailPath + "\\" + emailFileName + ".txt", out archivFileName, hashCode, out alreadyArchived);
 
-                if (!attTypeValid)
+                if (!alreadyArchived)
                 {
                     string body = "";
                     string header = "";
@@ -465,11 +465,11 @@ namespace talveren
         {
             try
             {
-                Boolean attTypeValid = false;
+                Boolean alreadyArchived = false;
 
-                Archiving.CreateUniqueArchiveFileName(emailPath + "\\" + emailFileName + ".htm", out archivFileName, hashCode, out attTypeValid);
+                Archiving.CreateUniqueArchiveFileName(emailPath + "\\" + emailFileName + ".htm", out archivFileName, hashCode, out alreadyArchived);
 
-                if (!attTypeValid)
+                if (!alreadyArchived)
                 {
                     string body = "";
                     string header = "";
@@ -574,11 +574,11 @@ namespace talveren
         {
             try
             {
-                Boolean attTypeValid = false;
+                Boolean alreadyArchived = false;
 
-                Archiving.CreateUniqueArchiveFileName(emailPath + "\\" + emailFileName + fileExtension, out archivFileName, hashCode, out attTypeValid);
+                Archiving.CreateUniqueArchiveFileName(emailPath + "\\" + emailFileName + fileExtension, out archivFileName, hashCode, out alreadyArchived);
 
-                if (!attTypeValid)
+                if (!alreadyArchived)
                 {
                     System.Windows.Forms.RichTextBox rtfTextBox = new System.Windows.Forms.RichTextBox();
                     System.Drawing.Font standardFont = new System.Drawing.Font("Arial", 10);
@@ -660,11 +660,11 @@ namespace talveren
         {
             try
             {
-                Boolean attTypeValid = false;
+                Boolean alreadyArchived = false;
 
-                Archiving.CreateUniqueArchiveFileName(emailPath + "\\" + emailFileName + ".pdf", out archivFileName, hashCode, out attTypeValid);
+                Archiving.CreateUniqueArchiveFileName(emailPath + "\\" + emailFileName + ".pdf", out archivFileName, hashCode, out alreadyArchived);
 
-                if (!attTypeValid)
+                if (!alreadyArchived)
                 {
                     String body = (String)this.sItem.Body;
 
@@ -684,24 +684,24 @@ namespace talveren
                     // the bottom).
                     Page page = doc.Pages.AddPage(595.0F, 842.0F);
 
-                    Siberix.PDF.Layout.Style styleBody = new Siberix.PDF.Layout.Style();
-                    styleBody.Font = new System.Drawing.Font("Verdana", 12);
-                    styleBody.Brush = new System.Drawing.SolidBrush(Color.Navy);
+                    Siberix.PDF.Layout.Style styleHeader = new Siberix.PDF.Layout.Style();
+                    styleHeader.Font = new System.Drawing.Font("Verdana", 12);
+                    styleHeader.Brush = new System.Drawing.SolidBrush(Color.Navy);
 
                     Siberix.PDF.Layout.Style styleHeaderBold = new Siberix.PDF.Layout.Style();
                     styleHeaderBold.Font = new System.Drawing.Font("Verdana", 12, System.Drawing.FontStyle.Bold);
                     styleHeaderBold.Brush = new System.Drawing.SolidBrush(Color.Navy);
 
-                    Siberix.PDF.Layout.Style styleBodyBody = new Siberix.PDF.Layout.Style();
-                    styleBodyBody.Font = new System.Drawing.Font("Verdana", 12);
-                    styleBodyBody.Brush = new System.Drawing.SolidBrush(Color.Black);
+                    Siberix.PDF.Layout.Style styleBody = new Siberix.PDF.Layout.Style();
+                    styleBody.Font = new System.Drawing.Font("Verdana", 12);
+                    styleBody.Brush = new System.Drawing.SolidBrush(Color.Black);
 
                     Siberix.PDF.Layout.Style styleHyperlink = new Siberix.PDF.Layout.Style();
                     styleHyperlink.Font = new System.Drawing.Font("Verdana", 12, System.Drawing.FontStyle.Underline);
                     styleHyperlink.Brush = new System.Drawing.SolidBrush(Color.Blue);
 
                     Siberix.PDF.Layout.Text.Flow flowHeader = new Siberix.PDF.Layout.Text.Flow();
-                    flowHeader.Style = styleBody;
+                    flowHeader.Style = styleHeader;
                     flowHeader.Alignment = TextAlignment.Left;
 
                     flowHeader.AddContent(LocalizedValues.MailFrom + ": ", styleHeaderBold);
@@ -745,15 +745,15 @@ namespace talveren
 
                     // Switches style and alignment for the body. The header content above keeps
                     // the style it was added with.
-                    flowHeader.Style = styleBodyBody;
+                    flowHeader.Style = styleBody;
                     flowHeader.Alignment = TextAlignment.Justify;
 
                     flowHeader.AddContent(body);
 
                     int pageCounter = 1;
-                    Boolean measure = true;
+                    Boolean flowIncomplete = true;
 
-                    while (measure)
+                    while (flowIncomplete)
                     {
                         Siberix.PDF.Layout.Text.Area area = new Siberix.PDF.Layout.Text.Area();
 
@@ -765,7 +765,7 @@ namespace talveren
                         // Measure returns true once all content fits. The loop draws one area per
                         // page and adds a page while text remains. Each page carries the centred
                         // number "-n-".
-                        measure = !flowHeader.Measure(area, page.Graphics);
+                        flowIncomplete = !flowHeader.Measure(area, page.Graphics);
                         area.Draw(page.Graphics);
 
 
@@ -778,7 +778,7 @@ namespace talveren
 
                         page.Graphics.Flush();
 
-                        if (measure)
+                        if (flowIncomplete)
                         {
                             // Later pages are added without a size. Their size comes from the
                             // library's default.
@@ -806,11 +806,11 @@ namespace talveren
         {
             try
             {
-                Boolean attTypeValid = false;
+                Boolean alreadyArchived = false;
 
-                Archiving.CreateUniqueArchiveFileName(emailPath + "\\" + emailFileName + ".xml", out archivFileName, hashCode, out attTypeValid);
+                Archiving.CreateUniqueArchiveFileName(emailPath + "\\" + emailFileName + ".xml", out archivFileName, hashCode, out alreadyArchived);
 
-                if (!attTypeValid)
+                if (!alreadyArchived)
                 {
                     XmlTextWriter textWriter = new XmlTextWriter(archivFileName, System.Text.Encoding.UTF8);
 
@@ -901,7 +901,7 @@ namespace talveren
         {
             try
             {
-                Boolean nameOK = true;
+                Boolean nameTaken = true;
                 String archivXMLFilename = "";
 
                 // The ID starts from the current ticks once per session and then counts up. It is
@@ -912,18 +912,18 @@ namespace talveren
                     Options.aboxID = DateTime.Now.Ticks;
                 }
 
-                while (nameOK)
+                while (nameTaken)
                 {
                     Options.aboxID++;
                     archivFileName = this.emailPath + "\\m" + Options.aboxID.ToString() + ".msg";
                     archivXMLFilename = this.emailPath + "\\m" + Options.aboxID.ToString() + ".xml";
                     if (!File.Exists(archivFileName) && !File.Exists(archivXMLFilename))
                     {
-                        nameOK = false;
+                        nameTaken = false;
                     }
                 }
 
-                if (!nameOK)
+                if (!nameTaken)
                 {
                     this.sItem.SaveAs(archivFileName, Outlook.OlSaveAsType.olMSG);
 
@@ -1766,31 +1766,31 @@ namespace talveren
             catch
             {
                 //Outlook 2007
-                Outlook.Folder ol = null;
+                Outlook.Folder folder = null;
 
                 try
                 {
-                    ol = (Outlook.Folder)Item.Parent;
+                    folder = (Outlook.Folder)Item.Parent;
                 }
                 catch
                 {
-                    ol = null;
+                    folder = null;
                 }
 
-                while (ol != null)
+                while (folder != null)
                 {
-                    folderPath = @ol.Name + @"\" + folderPath;
+                    folderPath = @folder.Name + @"\" + folderPath;
                     // Trimming backslashes after each step removes the separator that the first
                     // (empty) join leaves at the end.
                     folderPath = folderPath.Trim(@"\".ToCharArray());
 
                     try
                     {
-                        ol = (Outlook.Folder)ol.Parent;
+                        folder = (Outlook.Folder)folder.Parent;
                     }
                     catch
                     {
-                        ol = null;
+                        folder = null;
                     }
                 }
 

@@ -716,7 +716,7 @@ namespace talveren
             Exists         = false;
             string dir     = "";
             string name    = "";
-            string newName = "";
+            string ext = "";
             try
             {
                 bool pathIsOk = false;
@@ -747,7 +747,7 @@ namespace talveren
                     if (NewFileName.IndexOf("\\") > -1)
                         name = NewFileName.Substring(NewFileName.LastIndexOf("\\")).Trim('\\').Trim();
                     if (name.IndexOf(".") > -1)
-                        newName = name.Substring(name.LastIndexOf("."));
+                        ext = name.Substring(name.LastIndexOf("."));
                     // This cuts the file name so that directory plus name fits within 260
                     // characters. If dir is longer than 260, the length becomes negative and
                     // Substring throws, which the outer catch logs, leaving NewFileName unchanged.
@@ -761,7 +761,7 @@ namespace talveren
                             // so a path that stays too long can leave pathIsOk false.
                             if (name.Length > 3)
                                 name = name.Remove(name.Length - 1).Trim();
-                            NewFileName = dir + "\\" + name.Trim() + newName;
+                            NewFileName = dir + "\\" + name.Trim() + ext;
                             FileInfo fi = new FileInfo(NewFileName);
                             pathIsOk = true;
                         }
@@ -779,11 +779,11 @@ namespace talveren
                     FileInfo fi        = new FileInfo(NewFileName);
                     dir                = fi.DirectoryName;
                     name               = fi.Name;
-                    newName            = fi.Extension;
+                    ext                = fi.Extension;
                     // The extension is stripped from the name so the counter goes before it,
                     // giving name(n).ext.
-                    if (name.EndsWith(newName) && (newName != string.Empty))
-                        name = name.Substring(0, name.Length - newName.Length);
+                    if (name.EndsWith(ext) && (ext != string.Empty))
+                        name = name.Substring(0, name.Length - ext.Length);
                     // The loop stops either when a free name is found or when an existing file
                     // already carries the same hash. In the second case NewFileName has still been
                     // advanced to the next numbered name, so callers must check Exists before they
@@ -811,7 +811,7 @@ namespace talveren
                         }
                         // This builds the next candidate as name(n).ext. For example, "Report.txt"
                         // becomes "Report(1).txt", then "Report(2).txt", and so on.
-                        NewFileName = dir + "\\" + name + "(" + newFileNo.ToString() + ")" + newName;
+                        NewFileName = dir + "\\" + name + "(" + newFileNo.ToString() + ")" + ext;
                         newFileNo++;
                     }
                     fi = null;
