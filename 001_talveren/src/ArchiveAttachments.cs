@@ -242,8 +242,7 @@ namespace talveren
           || archivingTemplate.ProgramStartType == 3 && item.ArchivFileName != string.Empty) 
         {
           // The quotes keep an archive path that contains spaces together as one argument.
-          string prog = archivingTemplate.ProgramParams.Replace("<@FILENAME@>",'"' + item.ArchivFileName + '"');
-          programParamList.Add(prog);
+          programParamList.Add(archivingTemplate.ProgramParams.Replace("<@FILENAME@>",'"' + item.ArchivFileName + '"'));
         }
       }
      }

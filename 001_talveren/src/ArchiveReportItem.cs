@@ -420,7 +420,7 @@ namespace talveren
                     string body = "";
                     string header = "";
 
-                    body = ((String)this.sItem.Body);
+                    body = this.sItem.Body;
 
                     header = header + LocalizedValues.MailFrom + ": " + details.Sender.DisplayAddress + "\r\n";
                     header = header + LocalizedValues.MailSent + ": " + details.Received.ToString() + "\r\n";
@@ -497,11 +497,11 @@ namespace talveren
 
                     header = header + "\r\n</P>";
 
-                    body = (string)this.sItem.Body;
+                    body = this.sItem.Body;
                     // The body is HTML-encoded plain text with line breaks turned into <BR>. The
                     // <body>/<head>/<html> checks below therefore always add the wrappers. The
                     // line before it is overwritten.
-                    body = System.Net.WebUtility.HtmlEncode((string)this.sItem.Body).Replace("\r\n", "<BR>\r\n");
+                    body = System.Net.WebUtility.HtmlEncode(this.sItem.Body).Replace("\r\n", "<BR>\r\n");
 
                     if (body.ToLower().IndexOf("<body") == -1)
                     {
@@ -589,11 +589,11 @@ namespace talveren
                     // RTF body is preferred. Plain text gets Arial 10 so the output has a defined
                     // font.
                     if (this.sItem.RTFBody != null)
-                        rtfTextBox.Rtf = (String)this.sItem.RTFBody;
+                        rtfTextBox.Rtf = this.sItem.RTFBody;
                     else if (this.sItem.Body != null)
                     {
                         rtfTextBox.Font = standardFont;
-                        rtfTextBox.Text = (String)this.sItem.Body;
+                        rtfTextBox.Text = this.sItem.Body;
                     }
 
                     rtfTextBox.SelectionStart = 0;
@@ -666,7 +666,7 @@ namespace talveren
 
                 if (!alreadyArchived)
                 {
-                    String body = (String)this.sItem.Body;
+                    String body = this.sItem.Body;
 
                     Document doc = new Document();
 
@@ -845,7 +845,7 @@ namespace talveren
 
                     //Body
                     textWriter.WriteStartElement("Body", null);
-                    textWriter.WriteElementString("TextBody", (String)this.sItem.Body);
+                    textWriter.WriteElementString("TextBody", this.sItem.Body);
                     textWriter.WriteEndElement();
 
                     if (includeAttachments && this.archiveAttachments.Items.Count > 0)
@@ -954,7 +954,7 @@ namespace talveren
                     xml.WriteElementString("crawldoc", "");
                     xml.WriteElementString("author", "");
                     xml.WriteElementString("version", "0");
-                    xml.WriteElementString("fulltext", (String)this.sItem.Body);
+                    xml.WriteElementString("fulltext", this.sItem.Body);
                     xml.WriteElementString("inbound", "");
                     xml.WriteElementString("creationdate", DateTime.Now.ToString("yyyy-MM-dd'T'hh:mm:ss'Z'"));
 

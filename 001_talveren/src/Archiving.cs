@@ -396,7 +396,7 @@ namespace talveren
                     // before countMailItems.
                     if (this.archivingType == (int)Archiving.ArchivingTypes.EntireFolder)
                         for (int i = 1; i <= folder.Folders.Count; i++)
-                            returnValue += this.countMailItems((MAPIFolder)folder.Folders[i]);
+                            returnValue += this.countMailItems(folder.Folders[i]);
                 }
             }
             catch (Exception ex)
@@ -525,7 +525,7 @@ namespace talveren
                     // EntireFolder is chosen.
                     if (this.archivingType == (int)Archiving.ArchivingTypes.EntireFolder)
                         for (int i = 1; i <= folder.Folders.Count; i++)
-                            this.archiveFolder((MAPIFolder)folder.Folders[i]);
+                            this.archiveFolder(folder.Folders[i]);
                 }
             }
             catch (Exception ex)
@@ -670,7 +670,7 @@ namespace talveren
                     // The flag is cleared before the move and restored afterwards on the moved
                     // copy. The copy is fetched again by EntryID and StoreID so the flag is set on
                     // the item in the destination store.
-                    Microsoft.Office.Interop.Outlook.OlFlagStatus olFlagStatus = (Microsoft.Office.Interop.Outlook.OlFlagStatus)MailItem.FlagStatus;
+                    Microsoft.Office.Interop.Outlook.OlFlagStatus olFlagStatus = MailItem.FlagStatus;
                     string flagRequest = MailItem.FlagRequest;
                     MailItem.FlagStatus = OlFlagStatus.olNoFlag;
                     MailItem = (MailItem)MailItem.Move(DestFolder);

@@ -119,7 +119,7 @@ namespace talveren
 			watchers.Add(w);
 			if (folder.IncludeSubFolders)
 				for (int i = 1; i <= mapiFolder.Folders.Count; i++)
-					watch(folder, (MAPIFolder)mapiFolder.Folders[i]);
+					watch(folder, mapiFolder.Folders[i]);
 		}
 
 		private void timer_Tick(object sender, EventArgs e)
@@ -178,7 +178,7 @@ namespace talveren
 						return;
 				if (folder.IncludeSubFolders)
 					for (int i = 1; i <= mapiFolder.Folders.Count; i++)
-						archiveFolder(folder, (MAPIFolder)mapiFolder.Folders[i]);
+						archiveFolder(folder, mapiFolder.Folders[i]);
 			}
 			catch (Exception e)
 			{

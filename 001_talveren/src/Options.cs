@@ -423,8 +423,7 @@ namespace talveren
                 senderAddresses = regKey1.GetValue ("Sender Emailaddresses", "").ToString ();
                 // The scan runs in the background once Load is done. Its Save writes whatever
                 // values the option fields hold at the moment it finishes.
-                ThreadStart thsScan = new ThreadStart (checkSenderAddresses);
-                scanSenderAddressesThread = new Thread (thsScan);
+                scanSenderAddressesThread = new Thread (new ThreadStart (checkSenderAddresses));
                 actionsDefaultSource = Convert.ToInt32 (regKey1.GetValue ("Actions Defaultsource", 0));
                 // The unwanted-strings file is optional. It is looked up next to the application,
                 // so applicationPath must be set before Load.
@@ -529,8 +528,7 @@ namespace talveren
                 // templates of every container, in container order.
                 archivingTemplateContainers = new ArrayList ();
                 archivingTemplates = new ArrayList ();
-                string[] valueNames = regKey1.GetValueNames ();
-                foreach (string valueName in valueNames)
+                foreach (string valueName in regKey1.GetValueNames ())
                 {
                     string fileName = regKey1.GetValue (valueName, "").ToString ();
                     ArchivingTemplateContainer newContainer = new ArchivingTemplateContainer (valueName, fileName);
@@ -975,7 +973,7 @@ namespace talveren
                 foreach (ArchivingTemplate template in archivingTemplates)
                 {
                     if (template.Name == defaultArchivingTemplateName)
-                        defaultArchivingTemplate = (ArchivingTemplate)template.Clone ();
+                        defaultArchivingTemplate = template.Clone ();
                 }
             }
             catch (Exception Exception)

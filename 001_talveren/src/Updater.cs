@@ -256,7 +256,7 @@ namespace talveren
 				
 				BinaryReader webReader = new BinaryReader(httpResp.GetResponseStream(), System.Text.Encoding.UTF8);
 				FileStream downLoad = new FileStream(target, FileMode.Create);
-				BinaryWriter diskWriter = new BinaryWriter((Stream)downLoad);
+				BinaryWriter diskWriter = new BinaryWriter(downLoad);
 
 				int i;
 				byte[] byBuff = new byte[128];

@@ -438,7 +438,7 @@ namespace talveren
 							    // key sequence sent below can move the focus into the variable
 							    // box.
 							    txtVariable.Caption = archivingTemplate.VariableCaption + "&: ";
-							    loadVariableProposedValues((CommandBarComboBox)txtVariable, true, @"<@VARIABLE@>");
+							    loadVariableProposedValues(txtVariable, true, @"<@VARIABLE@>");
 							    txtVariable.Enabled = true;
 							    txtVariable.SetFocus();
 							    try
@@ -1124,7 +1124,7 @@ namespace talveren
                         {
                             // Unlike the dropdown path there is no trailing space after the colon.
                             txtVariable.Caption = archivingTemplate.VariableCaption + "&:";
-						    loadVariableProposedValues((CommandBarComboBox)txtVariable, true, @"<@VARIABLE@>");
+						    loadVariableProposedValues(txtVariable, true, @"<@VARIABLE@>");
 						    txtVariable.Enabled = true;
 						    txtVariable.SetFocus();
 						    try

@@ -299,7 +299,7 @@ namespace talveren
                 Cursor.Current = Cursors.WaitCursor;
                 this.tvMailFolders.BeginUpdate();
                 this.tvMailFolders.Nodes.Clear();
-                addTreeNode(this.tvMailFolders.Nodes, ((Outlook.NameSpace)Connect.ApplicationObject.GetNamespace("MAPI")).Folders);
+                addTreeNode(this.tvMailFolders.Nodes, Connect.ApplicationObject.GetNamespace("MAPI").Folders);
 
                 //Ordnertypsymbole setzen
                 foreach (TreeNode tn in this.tvMailFolders.Nodes)

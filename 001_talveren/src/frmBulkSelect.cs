@@ -868,10 +868,9 @@ namespace talveren
 				// ColBox für "ddVariable" und "ddVariable2" mit den werten aus "ProposedValues" füllen
 				if(usePropValues && archivingTemplate.ProposedValues != string.Empty)
 				{
-					string proposedVariableValues = archivingTemplate.ProposedValues;
 					// Values may be separated by line breaks, semicolons or commas. "A; B\r\nC"
 					// yields "A", "B" and "C" after trimming.
-					string[] proposedValues = proposedVariableValues.Split(new char[]{'\n', ';', ','});
+					string[] proposedValues = archivingTemplate.ProposedValues.Split(new char[]{'\n', ';', ','});
 					
 					foreach(string proposedValue in proposedValues)
 					{

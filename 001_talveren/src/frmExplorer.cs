@@ -447,11 +447,11 @@ namespace talveren
 					int selectionCount = 0;
 					// ActiveExplorer or its selection can fail when no Outlook explorer is open;
 					// selectionCount then stays 0 and nothing is archived.
-					try { selectionCount = ((Microsoft.Office.Interop.Outlook.Application)Connect.ApplicationObject).ActiveExplorer().Selection.Count; }
+					try { selectionCount = Connect.ApplicationObject.ActiveExplorer().Selection.Count; }
 					catch {}
 					if (selectionCount > 0)
 					{
-						Selection selection = ((Microsoft.Office.Interop.Outlook.Application)Connect.ApplicationObject).ActiveExplorer().Selection;;						
+						Selection selection = Connect.ApplicationObject.ActiveExplorer().Selection;;						
 						// Overrides are applied to the Clone() result, not to the entry shown in
 						// ddCategory.
 						this.archivingTemplate = ((ArchivingTemplate)this.ddCategory.SelectedItem).Clone();
@@ -776,11 +776,11 @@ namespace talveren
 			try
 			{
 				int selectionCount = 0;
-				try { selectionCount = ((Microsoft.Office.Interop.Outlook.Application)Connect.ApplicationObject).ActiveExplorer().Selection.Count; }
+				try { selectionCount = Connect.ApplicationObject.ActiveExplorer().Selection.Count; }
 				catch {}
 				if (selectionCount > 0)
 				{								
-					Selection selection = ((Microsoft.Office.Interop.Outlook.Application)Connect.ApplicationObject).ActiveExplorer().Selection;;						
+					Selection selection = Connect.ApplicationObject.ActiveExplorer().Selection;;						
 					this.archivingTemplate = ((ArchivingTemplate)this.ddCategory.SelectedItem).Clone();
 					this.archivingTemplate.EmailPath = this.ddArchivingPath.Text.TrimEnd('\\');
 					this.archivingTemplate.AttachmentPath = this.archivingTemplate.EmailPath;

@@ -840,10 +840,8 @@ namespace AutoUpdater{
                     byte[] buffer = new byte[fi.Length];
                     fs.Read(buffer,0, (int) fi.Length);
                     fs.Close();
-                    byte[] hashValue;
                     SHA1Managed sha1Hasher = new SHA1Managed();
-                    hashValue = sha1Hasher.ComputeHash(buffer);
-                    result = getHashToString(hashValue);
+                    result = getHashToString(sha1Hasher.ComputeHash(buffer));
                 }
                 fi = null;
             }catch{}
