@@ -29,7 +29,7 @@ namespace talveren
 		//		0 = erfolgreich
 		//		1 = Abbruch durch Benutzer
 		//		2 = Fehler, Item wird bei Abschluss nicht gelˆscht
-		int archivingResult = 0;
+		int archivingResult = (int)Archiving.ArchivingStatus.OK;
 		string errorMessage = "";
 
 		// Vorlagenelemente
@@ -117,7 +117,7 @@ namespace talveren
 				{
 					attachmentPath = createAttachmentPath(archivingTemplate);
 					archiveAttachments.ChangeArchivePath(attachmentPath);
-					if (this.archivingResult != 1)
+					if (this.archivingResult != (int)Archiving.ArchivingStatus.Canceled)
 					{
 						archiveAttachments.Save();
 					}
@@ -131,7 +131,7 @@ namespace talveren
 					}
 
 					// Link zu den archivierten Attachments in die Mail schreiben
-					if (archivingTemplate.ArchiveAttachment && archivingTemplate.CreateAttachmentLink && this.archivingResult != 1)
+					if (archivingTemplate.ArchiveAttachment && archivingTemplate.CreateAttachmentLink && this.archivingResult != (int)Archiving.ArchivingStatus.Canceled)
 					{
 						// Attachments aus altem Item entfernen (beim ƒndern und Speichern des Body-Inhalts werden alle Attachments
 						// im Body, also AttachmentLinksHTML, neu angelegt, deshalb erst entfernen)
@@ -176,7 +176,7 @@ namespace talveren
 				}
 
 				// und jetzt das Mail-Item speichern
-				if (archivingTemplate.ArchiveEmail && this.archivingResult != 1)
+				if (archivingTemplate.ArchiveEmail && this.archivingResult != (int)Archiving.ArchivingStatus.Canceled)
 				{
 					// Hash-Code bilden
 					string hashCode = "";
@@ -222,7 +222,7 @@ namespace talveren
 					setCategories();
 
 					// zum Schluss die FileInfo erstellen
-					if (File.Exists(archivFileName) && this.archivingResult != 2) 
+					if (File.Exists(archivFileName) && this.archivingResult != (int)Archiving.ArchivingStatus.Error) 
 					{
 						FileInfo f = new FileInfo(archivFileName);
 
@@ -404,7 +404,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				this.archivingResult = 2;
+				this.archivingResult = (int)Archiving.ArchivingStatus.Error;
 				this.errorMessage = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMailItem].saveAsMSG", ex);
 			}
@@ -448,7 +448,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				this.archivingResult = 2;
+				this.archivingResult = (int)Archiving.ArchivingStatus.Error;
 				this.errorMessage = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMailItem].saveAsTXT", ex);
 			}
@@ -554,7 +554,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				this.archivingResult = 2;
+				this.archivingResult = (int)Archiving.ArchivingStatus.Error;
 				this.errorMessage = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMailItem].saveAsHTML", ex);
 			}
@@ -633,7 +633,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				this.archivingResult = 2;
+				this.archivingResult = (int)Archiving.ArchivingStatus.Error;
 				this.errorMessage = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMailItem].saveAsRTF", ex);
 			}
@@ -785,7 +785,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				this.archivingResult = 2;
+				this.archivingResult = (int)Archiving.ArchivingStatus.Error;
 				this.errorMessage = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMailItem].saveAsPDF", ex);
 			}
@@ -881,7 +881,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				this.archivingResult = 2;
+				this.archivingResult = (int)Archiving.ArchivingStatus.Error;
 				this.errorMessage = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMailItem].saveAsXML", ex);
 			}
@@ -977,7 +977,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				this.archivingResult = 2;
+				this.archivingResult = (int)Archiving.ArchivingStatus.Error;
 				this.errorMessage = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMailItem].saveAsMSG", ex);
 			}
@@ -1022,13 +1022,13 @@ namespace talveren
 					}
 					else
 					{
-						this.archivingResult = 1;
+						this.archivingResult = (int)Archiving.ArchivingStatus.Canceled;
 					}
 					folderBrowserDialog = null;
 				}
 
 				// ungueltige Pfadzeichen ersetzen
-				if (this.archivingResult == 0) 
+				if (this.archivingResult == (int)Archiving.ArchivingStatus.OK) 
 				{
 					foreach (char Zeichen in Options.invalidPathChars) 
 					{
@@ -1068,7 +1068,7 @@ namespace talveren
 						} 
 						else if (MessageBox.Show(LocalizedValues.ErrFolderNotFound1 + ret + LocalizedValues.ErrFolderNotFound2,"",System.Windows.Forms.MessageBoxButtons.YesNo) == DialogResult.Yes) 
 						{
-							this.archivingResult = 1;	
+							this.archivingResult = (int)Archiving.ArchivingStatus.Canceled;	
 						}
 					}
 				}
@@ -1135,14 +1135,14 @@ namespace talveren
 						}
 						else
 						{
-							this.archivingResult = 1;
+							this.archivingResult = (int)Archiving.ArchivingStatus.Canceled;
 						}
 						folderBrowserDialog = null;
 					}
 				}
 
 				// ungueltige Pfadzeichen ersetzen
-				if (this.archivingResult == 0) 
+				if (this.archivingResult == (int)Archiving.ArchivingStatus.OK) 
 				{
 					foreach (char Zeichen in Options.invalidPathChars) 
 					{
@@ -1182,7 +1182,7 @@ namespace talveren
 						} 
 						else if (MessageBox.Show(LocalizedValues.ErrFolderNotFound1 + ret + LocalizedValues.ErrFolderNotFound2,"",System.Windows.Forms.MessageBoxButtons.YesNo) == DialogResult.Yes) 
 						{
-							this.archivingResult = 1;	
+							this.archivingResult = (int)Archiving.ArchivingStatus.Canceled;	
 						}
 					}
 				}
@@ -1266,7 +1266,7 @@ namespace talveren
 					}
 					else
 					{
-						this.archivingResult = 1;
+						this.archivingResult = (int)Archiving.ArchivingStatus.Canceled;
 					}
 					saveFileDialog = null;
 				}
@@ -1403,7 +1403,7 @@ namespace talveren
 							} 
 							else 
 							{
-								archivingResult = 1;
+								archivingResult = (int)Archiving.ArchivingStatus.Canceled;
 							}
 						}
 					}
@@ -1586,16 +1586,16 @@ namespace talveren
 			{
 				switch(Options.indexFileType)
 				{
-					case 0: // Plaintext
+					case (int)Index.DocumentType.TXT: // Plaintext
 						Index.WriteLine_TXT(details,archiveAttachments, mailFile);
 						break;
-					case 1: // CSV
+					case (int)Index.DocumentType.CSV: // CSV
 						Index.WriteLine_CSV(details,archiveAttachments, mailFile);
 						break;
-					case 2: // HTML
+					case (int)Index.DocumentType.HTML: // HTML
 						Index.WriteLine_HTML(details,archiveAttachments, mailFile);
 						break;
-					case 3: // XML
+					case (int)Index.DocumentType.XML: // XML
 						Index.WriteLine_XML(details,archiveAttachments, mailFile);
 						break;
 				}

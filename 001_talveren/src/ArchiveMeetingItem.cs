@@ -24,7 +24,7 @@ namespace talveren
 		private Redemption.SafeMeetingItem          sItem                       = null;
 		private MessageInfo                         details                     = null;
 		private ArchiveAttachments                  archiveAttachments          = null;
-        private int                                 archivingResult             = 0;
+        private int                                 archivingResult             = (int)Archiving.ArchivingStatus.OK;
         private ArchivingTemplate                   archivingTemplate           = null;
 		private string                              emailPath                   = "";
 		private string		                        emailFileName               = "";
@@ -117,7 +117,7 @@ namespace talveren
 
                     // A value of 1 means the user cancelled a folder or file dialog; in that case
                     // nothing is written, but the path is still set.
-                    if(archivingResult != 1)
+                    if(archivingResult != (int)Archiving.ArchivingStatus.Canceled)
                     {
 					    archiveAttachments.Save();
                     }
@@ -131,7 +131,7 @@ namespace talveren
                             programParamList.AddRange(archiveAttachments.ProgramParamList);
                         }
                     }
-                    if(archivingTemplate.ArchiveAttachment && archivingTemplate.CreateAttachmentLink && archivingResult != 1)
+                    if(archivingTemplate.ArchiveAttachment && archivingTemplate.CreateAttachmentLink && archivingResult != (int)Archiving.ArchivingStatus.Canceled)
                     {
                         // The attachments are removed from the item here and replaced by links in
                         // the body, so the archived copy below holds links, not the files.
@@ -160,7 +160,7 @@ namespace talveren
 				}
 
 				//Save Email
-				if(archivingTemplate.ArchiveEmail && archivingResult != 1)
+				if(archivingTemplate.ArchiveEmail && archivingResult != (int)Archiving.ArchivingStatus.Canceled)
 				{
 					string          hashCode    = "";
 
@@ -201,7 +201,7 @@ namespace talveren
 					// All follow-up steps (file date, log, index, flag, program, task, journal,
 					// delete) run only if the save did not fail and the file exists, so a failed
 					// or skipped save never deletes the item.
-					if(archivingResult != 2 && File.Exists(archivFileName))
+					if(archivingResult != (int)Archiving.ArchivingStatus.Error && File.Exists(archivFileName))
 					{
 						System.IO.FileInfo fileinfo = new FileInfo(archivFileName);
 					
@@ -392,7 +392,7 @@ namespace talveren
 			{
 				// Result 2 marks a failed save; errors here are logged without a message box, and
 				// the caller reads ErrorMessage.
-				archivingResult              = 2;								//Archivation error
+				archivingResult              = (int)Archiving.ArchivingStatus.Error;								//Archivation error
 				errorMessage                 = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMeetingItem].saveAsMSG",ex);
 			}
@@ -446,7 +446,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				archivingResult                 = 2;								//Archivation error
+				archivingResult                 = (int)Archiving.ArchivingStatus.Error;								//Archivation error
 				errorMessage                    = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMeetingItem].saveAsTXT",ex);
 			}
@@ -568,7 +568,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				archivingResult = 2;								//Archivation error
+				archivingResult = (int)Archiving.ArchivingStatus.Error;								//Archivation error
 				errorMessage    = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMeetingItem].saveAsHTML",ex);
 			}
@@ -650,7 +650,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				archivingResult                         = 2;								//Archivation error
+				archivingResult                         = (int)Archiving.ArchivingStatus.Error;								//Archivation error
 				errorMessage                            = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMeetingItem].saveAsRTF",ex);
 			}
@@ -779,7 +779,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				archivingResult                 = 2;								//Archivation error
+				archivingResult                 = (int)Archiving.ArchivingStatus.Error;								//Archivation error
 				errorMessage                    = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMeetingItem].saveAsPDF",ex);
 			}
@@ -873,7 +873,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				archivingResult         = 2;								//Archivation error
+				archivingResult         = (int)Archiving.ArchivingStatus.Error;								//Archivation error
 				errorMessage = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMeetingItem].saveAsXML",ex);
 			}
@@ -976,7 +976,7 @@ namespace talveren
 			}
 			catch(Exception ex)
 			{
-				archivingResult                 = 2;								//Archivation error
+				archivingResult                 = (int)Archiving.ArchivingStatus.Error;								//Archivation error
 				errorMessage                    = LocalizedValues.ErrUnknown + " - " + details.Subject;
 				Log.writeSilentError("[ArchiveMeetingItem].saveAsABOX",ex);
 			}
@@ -1025,13 +1025,13 @@ namespace talveren
 						}
 						else													//Interrupt saving, if no folder was selected
 						{
-							archivingResult             = 1;
+							archivingResult             = (int)Archiving.ArchivingStatus.Canceled;
 						}
 						browseFolder                = null;
 					}
 
 				//Make valid path
-				if(archivingResult == 0)
+				if(archivingResult == (int)Archiving.ArchivingStatus.OK)
 				{
 					foreach(char unwantedChar in Options.invalidPathChars)
 					{
@@ -1078,7 +1078,7 @@ namespace talveren
 							// No goes on with the missing path.
 							if(MessageBox.Show(LocalizedValues.ErrFolderNotFound1 + Path + LocalizedValues.ErrFolderNotFound2,"",MessageBoxButtons.YesNo) == DialogResult.Yes)
 							{
-								archivingResult = 1;
+								archivingResult = (int)Archiving.ArchivingStatus.Canceled;
 							}
 						}
 					}
@@ -1156,14 +1156,14 @@ namespace talveren
 						}
 						else													//Interrupt saving, if no folder was selected
 						{
-							archivingResult             = 1;
+							archivingResult             = (int)Archiving.ArchivingStatus.Canceled;
 						}
 						browseFolder                = null;
 					}
 				}
 
 				//Make valid path
-				if(archivingResult == 0)
+				if(archivingResult == (int)Archiving.ArchivingStatus.OK)
 				{
 					foreach(char unwantedChar in Options.invalidPathChars)
 					{
@@ -1205,7 +1205,7 @@ namespace talveren
 						{
 							if(MessageBox.Show(LocalizedValues.ErrFolderNotFound1 + Path + LocalizedValues.ErrFolderNotFound2,"",MessageBoxButtons.YesNo) == DialogResult.Yes)
 							{
-								archivingResult = 1;
+								archivingResult = (int)Archiving.ArchivingStatus.Canceled;
 							}
 						}
 					}
@@ -1306,7 +1306,7 @@ namespace talveren
                     }
                     else													//Interrupt saving, if no file was selected
                     {
-                        archivingResult     = 1;
+                        archivingResult     = (int)Archiving.ArchivingStatus.Canceled;
                     }
                     browseFile              = null;
                 }
@@ -1449,7 +1449,7 @@ namespace talveren
                             }
                             else
                             {
-                                archivingResult             = 1;
+                                archivingResult             = (int)Archiving.ArchivingStatus.Canceled;
                             }
                         }
                     }
@@ -1652,16 +1652,16 @@ namespace talveren
 				// nothing.
 				switch(Options.indexFileType)
 				{
-					case 0:		//Text-File
+					case (int)Index.DocumentType.TXT:		//Text-File
                         Index.WriteLine_TXT(details, archiveAttachments, mailFile);
 						break;
-					case 1:		//CSV-File
+					case (int)Index.DocumentType.CSV:		//CSV-File
                         Index.WriteLine_CSV(details, archiveAttachments, mailFile);
                         break;
-                    case 2:		//HTML-File
+                    case (int)Index.DocumentType.HTML:		//HTML-File
                         Index.WriteLine_HTML(details, archiveAttachments, mailFile);
                         break;
-                    case 3:		//XML-File (Excel)
+                    case (int)Index.DocumentType.XML:		//XML-File (Excel)
                         Index.WriteLine_XML(details, archiveAttachments, mailFile);
 						break;
 				}

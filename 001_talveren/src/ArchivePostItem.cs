@@ -183,7 +183,7 @@ namespace talveren
                         archiveAttachments.ChangeArchivePath(attachmentPath);
                         // The attachment folder is set even when archiving was cancelled, but
                         // files are written only when result is not 1.
-                        if(archivingResult != 1) archiveAttachments.Save();
+                        if(archivingResult != (int)Archiving.ArchivingStatus.Canceled) archiveAttachments.Save();
                         // Attachment file names join the program parameter list only for start
                         // types 2 and 3; types 1 and 3 add the mail file below.
                         if(archivingTemplate.StartProgram == true && archivingTemplate.ProgramParams.IndexOf("<@FILENAME@>") > -1)
@@ -195,7 +195,7 @@ namespace talveren
                         }
                         
                         // Anlagenliste in Nachricht einfügen? 
-                        if(archivingTemplate.ArchiveAttachment == true && archivingTemplate.CreateAttachmentLink == true && archivingResult != 1)
+                        if(archivingTemplate.ArchiveAttachment == true && archivingTemplate.CreateAttachmentLink == true && archivingResult != (int)Archiving.ArchivingStatus.Canceled)
                         {
                             // The message is rewritten to hold links to the archived files.
                             // RemoveAll must run before the HTMLBody edit so AttachmentLinksHTML
@@ -237,7 +237,7 @@ namespace talveren
                     }
                     
                     // EMail archivieren ???
-                    if((archivingTemplate.ArchiveEmail == true) && (archivingResult != 1))
+                    if((archivingTemplate.ArchiveEmail == true) && (archivingResult != (int)Archiving.ArchivingStatus.Canceled))
                     {
                         // With identity checking off, hashCode stays empty and is still written
                         // into each format.
@@ -369,7 +369,7 @@ namespace talveren
                                 
                             // Deleting comes last, after logging, index, task and journal have
                             // used oItem; afterwards oItem must not be touched.
-                            if(archivingTemplate.DeleteMail == true && archivingResult != 2)
+                            if(archivingTemplate.DeleteMail == true && archivingResult != (int)Archiving.ArchivingStatus.Error)
                             {
                                 delete();
                             }
@@ -484,7 +484,7 @@ namespace talveren
                 }
                 catch(Exception e)
                 {
-                    archivingResult     = 2;
+                    archivingResult     = (int)Archiving.ArchivingStatus.Error;
                     errorMessage        = LocalizedValues.ErrUnknown + " - " + details.Subject;
 
                     Log.writeSilentError("[ArchivePostItem].saveAsMSG", e);
@@ -537,7 +537,7 @@ namespace talveren
                 catch(Exception e)
                 {
 
-                    archivingResult     = 2;
+                    archivingResult     = (int)Archiving.ArchivingStatus.Error;
                     errorMessage        = LocalizedValues.ErrUnknown + " - " + details.Subject;
 
                     Log.writeSilentError("[ArchivePostItem].saveAsTXT", e);
@@ -682,7 +682,7 @@ namespace talveren
                 }
                 catch(Exception e)
                 {
-                    archivingResult = 2;
+                    archivingResult = (int)Archiving.ArchivingStatus.Error;
                     errorMessage    = LocalizedValues.ErrUnknown + " - " + details.Subject;
 
                     Log.writeSilentError("[ArchivePostItem].saveAsHTML", e);
@@ -766,7 +766,7 @@ namespace talveren
                 }
                 catch(Exception e)
                 {
-                    archivingResult = 2;
+                    archivingResult = (int)Archiving.ArchivingStatus.Error;
                     errorMessage    = LocalizedValues.ErrUnknown + " - " + details.Subject;
 
                     Log.writeSilentError("[ArchivePostItem].saveAsRTF", e);
@@ -892,7 +892,7 @@ namespace talveren
                 }
                 catch(Exception e)
                 {
-                    archivingResult = 2;
+                    archivingResult = (int)Archiving.ArchivingStatus.Error;
                     errorMessage    = LocalizedValues.ErrUnknown + " - " + details.Subject;
 
                     Log.writeSilentError("[ArchivePostItem].saveAsPDF", e);
@@ -978,7 +978,7 @@ namespace talveren
                 }
                 catch(Exception e)
                 {
-                    archivingResult = 2;
+                    archivingResult = (int)Archiving.ArchivingStatus.Error;
                     errorMessage    = LocalizedValues.ErrUnknown + " - " + details.Subject;
 
                     Log.writeSilentError("[ArchivePostItem].saveAsXML", e);
@@ -1070,7 +1070,7 @@ namespace talveren
                 }
                 catch(Exception e)
                 {
-                    archivingResult = 2;
+                    archivingResult = (int)Archiving.ArchivingStatus.Error;
                     errorMessage    = LocalizedValues.ErrUnknown + " - " + details.Subject;
 
                     Log.writeSilentError("[ArchivePostItem].saveAsABOX", e);
@@ -1127,13 +1127,13 @@ namespace talveren
                         {
                             // Result 1 means cancelled by the user. It skips folder checks here
                             // and skips attachment and mail saving in Save.
-                            archivingResult     = 1;
+                            archivingResult     = (int)Archiving.ArchivingStatus.Canceled;
                         }
                 
                         folderDialog                        = null;
                     }
                 
-                    if(archivingResult == 0)
+                    if(archivingResult == (int)Archiving.ArchivingStatus.OK)
                     {
                         foreach(char c in Options.invalidPathChars)
                         {
@@ -1176,7 +1176,7 @@ namespace talveren
                                 // 1). No keeps result 0 with a folder that does not exist, so the
                                 // later write fails and is logged as result 2.
                                 if(MessageBox.Show(LocalizedValues.ErrFolderNotFound1 + tempPath + LocalizedValues.ErrFolderNotFound2, "", MessageBoxButtons.YesNo) == DialogResult.Yes)
-                                    archivingResult             = 1;
+                                    archivingResult             = (int)Archiving.ArchivingStatus.Canceled;
                             }
                         }
                     }
@@ -1247,14 +1247,14 @@ namespace talveren
                             }
                             else
                             {
-                                archivingResult = 1;
+                                archivingResult = (int)Archiving.ArchivingStatus.Canceled;
                             }
                 
                             folderDialog                        = null;
                         }
                     }
 
-                    if(archivingResult == 0)
+                    if(archivingResult == (int)Archiving.ArchivingStatus.OK)
                     {
                         // As in createPath, invalid characters are stripped and colons after
                         // the drive are cleaned.
@@ -1289,7 +1289,7 @@ namespace talveren
                             else
                             {
                                 if(MessageBox.Show(LocalizedValues.ErrFolderNotFound1 + tempPath + LocalizedValues.ErrFolderNotFound2, "", MessageBoxButtons.YesNo) == DialogResult.Yes)
-                                    archivingResult             = 1;
+                                    archivingResult             = (int)Archiving.ArchivingStatus.Canceled;
                             }
                         
                         }
@@ -1399,7 +1399,7 @@ namespace talveren
                         }
                         else
                         {
-                            archivingResult         = 1;
+                            archivingResult         = (int)Archiving.ArchivingStatus.Canceled;
                         }
                         saveDialog                  = null;
                         #endregion
@@ -1525,7 +1525,7 @@ namespace talveren
                                 }
                                 else
                                 {
-                                    archivingResult     = 1;
+                                    archivingResult     = (int)Archiving.ArchivingStatus.Canceled;
                                 }
                             }
                         }
@@ -1705,16 +1705,16 @@ namespace talveren
                 {
                     switch(Options.indexFileType)
                     {
-                        case 0:
+                        case (int)Index.DocumentType.TXT:
                                         Index.WriteLine_TXT(details, archiveAttachments, mailFile);
                                         break;
-                        case 1:
+                        case (int)Index.DocumentType.CSV:
                                         Index.WriteLine_CSV(details, archiveAttachments, mailFile);
                                         break;
-                        case 2:
+                        case (int)Index.DocumentType.HTML:
                                         Index.WriteLine_HTML(details, archiveAttachments, mailFile);
                                         break;
-                        case 3:
+                        case (int)Index.DocumentType.XML:
                                         Index.WriteLine_XML(details, archiveAttachments, mailFile);
                                         break;
                     }

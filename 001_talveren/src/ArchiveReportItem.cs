@@ -33,7 +33,7 @@ namespace talveren
         private String attachmentPath = "";
         private String archivFileName = "";
         private ArchiveAttachments archiveAttachments;
-        private Int32 archivingResult = 0;
+        private Int32 archivingResult = (int)Archiving.ArchivingStatus.OK;
         private String errorMessage = "";
         private ArrayList programParamList = new ArrayList();
         private ArchivingTemplate archivingTemplate;
@@ -138,7 +138,7 @@ namespace talveren
                     this.archiveAttachments.ChangeArchivePath(attachmentPath);
                     // Attachments are written only if no dialog was cancelled. The link text below
                     // is still built.
-                    if (this.archivingResult != 1)
+                    if (this.archivingResult != (int)Archiving.ArchivingStatus.Canceled)
                     {
                         this.archiveAttachments.Save();
                     }
@@ -152,7 +152,7 @@ namespace talveren
                         }
                     }
 
-                    if (this.archivingTemplate.ArchiveAttachment && this.archivingTemplate.CreateAttachmentLink && this.archivingResult != 1)
+                    if (this.archivingTemplate.ArchiveAttachment && this.archivingTemplate.CreateAttachmentLink && this.archivingResult != (int)Archiving.ArchivingStatus.Canceled)
                     {
                         // Removes the attachments from the item and puts links to the archived
                         // copies at the top of the body. The item is saved only when
@@ -165,7 +165,7 @@ namespace talveren
                         }
                     }
                 }
-                if (this.archivingTemplate.ArchiveEmail && this.archivingResult != 1)
+                if (this.archivingTemplate.ArchiveEmail && this.archivingResult != (int)Archiving.ArchivingStatus.Canceled)
                 {
                     String hashCode = "";
 
@@ -286,7 +286,7 @@ namespace talveren
 
                         // Deletion comes last, so the task, journal and log above can still read
                         // the item.
-                        if (this.archivingTemplate.DeleteMail && this.archivingResult != 2)
+                        if (this.archivingTemplate.DeleteMail && this.archivingResult != (int)Archiving.ArchivingStatus.Error)
                         {
                             this.delete();
                         }
@@ -398,7 +398,7 @@ namespace talveren
             {
                 // Result 2 marks a write error, as opposed to 1 for a cancel. The subject goes
                 // into the message so the caller can report which item failed.
-                this.archivingResult = 2;
+                this.archivingResult = (int)Archiving.ArchivingStatus.Error;
                 this.errorMessage = LocalizedValues.ErrUnknown + " - " + this.details.Subject;
                 Log.writeSilentError("[ArchiveReportItem].saveAsMSG", e);
             }
@@ -452,7 +452,7 @@ namespace talveren
             }
             catch (Exception e)
             {
-                this.archivingResult = 2;
+                this.archivingResult = (int)Archiving.ArchivingStatus.Error;
                 this.errorMessage = LocalizedValues.ErrUnknown + " - " + this.details.Subject;
                 Log.writeSilentError("[ArchiveReportItem].saveAsTXT", e);
             }
@@ -561,7 +561,7 @@ namespace talveren
             }
             catch (Exception e)
             {
-                this.archivingResult = 2;
+                this.archivingResult = (int)Archiving.ArchivingStatus.Error;
                 this.errorMessage = LocalizedValues.ErrUnknown + " - " + this.details.Subject;
                 Log.writeSilentError("[ArchiveReportItem].saveAsHTML", e);
             }
@@ -647,7 +647,7 @@ namespace talveren
             }
             catch (Exception e)
             {
-                this.archivingResult = 2;
+                this.archivingResult = (int)Archiving.ArchivingStatus.Error;
                 this.errorMessage = LocalizedValues.ErrUnknown + " - " + this.details.Subject;
                 Log.writeSilentError("[ArchiveReportItem].saveAsRTF", e);
             }
@@ -793,7 +793,7 @@ namespace talveren
             }
             catch (Exception e)
             {
-                this.archivingResult = 2;
+                this.archivingResult = (int)Archiving.ArchivingStatus.Error;
                 this.errorMessage = LocalizedValues.ErrUnknown + " - " + this.details.Subject;
                 Log.writeSilentError("[ArchiveReportItem].saveAsPDF", e);
             }
@@ -888,7 +888,7 @@ namespace talveren
             }
             catch (Exception e)
             {
-                this.archivingResult = 2;
+                this.archivingResult = (int)Archiving.ArchivingStatus.Error;
                 this.errorMessage = LocalizedValues.ErrUnknown + " - " + this.details.Subject;
                 Log.writeSilentError("[ArchiveReportItem].saveAsXML", e);
             }
@@ -989,7 +989,7 @@ namespace talveren
             }
             catch (Exception e)
             {
-                this.archivingResult = 2;
+                this.archivingResult = (int)Archiving.ArchivingStatus.Error;
                 this.errorMessage = LocalizedValues.ErrUnknown + " - " + this.details.Subject;
                 Log.writeSilentError("[ArchiveReportItem].saveAsABOX", e);
             }
@@ -1044,12 +1044,12 @@ namespace talveren
                     }
                     else
                     {
-                        this.archivingResult = 1;
+                        this.archivingResult = (int)Archiving.ArchivingStatus.Canceled;
                     }
                     folderDialog = null;
                 }
 
-                if (this.archivingResult == 0)
+                if (this.archivingResult == (int)Archiving.ArchivingStatus.OK)
                 {
                     foreach (char invalidChar in Options.invalidPathChars)
                     {
@@ -1098,7 +1098,7 @@ namespace talveren
                             // result 0 even though the folder doesn't exist.
                             if (MessageBox.Show(LocalizedValues.ErrFolderNotFound1 + archivPath + LocalizedValues.ErrFolderNotFound2, "", MessageBoxButtons.YesNo) == DialogResult.Yes)
                             {
-                                this.archivingResult = 1;
+                                this.archivingResult = (int)Archiving.ArchivingStatus.Canceled;
                             }
                         }
                     }
@@ -1169,7 +1169,7 @@ namespace talveren
                         }
                         else
                         {
-                            this.archivingResult = 1;
+                            this.archivingResult = (int)Archiving.ArchivingStatus.Canceled;
                         }
                         folderDialog = null;
                     }
@@ -1177,7 +1177,7 @@ namespace talveren
 
                 // As in createPath, colons after the drive are cleaned and the characters in
                 // Options.invalidPathChars are removed.
-                if (this.archivingResult == 0)
+                if (this.archivingResult == (int)Archiving.ArchivingStatus.OK)
                 {
                     while (archivPath.LastIndexOf(":") > 1)
                     {
@@ -1220,7 +1220,7 @@ namespace talveren
                         {
                             if (MessageBox.Show(LocalizedValues.ErrFolderNotFound1 + archivPath + LocalizedValues.ErrFolderNotFound2, "", MessageBoxButtons.YesNo) == DialogResult.Yes)
                             {
-                                this.archivingResult = 1;
+                                this.archivingResult = (int)Archiving.ArchivingStatus.Canceled;
                             }
                         }
                     }
@@ -1325,7 +1325,7 @@ namespace talveren
                     {
                         // Result 1 means the user cancelled. Save() then skips writing the
                         // attachments and the message.
-                        this.archivingResult = 1;
+                        this.archivingResult = (int)Archiving.ArchivingStatus.Canceled;
                     }
                     saveDialog = null;
                 }
@@ -1479,7 +1479,7 @@ namespace talveren
                                 // Cancelling the category dialog marks the archive run as aborted
                                 // (result 1). The placeholder is still replaced with the empty
                                 // category below.
-                                archivingResult = 1;
+                                archivingResult = (int)Archiving.ArchivingStatus.Canceled;
                             }
                         }
                     }
@@ -1688,19 +1688,19 @@ namespace talveren
                 // entry.
                 switch (Options.indexFileType)
                 {
-                    case 0:
+                    case (int)Index.DocumentType.TXT:
                         //txt
                         Index.WriteLine_TXT(details, this.archiveAttachments, mailFile);
                         break;
-                    case 1:
+                    case (int)Index.DocumentType.CSV:
                         //csv
                         Index.WriteLine_CSV(details, this.archiveAttachments, mailFile);
                         break;
-                    case 2:
+                    case (int)Index.DocumentType.HTML:
                         //html
                         Index.WriteLine_HTML(details, this.archiveAttachments, mailFile);
                         break;
-                    case 3:
+                    case (int)Index.DocumentType.XML:
                         //xml
                         Index.WriteLine_XML(details, this.archiveAttachments, mailFile);
                         break;

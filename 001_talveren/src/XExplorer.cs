@@ -1272,7 +1272,7 @@ namespace talveren
                 autoUpdater.ProductLanguageCode = Options.languageCode;
                 autoUpdater.StartUpdate();
 				// wenn das System aktuell ist, eine Meldung anzeigen
-				if (autoUpdater.updateState == 4)
+				if (autoUpdater.updateState == (int)Updater.UpdaterStatus.UpToDate)
 				{
 					MessageBox.Show(Options.resourceManager.GetString("updateSystemUpToDate"), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
