@@ -203,14 +203,14 @@ namespace talveren
                     string folderEntryID = "", folderStoreID = "";
                     // The Tag holds "EntryID-StoreID" as built in addTreeNode, e.g. "00AB-00CD"
                     // gives entry "00AB" and store "00CD".
-                    string ss = tvMailFolders.SelectedNode.Tag.ToString();
-                    int pos = ss.IndexOf("-");
+                    string nodeTag = tvMailFolders.SelectedNode.Tag.ToString();
+                    int pos = nodeTag.IndexOf("-");
                     if (pos>-1)
                     {
-                        folderEntryID = ss.Substring(0, pos);
+                        folderEntryID = nodeTag.Substring(0, pos);
                         // Cuts at the first hyphen, so a hyphen inside the EntryID would shift the
                         // split; TrimStart drops the separator and any further leading hyphens.
-                        folderStoreID = ss.Substring(pos).TrimStart('-');
+                        folderStoreID = nodeTag.Substring(pos).TrimStart('-');
                     }
 
                     // The else branch already guarantees a selection, so this check always passes

@@ -865,7 +865,7 @@ namespace talveren
 				// duplicates.
 				comboBox.Items.Clear();
 
-				// ColBox für "ddVariable" und "ddVariable2" mit den werten aus "ProposedValues" füllen
+				// ComboBox für "ddVariable" und "ddVariable2" mit den werten aus "ProposedValues" füllen
 				if(usePropValues && archivingTemplate.ProposedValues != string.Empty)
 				{
 					// Values may be separated by line breaks, semicolons or commas. "A; B\r\nC"
@@ -878,7 +878,7 @@ namespace talveren
 					}
 				}
 
-				// Ordner im Archivierungspfad (bis zur ersten Variablen) auslesen und der ddColBox für die erste Variable hinzufügen
+				// Ordner im Archivierungspfad (bis zur ersten Variablen) auslesen und der ComboBox für die erste Variable hinzufügen
 				if(archivingTemplate.ProposedValuesAddArchivingFolder && archivingTemplate.EmailPath.ToUpper().IndexOf(variable) > -1)
 				{
 					// Only EmailPath is searched, up to the first occurrence of the placeholder.

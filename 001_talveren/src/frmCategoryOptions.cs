@@ -1597,20 +1597,20 @@ namespace talveren
 		{
 			try
 			{
-				OpenFileDialog saf = new OpenFileDialog();
+				OpenFileDialog dlgFileName = new OpenFileDialog();
 				// The current box text is offered only when the program-wide log file name is set.
 				// OpenFileDialog picks only an existing file; llCreateLogFile makes a new one.
 				if(Options.appLogFileName != String.Empty)
 				{
-					saf.FileName = txtLogFileName.Text;
+					dlgFileName.FileName = txtLogFileName.Text;
 				}
-				saf.Filter = frmOptions.defaultLogFileFilter;
-				saf.FilterIndex = 0;
-				saf.RestoreDirectory = true;
+				dlgFileName.Filter = frmOptions.defaultLogFileFilter;
+				dlgFileName.FilterIndex = 0;
+				dlgFileName.RestoreDirectory = true;
 
-				if(saf.ShowDialog() == DialogResult.OK)
+				if(dlgFileName.ShowDialog() == DialogResult.OK)
 				{
-					txtLogFileName.Text = saf.FileName;
+					txtLogFileName.Text = dlgFileName.FileName;
 				}
 			}
 			catch (Exception ex)
@@ -1773,7 +1773,7 @@ namespace talveren
 			try
 			{
 				SaveFileDialog saf = new SaveFileDialog();
-				saf.FileName = "talveren.mdb";
+				saf.FileName = frmOptions.defaultLogFileName;
 				saf.Filter = frmOptions.defaultLogFileFilter;
 				saf.FilterIndex = 0;
 				saf.RestoreDirectory = true;

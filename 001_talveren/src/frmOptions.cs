@@ -2132,20 +2132,20 @@ namespace talveren
 					// Rules are matched by Name, not by reference, because the folders and
 					// lstRules hold separate clones. A rule that is no longer in lstRules is not
 					// shown, even if the folder still lists it.
-					foreach(ArchivingRule rule1 in lstRules.Items)
+					foreach(ArchivingRule listedRule in lstRules.Items)
 					{
 						cs = CheckState.Unchecked;
 					
-						foreach(ArchivingRule rule2 in ((AutoArchiveFolder)lstAutoArchiveFolders.SelectedItem).Rules)
+						foreach(ArchivingRule folderRule in ((AutoArchiveFolder)lstAutoArchiveFolders.SelectedItem).Rules)
 						{
-							if(rule1.Name == rule2.Name)
+							if(listedRule.Name == folderRule.Name)
 							{
 								cs = CheckState.Checked;
 								break;
 							}
 						}
 
-						clstArchivingRules.Items.Add(rule1, cs);
+						clstArchivingRules.Items.Add(listedRule, cs);
 					}
 				
 					// Setting a radio fires rbArchivingTrigger_CheckedChanged, which writes the
@@ -3684,7 +3684,7 @@ namespace talveren
 				XmlNodeList nodes;
 				XmlElement xmlElemRoot = xmlDoc.DocumentElement;
 
-				ArrayList actList = new ArrayList();
+				ArrayList importedTemplates = new ArrayList();
 				
 
 				// allgemeine Einstellungen
@@ -3955,9 +3955,9 @@ namespace talveren
 					archivingTemplateContainer = new ArchivingTemplateContainer();
 					archivingTemplateContainer.LoadFromXML(node.ChildNodes);
 					archivingTemplateContainers.Add(archivingTemplateContainer);
-					// actList gathers the templates of every imported container, so each rule is
+					// importedTemplates gathers the templates of every imported container, so each rule is
 					// handed the full set to look up its template name.
-					actList.AddRange(archivingTemplateContainer.ArchivingTemplates);
+					importedTemplates.AddRange(archivingTemplateContainer.ArchivingTemplates);
 				}
 				
 				// Under the demo license, loadArchivingTemplateContainers keeps only the first
@@ -3976,7 +3976,7 @@ namespace talveren
 				foreach(XmlNode node in xmlElemRoot.SelectSingleNode("ArchivingRules").SelectNodes("ArchivingRule"))
 				{
 					rule = new ArchivingRule();
-					rule.LoadFromXML(node.ChildNodes, actList);
+					rule.LoadFromXML(node.ChildNodes, importedTemplates);
 					
 					// Erst wenn die ArchivingTemplateConainer zugeordnet werden können
 					if(rule.Name != string.Empty)
@@ -4009,7 +4009,7 @@ namespace talveren
 				loadAutoArchivFolders(autoArchiveFolders);
 					
 				// Speicher freigeben
-				actList = null;
+				importedTemplates = null;
 				nodes = null;
 				xmlElemRoot = null;
 				xmlDoc = null;
