@@ -707,12 +707,12 @@ namespace talveren
 
 			try 
 			{
-				string trimChars;
-				int ix, ex;
+				string allowedChars;
+				int ix, lastHyphen;
 
 				foreach (string phoneTag in Tags)
 				{
-					trimChars = "0123456789 +()-DW";
+					allowedChars = "0123456789 +()-DW";
 
 					// The tag is put into the pattern unescaped; splitTags keeps only \w
 					// characters, so a tag can't carry regex metacharacters. Single letters such
@@ -729,7 +729,7 @@ namespace talveren
 						// the same, so ix stays valid inside the loop.
 						for (ix = 0; ix < number.Length; ix++)
 						{
-							if (trimChars.IndexOf(number[ix]) == -1) number = number.Replace(number[ix], ' ');
+							if (allowedChars.IndexOf(number[ix]) == -1) number = number.Replace(number[ix], ' ');
 						}
 	
 						// "DW" marks an extension, so it becomes a hyphen. Example: "Tel: +43 (1)
@@ -738,11 +738,11 @@ namespace talveren
 
 						// Only the last hyphen survives as the extension separator. Every earlier
 						// hyphen becomes a space before it is put back at its old index.
-						ex = number.LastIndexOf("-");
+						lastHyphen = number.LastIndexOf("-");
 						number = number.Replace("-", " ");
-						if (ex > -1)
+						if (lastHyphen > -1)
 						{
-							number = number.Substring(0, ex) + "-" + number.Substring(ex + 1);
+							number = number.Substring(0, lastHyphen) + "-" + number.Substring(lastHyphen + 1);
 						}
 						number = number.Replace(" -", "-");
 						number = number.Replace("- ", "-");
@@ -853,9 +853,9 @@ namespace talveren
 				Match m;
 				// The titles are tried in list order and the first match wins. Only that one title
 				// is removed from the text before the name words are split.
-				foreach (string title in titles)
+				foreach (string titlePattern in titles)
 				{
-					r = new Regex(title, RegexOptions.IgnoreCase);
+					r = new Regex(titlePattern, RegexOptions.IgnoreCase);
 					m = r.Match(Source);
 					if (m.Success)
 					{

@@ -770,11 +770,11 @@ namespace talveren
             ArchivingRule archivingRule = null;
             try
             {
-                foreach (ArchivingRule factory in List)
+                foreach (ArchivingRule rule in List)
                 {
-                    if (factory.Name == Name)
+                    if (rule.Name == Name)
                     {
-                        archivingRule = factory;
+                        archivingRule = rule;
                         break;
                     }
                 }
@@ -1188,10 +1188,10 @@ namespace talveren
                     XmlElement xmlRoot = xmlDoc.DocumentElement;
                     if (xmlRoot.GetElementsByTagName ("UnwantedString").Count > 0)
                     {
-                        foreach (XmlNode mailNode in xmlRoot.GetElementsByTagName ("UnwantedString"))
+                        foreach (XmlNode unwantedStringNode in xmlRoot.GetElementsByTagName ("UnwantedString"))
                         {
-                            string[] strString = new string[2];
-                            foreach (XmlNode itemNode in mailNode.ChildNodes)
+                            string[] replacement = new string[2];
+                            foreach (XmlNode itemNode in unwantedStringNode.ChildNodes)
                             {
                                 switch (itemNode.Name)
                                 {
@@ -1199,22 +1199,22 @@ namespace talveren
                                         // The text "' '" in the file stands for a single space,
                                         // which would otherwise be lost in plain element text.
                                         if (itemNode.InnerText == "' '")
-                                            strString[0] = " ";
+                                            replacement[0] = " ";
                                         else
-                                            strString[0] = itemNode.InnerText;
+                                            replacement[0] = itemNode.InnerText;
                                         break;
                                     case "New":
                                         if (itemNode.InnerText == "' '")
-                                            strString[1] = " ";
+                                            replacement[1] = " ";
                                         else
-                                            strString[1] = itemNode.InnerText;
+                                            replacement[1] = itemNode.InnerText;
                                         break;
                                 }
                             }
                             // Entries with an empty "Old" text are skipped, since there would be
                             // nothing to replace.
-                            if (strString[0] != string.Empty)
-                                unwantedStrings.Add (strString);
+                            if (replacement[0] != string.Empty)
+                                unwantedStrings.Add (replacement);
                         }
                     }
                 }

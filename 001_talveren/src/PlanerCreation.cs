@@ -159,7 +159,7 @@ namespace talveren
                 int cDate = 0;
                 int cTime = 0;
                 int indexDate = Source.Length;
-                int indexTime = Source.Length;
+                int indexEndDate = Source.Length;
 
                 startDate = System.DateTime.Now;
                 endDate = System.DateTime.Now.AddHours(1);
@@ -222,9 +222,9 @@ namespace talveren
                             {
                                 endDate = Convert.ToDateTime(dateText);
                                 cDate += 1;
-                                // indexTime holds the position of the second date. With a single
+                                // indexEndDate holds the position of the second date. With a single
                                 // date it stays Source.Length.
-                                indexTime = Source.IndexOf(m.Value);
+                                indexEndDate = Source.IndexOf(m.Value);
                             }
                             catch
                             { }
@@ -273,7 +273,7 @@ namespace talveren
                             // The first time is applied to the start date only when the first date
                             // precedes the second date or the end of the text. With no date found,
                             // both indexes equal Source.Length and the time is not applied.
-                            if (indexDate < indexTime)
+                            if (indexDate < indexEndDate)
                                 startDate = Convert.ToDateTime(startDate.ToShortDateString() + " " + dateText);
                         }
                         catch
@@ -287,7 +287,7 @@ namespace talveren
                             // A second time that comes before the second date belongs to the start
                             // day, otherwise it belongs to the end day. For "10.10. 9:00 - 17:00",
                             // both times fall on 10.10.
-                            if (Source.IndexOf(m.Value) < indexTime)
+                            if (Source.IndexOf(m.Value) < indexEndDate)
                                 endDate = Convert.ToDateTime(startDate.ToShortDateString() + " " + dateText);
                             else
                                 endDate = Convert.ToDateTime(endDate.ToShortDateString() + " " + dateText);
@@ -712,30 +712,30 @@ namespace talveren
                 
                 if (Recipients != null)
                 {
-                    AddressItem share;
+                    AddressItem recipientAddress;
 
                     foreach (Redemption.SafeRecipient Recipient in Recipients)
                     {
-                        share = new AddressItem(Recipient.Name, Recipient.Address);
+                        recipientAddress = new AddressItem(Recipient.Name, Recipient.Address);
 
                         switch (Recipient.Type)
                         {
                             case 2: //olCC
-                                    this.cc.Add(share);
+                                    this.cc.Add(recipientAddress);
                                     // Each entry is prefixed with ", ". The leading separator is
                                     // trimmed once all recipients are read.
-                                    ccRecipientsTXT = ccRecipientsTXT + ", " + share.DisplayAddress;
-                                    ccRecipientsHTML = ccRecipientsHTML + ", " + share.DisplayAddressHTML;
+                                    ccRecipientsTXT = ccRecipientsTXT + ", " + recipientAddress.DisplayAddress;
+                                    ccRecipientsHTML = ccRecipientsHTML + ", " + recipientAddress.DisplayAddressHTML;
                                     break;
                             case 3: //olBCC
-                                    this.bcc.Add(share);
-                                    bccRecipientsTXT = bccRecipientsTXT + ", " + share.DisplayAddress;
-                                    bccRecipientsHTML = bccRecipientsHTML + ", " + share.DisplayAddressHTML;
+                                    this.bcc.Add(recipientAddress);
+                                    bccRecipientsTXT = bccRecipientsTXT + ", " + recipientAddress.DisplayAddress;
+                                    bccRecipientsHTML = bccRecipientsHTML + ", " + recipientAddress.DisplayAddressHTML;
                                     break;
                             default: //olTo
-                                this.to.Add(share);
-                                toRecipientsTXT = toRecipientsTXT + ", " + share.DisplayAddress;
-                                toRecipientsHTML = toRecipientsHTML + ", " + share.DisplayAddressHTML;
+                                this.to.Add(recipientAddress);
+                                toRecipientsTXT = toRecipientsTXT + ", " + recipientAddress.DisplayAddress;
+                                toRecipientsHTML = toRecipientsHTML + ", " + recipientAddress.DisplayAddressHTML;
                                 break;
                         }
                     }

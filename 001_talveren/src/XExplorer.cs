@@ -521,8 +521,7 @@ namespace talveren
                 // soll die Archivierung nur bei Eingabe einer Variable starten
 				if(txtVariable.Text != string.Empty)
 				{
-					// bestimmen, ob etwas drunter liegt
-					int countSelection = 0;
+					int maxTextLength = 0;
                     bool exists = false;
 
 					// This handler uses the template that the dropdown or a custom button set
@@ -548,18 +547,18 @@ namespace talveren
                     {
 						txtVariable.AddItem(txtVariable.Text.Trim(), txtVariable.ListCount + 1);
 
-                        if (txtVariable.Text.Length > countSelection)
+                        if (txtVariable.Text.Length > maxTextLength)
                         {
-                            countSelection = txtVariable.Text.Length;
+                            maxTextLength = txtVariable.Text.Length;
                         }
 
-                        if (countSelection > 16)
+                        if (maxTextLength > 16)
                         {
                             // Same width rule as for the templates: a 32-character entry gives 32
-                            // * 100 / 16 = 200. countSelection starts at 0 here, so only the
+                            // * 100 / 16 = 200. maxTextLength starts at 0 here, so only the
                             // length of the newly added text is considered, not the longest
                             // existing entry.
-                            txtVariable.DropDownWidth = countSelection * 100 / 16;
+                            txtVariable.DropDownWidth = maxTextLength * 100 / 16;
                         }
                     }
 
@@ -1836,7 +1835,7 @@ namespace talveren
 		    try
 		    {
 			    int intCount = 0;
-                int countSelection = 0;
+                int maxTextLength = 0;
 
 			    ddArchivingTemplates.Enabled = true;
 			    ddArchivingTemplates.Clear();
@@ -1852,20 +1851,20 @@ namespace talveren
                         // the visible templates; index 0 of ListIndex is then left for "nothing
                         // selected", which the handlers rely on with ListIndex - 1.
                         ddArchivingTemplates.AddItem(archivingTemplate.Name, (intCount += 1));
-					    if(archivingTemplate.Name.Length > countSelection)
+					    if(archivingTemplate.Name.Length > maxTextLength)
 					    {
 						    // Tracks the longest visible name to size the dropdown below.
-						    countSelection = archivingTemplate.Name.Length;
+						    maxTextLength = archivingTemplate.Name.Length;
 					    }
 				    }
 			    }
 
-                if(countSelection > 16)
+                if(maxTextLength > 16)
                 {
 				    // Width grows proportionally once a name exceeds 16 characters, for example a
 				    // 24-character name gives 24 * 100 / 16 = 150; names of 16 characters or fewer
 				    // keep the default width.
-				    ddArchivingTemplates.DropDownWidth = countSelection * 100 / 16;
+				    ddArchivingTemplates.DropDownWidth = maxTextLength * 100 / 16;
                 }
 		    }
 		    catch (System.Exception e)
@@ -1882,7 +1881,7 @@ namespace talveren
             try
             {
                 string[] arrPropV;
-                int countSelection = 0;
+                int maxTextLength = 0;
                 int intI=1;
 
                 // The list is cleared first, so the proposed values and folder names are rebuilt
@@ -1898,9 +1897,9 @@ namespace talveren
 		            {
                         // The Trim also strips a remaining "\r" from Windows line endings.
                         comboBox.AddItem(strVal.Trim("\r\n;, ".ToCharArray()), intI++);
-                        if(strVal.Trim("\r\n;, ".ToCharArray()).Length > countSelection)
+                        if(strVal.Trim("\r\n;, ".ToCharArray()).Length > maxTextLength)
                         {
-                            countSelection = strVal.Trim("\r\n;, ".ToCharArray()).Length;
+                            maxTextLength = strVal.Trim("\r\n;, ".ToCharArray()).Length;
                         }
 		            }
                 }
@@ -1921,18 +1920,18 @@ namespace talveren
                         {
                             comboBox.AddItem(subDir.Name, intI++);
 
-                            if(subDir.Name.Length > countSelection)
+                            if(subDir.Name.Length > maxTextLength)
                             {
-                                countSelection = subDir.Name.Length;
+                                maxTextLength = subDir.Name.Length;
                             }
                         }
                     }
                 }
 
                 // die Breite anpassen
-                if(countSelection > 16)
+                if(maxTextLength > 16)
                 {
-                    comboBox.DropDownWidth = countSelection * 100 / 16;
+                    comboBox.DropDownWidth = maxTextLength * 100 / 16;
                 }
             }
             catch (System.Exception e)
