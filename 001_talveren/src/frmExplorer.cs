@@ -851,10 +851,10 @@ namespace talveren
 				// Drive nodes are tagged like "C:". The appended backslash makes it "C:\", the
 				// drive root, and not the drive's current directory.
 				DirectoryInfo directory = new DirectoryInfo(treeNode.Tag.ToString().TrimEnd('/') + "\\");
-				foreach (DirectoryInfo drive in directory.GetDirectories())
+				foreach (DirectoryInfo subDirectory in directory.GetDirectories())
 				{
-					subNode = new TreeNode(drive.Name.TrimEnd('\\'));
-					subNode.Tag = drive.FullName;
+					subNode = new TreeNode(subDirectory.Name.TrimEnd('\\'));
+					subNode.Tag = subDirectory.FullName;
 					subNode.ImageIndex = 1;
 					subNode.SelectedImageIndex = 2;
 					treeNode.Nodes.Add(subNode);				
@@ -928,7 +928,7 @@ namespace talveren
 				// "C:\Mail\Inbox" splits into "C:", "Mail" and "Inbox". The first part is matched
 				// against drive names without regard to case.
 				stringArray = path.TrimEnd('\\', '/').Split(new char[] {'\\', '/'});
-				string pathUNC = stringArray[0];
+				string currentPath = stringArray[0];
 
 				tvFolder.Nodes.Clear();
 				foreach (DriveInfo drive in DriveInfo.GetDrives())
@@ -956,28 +956,28 @@ namespace talveren
 					node.SelectedImageIndex = 0;
 					tvFolder.Nodes.Add(node);
 
-					if (node.Tag.ToString().TrimEnd('/').ToLower() == pathUNC.ToLower())
+					if (node.Tag.ToString().TrimEnd('/').ToLower() == currentPath.ToLower())
 						parentNode = node;
 				}
 
 				// Each pass lists the subfolders of the prefix built so far under parentNode and
 				// keeps the node matching the next prefix. For the example the passes list C:\ and
 				// then C:\Mail.
-				if (Directory.Exists(pathUNC + "\\") == true)
+				if (Directory.Exists(currentPath + "\\") == true)
 				{
-					pathUNC	+= "\\";
+					currentPath	+= "\\";
 					for (int j = 1; j < stringArray.Length; j++)
 					{	
-						DirectoryInfo directory = new DirectoryInfo(pathUNC);
-						pathUNC = pathUNC + stringArray[j] + "\\";
-						foreach (DirectoryInfo drive in directory.GetDirectories())						
+						DirectoryInfo directory = new DirectoryInfo(currentPath);
+						currentPath = currentPath + stringArray[j] + "\\";
+						foreach (DirectoryInfo subDirectory in directory.GetDirectories())						
 						{
-							node = new TreeNode(drive.Name.TrimEnd('\\'));
-							node.Tag = drive.FullName;
+							node = new TreeNode(subDirectory.Name.TrimEnd('\\'));
+							node.Tag = subDirectory.FullName;
 							node.ImageIndex = 1;
 							node.SelectedImageIndex = 2;	
 							parentNode.Nodes.Add(node);
-							if (node.Tag.ToString().Replace('/', '\\').ToLower() == pathUNC.ToLower().TrimEnd('\\'))
+							if (node.Tag.ToString().Replace('/', '\\').ToLower() == currentPath.ToLower().TrimEnd('\\'))
 								childNode = node;
 						}
 						parentNode = childNode;

@@ -411,8 +411,8 @@ namespace talveren
 				// Projects the whole-second elapsed time over all items. With 30 seconds elapsed,
 				// 10 of 100 processed gives 30 / 10 * 100 = 300 seconds. Only the Hours, Minutes
 				// and Seconds parts of the span are summed.
-				double counter = ((elapsed.Seconds + elapsed.Minutes*60 + elapsed.Hours*3600)*1.0 / processed*1.0) * (total*1.0);
-				estimated = new TimeSpan(0, 0, 0, (int)counter);
+				double estimatedSeconds = ((elapsed.Seconds + elapsed.Minutes*60 + elapsed.Hours*3600)*1.0 / processed*1.0) * (total*1.0);
+				estimated = new TimeSpan(0, 0, 0, (int)estimatedSeconds);
                 // The estimate is never shown as less than the time already spent.
                 if (estimated < elapsed) estimated = elapsed;
 
