@@ -326,8 +326,8 @@ namespace AutoUpdater{
             try{
                 // Case when autoupdater.exe has already been downloaded
                 sendStatusInformation(LocRM.GetString("Status_PreparingInstallation"),LocRM.GetString("Status_PreparingInstallation"),(int) UpdaterStatus.PreparingInstallation);
-                Process[] ps_tempAU = Process.GetProcessesByName("autoupdater");
-                foreach (Process p in ps_tempAU) p.Kill();
+                Process[] ps_mainAU = Process.GetProcessesByName("autoupdater");
+                foreach (Process p in ps_mainAU) p.Kill();
                 File.Delete(tempPath + "\\AutoUpdater.exe.u$$");
                 File.Move(targetPath + "\\AutoUpdater.exe", tempPath + "\\AutoUpdater.exe.u$$");
                 // scanning downloaded files
@@ -706,22 +706,22 @@ namespace AutoUpdater{
             try{
                 if (downloaded > 0){
                     sendStatusInformation(LocRM.GetString("Status_Installation"),LocRM.GetString("Status_Installation"),(int) UpdaterStatus.Installing);
-                    string target;string finalPath;string tempFile;
+                    string downloadedFile;string finalPath;string tempFile;
 
                     foreach(UpdateFileItem ufi in ufl){
                         if (ufi.status == 10){
                             sendStatusInformation(LocRM.GetString("Status_Installation"),ufi.name + " " + LocRM.GetString("Status_Installation"),(int) UpdaterStatus.Installing);
-                            target = getFullFileName(tempPath,ufi.path,ufi.name);
+                            downloadedFile = getFullFileName(tempPath,ufi.path,ufi.name);
                             finalPath = getFullFileName(targetPath,ufi.path,ufi.name);
                             tempFile = getFullFileName(tempPath,ufi.path,ufi.name + ".u$$");
-                            if (File.Exists(target)){
+                            if (File.Exists(downloadedFile)){
                                 if (File.Exists(finalPath)){
                                     File.Delete(tempFile);
                                     File.Move(finalPath,tempFile);
                                     ufi.status = 11;
                                 }
                                 checkPath(finalPath);
-                                File.Copy(target,finalPath);
+                                File.Copy(downloadedFile,finalPath);
                                 
                                 installed++;
                             }
