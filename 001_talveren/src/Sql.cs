@@ -115,8 +115,8 @@ namespace talveren
                 objSearchConnection.Open();
                 SqliteCommand objSearchCommand = new SqliteCommand(sqlString, objSearchConnection);
                 adapterSearch.SelectCommand = objSearchCommand;
-                // The OLE DB provider binds parameters by their position in the SQL, not by name,
-                // so the list order must match the order of the placeholders.
+                // SQLite binds the named parameters by their names, so each placeholder needs a
+                // parameter of the same name in the list.
                 if (sqlParams.Count > 0)
                 {
                     // Every element must be a SqliteParameter; any other type throws here, and the
