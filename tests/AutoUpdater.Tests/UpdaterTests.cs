@@ -85,7 +85,7 @@ namespace AutoUpdater.Tests
 		}
 
 		[Fact]
-		public void Job21_RegisteredApplicationsAreUpdated()
+		public void RegisteredApplicationsAreUpdated()
 		{
 			string url = Serve("App.txt=new"), off = Path.Combine(dir, "off");
 			Put("App.txt", "old"); Put("App.txt", "old", off);
@@ -110,7 +110,7 @@ namespace AutoUpdater.Tests
 		}
 
 		[Fact]
-		public void Job22_UpdateGivenOnTheCommandLine()
+		public void UpdateGivenOnTheCommandLine()
 		{
 			string url = Serve("Same.txt=same", "Changed.TXT=v2", "sub/New.Cfg=new");
 			Put("Same.txt", "same"); Put("Changed.TXT", "v1");
@@ -123,12 +123,12 @@ namespace AutoUpdater.Tests
 			Assert.Equal("new", Read("sub/New.Cfg"));
 			Assert.Equal(stamp, File.GetLastWriteTimeUtc(Path.Combine(target, "Same.txt")));
 			Assert.Equal((int)Updater.UpdaterStatus.Finished, Last);
-			Assert.Equal(0, ((UpdateApplication)Updater.updateApplications[0]).error);
+			Assert.Equal((int)Updater.UpdaterError.NoError, ((UpdateApplication)Updater.updateApplications[0]).error);
 			AssertNoLeftovers();
 		}
 
 		[Fact]
-		public void Job23_DownloadWhileTheAppRunsIsInstalledLater()
+		public void DownloadWhileTheAppRunsIsInstalledLater()
 		{
 			string url = Serve("App.txt=v2", "bin/Lib.dll=lib");
 			Put("App.txt", "v1");
@@ -148,7 +148,7 @@ namespace AutoUpdater.Tests
 		}
 
 		[Fact]
-		public void Job24_CreatesTheUpdateListOfAFolder()
+		public void CreatesTheUpdateListOfAFolder()
 		{
 			string folder = Path.Combine(dir, "release"), list = Path.Combine(dir, "Update.xml");
 			Put("a.txt", "a", folder); Put("sub/B.txt", "b", folder);
