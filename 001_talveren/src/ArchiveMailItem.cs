@@ -1039,17 +1039,7 @@ namespace talveren
 					}
 
 					// gesonderte Behandlung fˆr Doppelpunkt
-					while (ret.LastIndexOf(":") > 1) 
-					{
-						if (ret.LastIndexOf(":") < ret.Length-1) 
-						{
-							ret = ret.Substring(0, ret.LastIndexOf(":")) + " " + ret.Substring(ret.LastIndexOf(":") + 1);
-						} 
-						else 
-						{
-							ret = ret.Substring(0, ret.LastIndexOf(":"));
-						}
-					}
+					ret = Archiving.RemoveColons(ret);
 				
 					if (!Directory.Exists(ret)) 
 					{
@@ -1153,17 +1143,7 @@ namespace talveren
 					}
 
 					// gesonderte Behandlung für Doppelpunkt
-					while (ret.LastIndexOf(":") > 1) 
-					{
-						if (ret.LastIndexOf(":") < ret.Length-1) 
-						{
-							ret = ret.Substring(0, ret.LastIndexOf(":")) + " " + ret.Substring(ret.LastIndexOf(":") + 1);
-						} 
-						else 
-						{
-							ret = ret.Substring(0, ret.LastIndexOf(":"));
-						}
-					}
+					ret = Archiving.RemoveColons(ret);
 
 					if (!Directory.Exists(ret)) 
 					{

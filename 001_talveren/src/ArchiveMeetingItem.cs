@@ -1042,17 +1042,7 @@ namespace talveren
 					}
 					// Every colon after index 1 is removed, so only the drive colon such as in
 					// "C:\" stays; an inner colon becomes a space, a trailing one is cut off.
-					while(Path.LastIndexOf(":") > 1)
-					{
-						if(Path.LastIndexOf(":") < Path.Length - 1)
-						{
-							Path = Path.Substring(0,Path.LastIndexOf(":")) + " " + Path.Substring(Path.LastIndexOf(":")+1);
-						}
-						else
-						{
-							Path = Path.Substring(0,Path.LastIndexOf(":"));
-						}
-					}
+					Path = Archiving.RemoveColons(Path);
 
 					//Create folder, if path is not found
 					if(!Directory.Exists(Path))
@@ -1173,17 +1163,7 @@ namespace talveren
 						}
 					}
 
-					while(Path.LastIndexOf(":") > 1)
-					{
-						if(Path.LastIndexOf(":") < Path.Length - 1)
-						{
-							Path = Path.Substring(0,Path.LastIndexOf(":")) + " " + Path.Substring(Path.LastIndexOf(":")+1);
-						}
-						else
-						{
-							Path = Path.Substring(0,Path.LastIndexOf(":"));
-						}
-					}
+					Path = Archiving.RemoveColons(Path);
 
 					//Create folder
 					if(!Directory.Exists(Path))

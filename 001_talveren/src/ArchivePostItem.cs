@@ -1144,13 +1144,7 @@ namespace talveren
                         // Any ':' after index 1 is removed, so only a drive colon such as "C:"
                         // stays. An inner colon becomes a space and a trailing colon is dropped.
                         // Example: "C:\a:b:" becomes "C:\a b".
-                        while(tempPath.LastIndexOf(":") > 1)
-                        {
-                            if(tempPath.LastIndexOf(":") < tempPath.Length - 1)
-                                tempPath    = tempPath.Substring(0,tempPath.LastIndexOf(":")) + " " + tempPath.Substring(tempPath.LastIndexOf(":") + 1);
-                            else
-                                tempPath    = tempPath.Substring(0,tempPath.LastIndexOf(":"));
-                        }
+                        tempPath = Archiving.RemoveColons(tempPath);
 
                         if(!Directory.Exists(tempPath))
                         {
@@ -1263,13 +1257,7 @@ namespace talveren
                             while(tempPath.IndexOf(c) > -1)
                                 tempPath    = tempPath.Remove(tempPath.IndexOf(c),1);
                         }
-                        while(tempPath.LastIndexOf(":") > 1)
-                        {
-                            if(tempPath.LastIndexOf(":") < tempPath.Length - 1)
-                                tempPath    = tempPath.Substring(0,tempPath.LastIndexOf(":")) + " " + tempPath.Substring(tempPath.LastIndexOf(":") + 1);
-                            else
-                                tempPath    = tempPath.Substring(0,tempPath.LastIndexOf(":"));
-                        }
+                        tempPath = Archiving.RemoveColons(tempPath);
                         //Pfad überprüfen und gegebenenfalls erstellen
                         if(!Directory.Exists(tempPath))
                         {

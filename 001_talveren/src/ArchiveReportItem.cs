@@ -1062,17 +1062,7 @@ namespace talveren
                     // Any colon after position 1 is removed, because only a drive colon like "C:"
                     // is valid. Colons in the middle become spaces and a trailing colon is
                     // dropped. For example, "C:\\Re: Offer" becomes "C:\\Re  Offer".
-                    while (archivPath.LastIndexOf(":") > 1)
-                    {
-                        if (archivPath.LastIndexOf(":") < archivPath.Length - 1)
-                        {
-                            archivPath = archivPath.Substring(0, archivPath.LastIndexOf(":")) + " " + archivPath.Substring(archivPath.LastIndexOf(":") + 1);
-                        }
-                        else
-                        {
-                            archivPath = archivPath.Substring(0, archivPath.LastIndexOf(":"));
-                        }
-                    }
+                    archivPath = Archiving.RemoveColons(archivPath);
 
                     if (!Directory.Exists(archivPath))
                     {
@@ -1179,17 +1169,7 @@ namespace talveren
                 // Options.invalidPathChars are removed.
                 if (this.archivingResult == (int)Archiving.ArchivingStatus.OK)
                 {
-                    while (archivPath.LastIndexOf(":") > 1)
-                    {
-                        if (archivPath.LastIndexOf(":") < archivPath.Length - 1)
-                        {
-                            archivPath = archivPath.Substring(0, archivPath.LastIndexOf(":")) + " " + archivPath.Substring(archivPath.LastIndexOf(":") + 1);
-                        }
-                        else
-                        {
-                            archivPath = archivPath.Substring(0, archivPath.LastIndexOf(":"));
-                        }
-                    }
+                    archivPath = Archiving.RemoveColons(archivPath);
 
                     foreach (char invalidChar in Options.invalidPathChars)
                     {

@@ -856,6 +856,26 @@ namespace talveren
             return returnValue;
         }
 
+        /// <summary>
+        /// Removes every colon after position 1, so only a drive colon such as "C:" stays: an
+        /// inner colon becomes a space, a trailing one is cut off.
+        /// </summary>
+        public static string RemoveColons(string path)
+        {
+            while (path.LastIndexOf(":") > 1)
+            {
+                if (path.LastIndexOf(":") < path.Length - 1)
+                {
+                    path = path.Substring(0, path.LastIndexOf(":")) + " " + path.Substring(path.LastIndexOf(":") + 1);
+                }
+                else
+                {
+                    path = path.Substring(0, path.LastIndexOf(":"));
+                }
+            }
+            return path;
+        }
+
         //==================================================================================================
         public static void CreateUniqueAttachmentFileName(string OldFileName, out string NewFileName, string HashCode, out bool Exists)
         {
