@@ -57,8 +57,6 @@ namespace talveren
 			// Runs after loadCategories so the tree opens on whichever path the first template
 			// set.
 			this.loadPath(this.ddArchivingPath.Text);
-			if (this.ddCategory.SelectedItem == null)
-				this.archivingTemplate = new ArchivingTemplate();
 			// false only refreshes the button images for the start values, 8 and 0, without
 			// advancing them.
 			this.changeArchivingFormat(false);		
