@@ -259,6 +259,8 @@ namespace AutoUpdater{
                 foreach(UpdateApplication ua in updateApplications){
                     sendStatusInformation("",LocRM.GetString("lblTitle_Updating")+ " " + ua.name,(int)UpdaterStatus.Started);
                     if (ua.update){
+                        // each application starts without the error of the one before
+                        ClearError();
                         // setting basic properties
                         MainApplication = ua.application;
                         XmlURL = ua.url;

@@ -110,6 +110,22 @@ namespace AutoUpdater.Tests
 		}
 
 		[Fact]
+		public void AFailedApplicationDoesNotStopTheNextOne()
+		{
+			string url = Serve("App.txt=new");
+			Put("App.txt", "old");
+			var broken = new UpdateApplication { name = "Broken", url = Url(Path.Combine(src, "none.xml")), path = Path.Combine(dir, "broken"), application = "none", update = true };
+			var main = new UpdateApplication { name = "Main", url = url, path = target, application = "none", update = true };
+			Updater.updateApplications.Clear();
+			Updater.updateApplications.AddRange(new[] { broken, main });
+
+			NewUpdater().Automatic();
+			Assert.Equal((int)Updater.UpdaterError.WebException, broken.error);
+			Assert.Equal((int)Updater.UpdaterError.NoError, main.error);
+			Assert.Equal("new", Read("App.txt"));
+		}
+
+		[Fact]
 		public void UpdateGivenOnTheCommandLine()
 		{
 			string url = Serve("Same.txt=same", "Changed.TXT=v2", "sub/New.Cfg=new");
