@@ -648,6 +648,8 @@ namespace AutoUpdater{
                                 if (ufi.hash == getFileHash(targetFile)){
                                     ufi.status = 10;
                                     downloaded++;
+                                    // a failed try before this one no longer counts
+                                    if (errorCode != (int) UpdaterError.Canceled) errorCode = (int) UpdaterError.NoError;
                                 }else{
                                     sendStatusInformation(LocRM.GetString("Status_Downloading"),LocRM.GetString("Message_RetryingDownload"),(int) UpdaterStatus.Downloading);
                                 }

@@ -214,6 +214,21 @@ namespace AutoUpdater.Tests
 		}
 
 		[Fact]
+		public void Download_ARetryThatSucceedsInstallsTheFile()
+		{
+			string url = Serve("App.txt=new");
+			string served = new Uri(XDocument.Load(new Uri(url).LocalPath).Root.Element("File").Element("URL").Value).LocalPath;
+			File.Move(served, served + ".later");		// the first try finds nothing
+			Put("App.txt", "old");
+			Updater u = NewUpdater(url);
+			u.StatusChanged += (s, e) => { if (e.Message == Texts.GetString("Message_RetryingDownload")) File.Move(served + ".later", served); };
+			u.Update();
+			Assert.Equal("new", Read("App.txt"));
+			Assert.Equal((int)Updater.UpdaterStatus.Finished, Last);
+			AssertNoLeftovers();
+		}
+
+		[Fact]
 		public void Install_FailureRollsBackFromTheBackups()
 		{
 			string url = Serve("A.txt=new", "sub/B.txt=b");
