@@ -331,7 +331,7 @@ namespace AutoUpdater{
                 Process[] ps_mainAU = Process.GetProcessesByName("autoupdater");
                 foreach (Process p in ps_mainAU) p.Kill();
                 File.Delete(tempPath + "\\AutoUpdater.exe.u$$");
-                File.Move(targetPath + "\\AutoUpdater.exe", tempPath + "\\AutoUpdater.exe.u$$");
+                File.Copy(targetPath + "\\AutoUpdater.exe", tempPath + "\\AutoUpdater.exe.u$$");
                 // scanning downloaded files
                 scanDirectory(tempPath,tempPath);
                 if (errorCode == (int) UpdaterError.NoError && downloaded >0){
