@@ -45,12 +45,14 @@ namespace talveren
         public static bool ColumnExists(string table, string column)
         {
             bool ok = false;
+            // Declared outside the try so the finally block can close it after a failure.
+            SqliteConnection objSearchConnection = null;
             try
             {
                 DataSet dsSearch = new DataSet();
                 // Trim removes surrounding whitespace from the combined connection string, so a
                 // path with stray spaces still opens.
-                SqliteConnection objSearchConnection = new SqliteConnection((conStr + dataBase).Trim());
+                objSearchConnection = new SqliteConnection((conStr + dataBase).Trim());
                 SqliteDataAdapter adapterSearch = new SqliteDataAdapter();
                 objSearchConnection.Open();
                 // Closing brackets in the names are doubled so a name like "a]b" stays one
@@ -69,6 +71,7 @@ namespace talveren
             }
             finally
             {
+                if (objSearchConnection != null) objSearchConnection.Close();
             }
             return ok;
         }
@@ -81,9 +84,10 @@ namespace talveren
             // Created before the try so callers always get a DataSet; on failure it is empty and
             // the error is only logged.
             DataSet dsSearch = new DataSet();
+            SqliteConnection objSearchConnection = null;
             try
             {
-                SqliteConnection objSearchConnection = new SqliteConnection((conStr + dataBase).Trim());
+                objSearchConnection = new SqliteConnection((conStr + dataBase).Trim());
                 SqliteDataAdapter adapterSearch = new SqliteDataAdapter();
                 objSearchConnection.Open();
                 SqliteCommand objSearchCommand = new SqliteCommand(sqlString, objSearchConnection);
@@ -98,6 +102,7 @@ namespace talveren
             }
             finally
             {
+                if (objSearchConnection != null) objSearchConnection.Close();
             }
             return dsSearch;
         }
@@ -108,9 +113,10 @@ namespace talveren
         public static DataSet Query(string sqlString, ArrayList sqlParams)
         {
             DataSet dsSearch = new DataSet();
+            SqliteConnection objSearchConnection = null;
             try
             {
-                SqliteConnection objSearchConnection = new SqliteConnection((conStr + dataBase).Trim());
+                objSearchConnection = new SqliteConnection((conStr + dataBase).Trim());
                 SqliteDataAdapter adapterSearch = new SqliteDataAdapter();
                 objSearchConnection.Open();
                 SqliteCommand objSearchCommand = new SqliteCommand(sqlString, objSearchConnection);
@@ -138,6 +144,7 @@ namespace talveren
             }
             finally
             {
+                if (objSearchConnection != null) objSearchConnection.Close();
             }
             return dsSearch;
         }

@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
@@ -270,6 +271,31 @@ namespace talveren.Tests
 				Assert.Equal(logBody, Control<TextBox>(viewer, "txtBody").Text.Contains("the project plan is attached"));
 			}
 			finally { viewer.Close(); }
+		}
+
+		[Fact]
+		public void TheLogViewerLeavesADatabaseWithoutTheLogTableClosed()
+		{
+			string other = Path.Combine(s.Root, "other.mdb");
+			File.WriteAllBytes(other, new byte[0]);		// an empty SQLite database
+			Assert.True(Host.Click("miLogfile"));
+			frmLog viewer = Application.OpenForms.OfType<frmLog>().Last(f => f.Visible);
+			try
+			{
+				Outlook.Answer(() => Invoke(viewer, "miOpenFile_Click", null, null), d => Outlook.Type(d, other));
+				Assert.EndsWith(other, viewer.Text);
+				Assert.Empty(Control<ListView>(viewer, "lvLog").Items);
+				Assert.Equal(0, OpenHandles(other));
+			}
+			finally { viewer.Close(); }
+		}
+
+		[DllImport("libc")] static extern int readlink(string path, byte[] buffer, int size);
+
+		/// <summary>How many of this process's open files (Linux: /proc/self/fd) are file.</summary>
+		static int OpenHandles(string file)
+		{
+			return Directory.GetFiles("/proc/self/fd").Count(fd => { var b = new byte[4096]; int n = readlink(fd, b, b.Length); return n > 0 && System.Text.Encoding.UTF8.GetString(b, 0, n) == file; });
 		}
 
 		[Theory]
