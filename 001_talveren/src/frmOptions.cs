@@ -856,7 +856,7 @@ namespace talveren
 			this.clstArchivingRules.Name = "clstArchivingRules";
 			this.clstArchivingRules.Size = new System.Drawing.Size(235, 49);
 			this.clstArchivingRules.TabIndex = 79;
-			this.clstArchivingRules.SelectedValueChanged += new System.EventHandler(this.clstArchivingRules_SelectedValueChanged);
+			this.clstArchivingRules.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.clstArchivingRules_ItemCheck);
 			// 
 			// gbArchivingTrigger
 			// 
@@ -2263,16 +2263,22 @@ namespace talveren
 
 		/// <summary>
 		/// gbRules is enabled only while a folder is selected, so SelectedItem is set whenever the
-		/// user can reach this handler. The folder's rule list is replaced by the checked items.
+		/// user can reach this handler. ItemCheck fires before the check state changes, so the
+		/// changed rule is taken from e: it leaves the folder's rule list and, when checked, joins
+		/// it again. Rules are matched by Name, as in lstAutoArchiveFolders_SelectedIndexChanged.
 		/// </summary>
-		private void clstArchivingRules_SelectedValueChanged(object sender, System.EventArgs e)
+		private void clstArchivingRules_ItemCheck(object sender, System.Windows.Forms.ItemCheckEventArgs e)
 		{
 			try
 			{
-				((AutoArchiveFolder)lstAutoArchiveFolders.SelectedItem).Rules.Clear();
-				((AutoArchiveFolder)lstAutoArchiveFolders.SelectedItem).Rules.AddRange(clstArchivingRules.CheckedItems);
+				ArrayList folderRules = ((AutoArchiveFolder)lstAutoArchiveFolders.SelectedItem).Rules;
+				foreach(ArchivingRule folderRule in folderRules.ToArray())
+				{
+					if(folderRule.Name == ((ArchivingRule)clstArchivingRules.Items[e.Index]).Name) folderRules.Remove(folderRule);
+				}
+				if(e.NewValue == CheckState.Checked) folderRules.Add(clstArchivingRules.Items[e.Index]);
 
-				if(clstArchivingRules.CheckedItems.Count > 0)
+				if(folderRules.Count > 0)
 				{
 					gbArchivingTrigger.Enabled = true;
 				}
@@ -2283,7 +2289,7 @@ namespace talveren
 			}
 			catch (Exception ex)
 			{
-				Log.writeError("[frmOptions].clstArchivingRules_SelectedValueChanged", ex);
+				Log.writeError("[frmOptions].clstArchivingRules_ItemCheck", ex);
 			}
 
 		}

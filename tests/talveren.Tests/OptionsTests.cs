@@ -186,10 +186,17 @@ namespace talveren.Tests
 					});
 					Call(f, "btnNewAutoArchiveFolder_Click");
 					var rules = Get<CheckedListBox>(f, "clstArchivingRules");
+					// the row is selected first: checking its box changes no selection
+					rules.SelectedIndex = 0;
 					rules.SetItemChecked(0, true);
-					Call(f, "clstArchivingRules_SelectedValueChanged");
 					Get<RadioButton>(f, "rbArchivingTrigger_Schedule").Checked = true;
 					Get<NumericUpDown>(f, "nddArchivingTriggerHours").Value = 17;
+					// a second folder with the rule; going back to the first keeps the first's rule
+					Microsoft.Office.Interop.Outlook.Ui.PickFolderAnswer = () => Outlook.Host.Folder("Drafts");
+					Call(f, "btnNewAutoArchiveFolder_Click");
+					rules.SelectedIndex = 0;
+					rules.SetItemChecked(0, true);
+					Get<ListBox>(f, "lstAutoArchiveFolders").SelectedIndex = 0;
 					Call(f, "btnOk_Click");
 				});
 				Assert.Equal("Bob", Key(@"\Rules\From Bob").GetValue("Sender Pattern"));
@@ -198,6 +205,7 @@ namespace talveren.Tests
 				Assert.Equal("17", Key(@"\AutoArchive Folders\Inbox").GetValue("ArchivingTriggerHours"));
 				// Mono's registry keeps key names in lower case
 				Assert.Equal(new[] { "From Bob" }, Key(@"\AutoArchive Folders\Inbox\Rules").GetSubKeyNames(), StringComparer.OrdinalIgnoreCase);
+				Assert.Equal(new[] { "From Bob" }, Key(@"\AutoArchive Folders\Drafts\Rules").GetSubKeyNames(), StringComparer.OrdinalIgnoreCase);
 			}
 			finally
 			{
