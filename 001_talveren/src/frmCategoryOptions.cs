@@ -151,6 +151,8 @@ namespace talveren
 				}
 				else
 				{
+					// btnOK_Click writes into this template.
+					selectedCategoryItem = new ArchivingTemplate();
 					cbDeleteMessage.Checked = false;
 					cbArchiveAttachment.Checked = false;
 					gbAttachment.Enabled = false;
